@@ -1,0 +1,24 @@
+namespace Belnoren
+{
+	/// <summary>
+	/// Object Pool.
+	/// </summary>
+	public class Pool
+	{
+		public Pool()
+		{
+		}
+	}
+
+	/// <summary>
+	/// Pairs a pooled instance with the flag TPool checks before reuse.
+	/// </summary>
+	class PoolItem<T> {
+		public PoolItem(T _instance, bool _active = true)
+		{
+			instance = _instance;
+		}
+		public bool poolActive;
+		public T instance;
+	}
+}
