@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using MySpaceUtils;
 
 /// <summary>
 /// One card in the chef skin picker. Each card is a fixed slot 0 to 3 and shows the chef at that

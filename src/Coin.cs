@@ -1,8 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
-using MySpaceUtils;
-using ComponentUtils;
-using Physics2DUtils;
 
 /// <summary>
 /// Plain data holder with no behaviour; every field is public and set by whatever code spawns or

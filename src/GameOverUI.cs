@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Cooking;
-using Stats;
 using UnityEngine;
 using UnityEngine.UI;
 

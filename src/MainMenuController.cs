@@ -1,4 +1,3 @@
-using MelleRia;
 using System;
 using System.Collections.Generic;
 using System.Linq;

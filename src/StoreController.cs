@@ -1,10 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using DG.Tweening;
 using System;
-using Spine.Unity;
-using Spine;
 using Belnoren;
 
 public class StoreController : UI_Backable {
