@@ -1,0 +1,125 @@
+// Part of the engine's stand-in (UnityEngine): Application, Debug, Screen, Time and Input.
+using System;
+using System.IO;
+using System.Net.NetworkInformation;
+
+namespace UnityEngine
+{
+	public enum LogType { Error = 0, Assert = 1, Warning = 2, Log = 3, Exception = 4 }
+	public enum NetworkReachability { NotReachable = 0, ReachableViaCarrierDataNetwork = 1, ReachableViaLocalAreaNetwork = 2 }
+	public enum ScreenOrientation { Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, Landscape = 3, LandscapeRight = 4, AutoRotation = 5 }
+
+	public enum SystemLanguage
+	{
+		Afrikaans = 0, Arabic = 1, Basque = 2, Belarusian = 3, Bulgarian = 4, Catalan = 5, Chinese = 6, Czech = 7, Danish = 8,
+		Dutch = 9, English = 10, Estonian = 11, Faroese = 12, Finnish = 13, French = 14, German = 15, Greek = 16, Hebrew = 17,
+		Icelandic = 19, Indonesian = 20, Italian = 21, Japanese = 22, Korean = 23, Latvian = 24, Lithuanian = 25, Norwegian = 26,
+		Polish = 27, Portuguese = 28, Romanian = 29, Russian = 30, SerboCroatian = 31, Slovak = 32, Slovenian = 33, Spanish = 34,
+		Swedish = 35, Thai = 36, Turkish = 37, Ukrainian = 38, Vietnamese = 39, ChineseSimplified = 40, ChineseTraditional = 41,
+		Unknown = 42, Hungarian = 18
+	}
+
+	public enum KeyCode { None = 0, Escape = 27, BackQuote = 96, H = 104 }
+
+	public static class Application
+	{
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+		public static event LogCallback logMessageReceived;
+
+		public static string version { get { return "1.0"; } }
+		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+		public static int targetFrameRate { get; set; } = -1;
+
+		// The engine reports whether a network is up; it does not test the internet.
+		public static NetworkReachability internetReachability
+		{
+			get { return NetworkInterface.GetIsNetworkAvailable() ? NetworkReachability.ReachableViaLocalAreaNetwork : NetworkReachability.NotReachable; }
+		}
+
+		public static string persistentDataPath
+		{
+			get
+			{
+				string path = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
+				if (string.IsNullOrEmpty(path))
+					path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".local", "share", "cookinggame");
+				return path;
+			}
+		}
+
+		// There is no browser here: the address is printed.
+		public static void OpenURL(string url) { Console.WriteLine("OpenURL: " + url); }
+
+		public static void Quit() { EngineHost.QuitRequested = true; }
+
+		internal static void RaiseLog(string condition, string stackTrace, LogType type)
+		{
+			LogCallback handlers = logMessageReceived;
+			if (handlers != null) handlers(condition, stackTrace, type);
+		}
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message) { Write(message, LogType.Log, ""); }
+		public static void LogWarning(object message) { Write(message, LogType.Warning, "Warning: "); }
+		public static void LogError(object message) { Write(message, LogType.Error, "Error: "); }
+
+		internal static void LogException(Exception e)
+		{
+			string condition = e.GetType().Name + ": " + e.Message;
+			Console.WriteLine("Exception: " + condition);
+			Application.RaiseLog(condition, e.StackTrace ?? "", LogType.Exception);
+		}
+
+		static bool s_inLog;
+
+		static void Write(object message, LogType type, string prefix)
+		{
+			string text = message == null ? "Null" : message.ToString();
+			Console.WriteLine(prefix + text);
+			if (s_inLog) return;
+			s_inLog = true;
+			try { Application.RaiseLog(text, new System.Diagnostics.StackTrace(2, false).ToString(), type); }
+			finally { s_inLog = false; }
+		}
+	}
+
+	public static class Screen
+	{
+		public static int width { get { return 1080; } }
+		public static int height { get { return 1920; } }
+		public static Rect safeArea { get { return new Rect(0f, 0f, width, height); } }
+		public static ScreenOrientation orientation { get { return ScreenOrientation.Portrait; } }
+	}
+
+	public static class Time
+	{
+		static float s_timeScale = 1f;
+
+		public static float time { get; private set; }
+		public static float deltaTime { get; private set; }
+		public static float unscaledDeltaTime { get; private set; }
+		internal static float unscaledTime { get; private set; }
+		public static int frameCount { get; private set; }
+		// One scene is loaded at the start, so this is the time since the start.
+		public static float timeSinceLevelLoad { get { return time; } }
+		public static float timeScale { get { return s_timeScale; } set { s_timeScale = value; } }
+
+		internal static void Advance(float dt)
+		{
+			frameCount++;
+			unscaledDeltaTime = dt;
+			unscaledTime += dt;
+			deltaTime = dt * s_timeScale;
+			time += deltaTime;
+		}
+	}
+
+	public static class Input
+	{
+		public static bool GetKeyDown(KeyCode key) { return EngineHost.s_keysDown.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return EngineHost.s_keysUp.Contains(key); }
+	}
+}
