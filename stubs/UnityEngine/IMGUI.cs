@@ -7,6 +7,10 @@ namespace UnityEngine
 		public GUIStyle(GUIStyle other) { fontSize = other.fontSize; }
 
 		public int fontSize { get; set; }
+		public string name { get; set; } = "";
+
+		// A style named in the skin (e.g. "box").
+		public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
 	}
 
 	public sealed class GUISkin
