@@ -339,7 +339,7 @@ public static class GeneralStats{
 		PrefParent pref_parent = null;
 		PrefInt _pint = null;
 
-		SaveCentral.AddPref(new PrefBool("noads", Pref.MergeType.Greater));
+		SaveCentral.AddPref(new PrefBool("noads", Pref.MergeType.Greater, false));
 		record = new PrefInt("record", Pref.MergeType.Greater);
 		SaveCentral.AddPref(record);
 		sub_record = new PrefInt("sub_record", Pref.MergeType.Greater);

@@ -34,7 +34,7 @@ public class PrefBool : Pref {
 			// A deferred set only updates memory; Save() writes it later and clears the deferred
 			// flag.
 			if(!_deferred)SecPlayerPrefs.SecurePlayerPrefs.SetInt(prefix+key, m_content?1:0);
-            SetDirty (_deferred:_deferred);
+            SetDirty (true, _deferred);
 		}
 	}
 
@@ -68,7 +68,7 @@ public class PrefBool : Pref {
 		
 		// Runs after SetValue, so m_content already holds the merged value; for Server merges this
 		// is always false.
-		SetDirty(changed: val != m_content);
+		SetDirty(val != m_content, false);
 
         return 2;    //Returns sincro flags
     }

@@ -27,6 +27,14 @@ public class PrefIntArray : Pref
         }
     }
 
+    public override void Uploaded()
+    {
+        for (int i = 0; i < prefs.Length; ++i)
+        {
+            prefs[i].Uploaded();
+        }
+    }
+
     public override void UploadReq(Dictionary<string, object> _updater, string _path, bool _force = false)
     {
         for (int i = 0; i < prefs.Length; ++i)
