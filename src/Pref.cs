@@ -39,9 +39,9 @@ public class Pref {
 	}
 
 	public virtual bool GetDirty() {
-		// The dirty flag lives in a separate unprefixed "_mod" entry in plain PlayerPrefs, not
+		// The dirty flag lives in a separate prefixed "_mod" entry in plain PlayerPrefs, not
 		// SecurePlayerPrefs.
-		if (!modifiedLoaded) { modified = PlayerPrefs.GetInt(key + "_mod", 0) != 0; }
+		if (!modifiedLoaded) { modified = PlayerPrefs.GetInt(prefix + key + "_mod", 0) != 0; }
 		return modified;
 	}
 	
@@ -51,7 +51,7 @@ public class Pref {
 	}
 
 	public virtual void SaveDirty() {
-		PlayerPrefs.SetInt(key + "_mod", modified ? 1 : 0);
+		PlayerPrefs.SetInt(prefix + key + "_mod", modified ? 1 : 0);
 	}
 
 	public virtual void UploadReq (Dictionary<string, object> _updater, string _path, bool _force = false) {
@@ -62,7 +62,7 @@ public class Pref {
 			modified = _value;
 			// Deferred changes update only memory; SaveDirty must persist them later.
 			if (!_deferred) {
-    			PlayerPrefs.SetInt(key + "_mod", _value ? 1 : 0);
+    			PlayerPrefs.SetInt(prefix + key + "_mod", _value ? 1 : 0);
     		}
 		}
 	}
