@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Cooking;
+using static Cooking;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -86,7 +86,7 @@ public class GameOverUI : UI_Backable
             // Per-order time is total time minus the larger of time left and
             // Cooking.instance.angryClientPercent, rounded. Example: total 20, left 5 adds 15;
             // total 20, left 0 adds 20 minus that floor value.
-            gameTime += Mathf.RoundToInt(o.totalClientTime - Mathf.Max(o.leftClientTime, Cooking.Cooking.instance.angryClientPercent));
+            gameTime += Mathf.RoundToInt(o.totalClientTime - Mathf.Max(o.leftClientTime, Cooking.instance.angryClientPercent));
             ordersFails += o.fails;
 
             ingredients += o.ingredients;
