@@ -37,7 +37,7 @@ public class AlternateShare : MonoBehaviour {
 	/// A negative skinIndex keeps the chef's own look; any other value must be a key present in
 	/// every SkinsController skin dictionary.
 	/// </summary>
-	public void PrepareForSkin(int skinIndex,System.Action _callback,bool mainMenu){
+	public void PrepareForSkin(int skinIndex,System.Action _callback = null,bool mainMenu = true){
 
 		callbackFunction = _callback;
 

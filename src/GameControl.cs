@@ -240,7 +240,7 @@ public class GameControl : UI_Backable {
 
     void Start() {
         Application.targetFrameRate = 60;
-        Belnoren.Legal.RefreshConsent();
+        Belnoren.Legal.RefreshConsent(null, null);
         // The merge callback only raises a flag. Update does the refresh later, and only once the
         // game is back in the main state.
         SaveCentral.onMerge += ((SaveCentral.SyncState s) => {

@@ -1811,7 +1811,7 @@ public class QuestController : MonoBehaviour {
 		} else if (GeneralStats.chestClaimed.content || !claimButton.activeSelf) {
             chestIconContainerAlt.transform.localScale = Vector3.one;
         }
-		chestIconContainer.transform.localEulerAngles = claimButton.activeSelf && chestAnimator.phase == ChestAnim.Phases.Static? new Vector3 (0, 0, 1) * chestAnim.Evaluate (Time.timeSinceLevelLoad % 1) :Vector3.zero ;
+		chestIconContainer.transform.localEulerAngles = claimButton.activeSelf && chestAnimator.phase == ChestAnim.OpenChestPhase.Prepare? new Vector3 (0, 0, 1) * chestAnim.Evaluate (Time.timeSinceLevelLoad % 1) :Vector3.zero ;
 		// The gem reroll button pulses only while the free first reroll is still unused.
 		hardCoinResetButton.transform.localScale = Vector3.one * (GeneralStats.timesQuestsRestarted.content == 0 ? Mathf.Lerp(0.9f, 1.1f, Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1)) : 1);
 		videoResetButton.transform.localScale = Vector3.one * Mathf.Lerp(0.9f, 1.1f, Mathf.PingPong(Time.timeSinceLevelLoad * 2f, 1));
