@@ -27,7 +27,14 @@ namespace UnityEngine
 		public static bool QuitRequested { get; internal set; }
 		public static IReadOnlyList<string> GuiTexts { get { return s_lastGuiTexts; } }
 
-		public static IEnumerable<GameObject> AllGameObjects() { return s_objects.ToArray(); }
+		public static IEnumerable<GameObject> AllGameObjects() { return s_objects.FindAll(g => !InPrefab(g)); }
+
+		static bool InPrefab(GameObject go)
+		{
+			for (Transform t = go.transform; t != null; t = t.m_parent)
+				if (t.gameObject.m_isPrefab) return true;
+			return false;
+		}
 
 		public static void PressKey(KeyCode key) { s_pendingKeys.Add(key); }
 		public static void ClickGui(string label) { s_pendingClicks.Add(label); }
