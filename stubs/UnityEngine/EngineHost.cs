@@ -43,7 +43,7 @@ namespace UnityEngine
 		public static void MakePrefab(GameObject go)
 		{
 			go.m_isPrefab = true;
-			s_objects.Remove(go);
+			RemoveRef(s_objects, go);
 		}
 
 		public static void SetFocus(bool focus)
@@ -144,7 +144,7 @@ namespace UnityEngine
 			foreach (Transform child in go.transform.m_children.ToArray()) RefreshTree(child.gameObject);
 		}
 
-		internal static void QueueDestroy(Object o) { if (!s_destroyQueue.Contains(o)) s_destroyQueue.Add(o); }
+		internal static void QueueDestroy(Object o) { if (!s_destroyQueue.Exists(x => ReferenceEquals(x, o))) s_destroyQueue.Add(o); }
 
 		internal static void DestroyNow(Object o)
 		{
@@ -160,13 +160,13 @@ namespace UnityEngine
 					foreach (Component c in g.m_components.ToArray())
 						if (c is MonoBehaviour mb && mb.m_awoken) Send(mb, "OnDestroy");
 				Transform p = go.transform.m_parent;
-				if (p != null) p.m_children.Remove(go.transform);
+				if (p != null) RemoveRef(p.m_children, go.transform);
 				go.transform.m_parent = null;
 				foreach (GameObject g in all)
 				{
 					foreach (Component c in g.m_components) Forget(c);
 					g.m_destroyed = true;
-					s_objects.Remove(g);
+					RemoveRef(s_objects, g);
 				}
 			}
 			else if (o is Component comp)
@@ -177,10 +177,17 @@ namespace UnityEngine
 					if (mb.m_onEnabled) { mb.m_onEnabled = false; Send(mb, "OnDisable"); }
 					if (mb.m_awoken) Send(mb, "OnDestroy");
 				}
-				comp.m_gameObject.m_components.Remove(comp);
+				RemoveRef(comp.m_gameObject.m_components, comp);
 				Forget(comp);
 			}
 			else o.m_destroyed = true;
+		}
+
+		// By reference: a destroyed object equals null, and so every other destroyed object.
+		static void RemoveRef<T>(List<T> list, T item) where T : class
+		{
+			int i = list.FindIndex(x => ReferenceEquals(x, item));
+			if (i >= 0) list.RemoveAt(i);
 		}
 
 		static void CollectTree(GameObject go, List<GameObject> all)
@@ -194,7 +201,7 @@ namespace UnityEngine
 			c.m_destroyed = true;
 			if (c is MonoBehaviour mb)
 			{
-				s_behaviours.Remove(mb);
+				RemoveRef(s_behaviours, mb);
 				StopCoroutines(mb);
 				CancelInvokes(mb);
 			}
