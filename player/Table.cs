@@ -25,6 +25,9 @@ namespace Player
             "Belnoren.Beacon", "Belnoren.DebugMenu",
         };
 
+        /// <summary>The scene's one camera (Camera.main) sits with its CameraController, the main one.</summary>
+        public const string CameraHolder = "CameraController";
+
         /// <summary>
         /// Objects that the scene holds inactive: a controller's name or a field's key. Each is a
         /// panel that the code opens with SetActive(true) and closes with SetActive(false).
@@ -36,6 +39,8 @@ namespace Player
             "ClienchefsGameOverController",     // shown after a round's receipt, ExitClienchefsPanel hides it
             "RateUsPoupup",                     // shown by its Prepare, Close hides it
             "Pause",                            // DoBack: a round's pause panel is open only while paused
+            "CoinsPopup",                       // PrepareFor shows it, its close hides it
+            "IngredientPopup",                  // the same
             "GameControl.sailorCatsPopup",      // DoBack would go to it first if it were open
             "GameControl.popupCanvas",          // the chef and skin popups open it
             "GameControl.eventSystem",          // AllowItneraction enables input 0.5 s after the intro
@@ -87,6 +92,11 @@ namespace Player
             ["OptionsPanel.colorblindnessSlider"] = 2,
             ["AlternateShare.backgroundColors"] = 1,    // PrepareFor picks one at random
             ["AlternateShare.paternColors"] = 1,
+            ["UpgradesPanelController.panels"] = 3,     // time, tips, gems
+            ["ShakeAdditionController.slots"] = 6,      // a shake's syrup, up to four colours, topping
+            ["ShakeAdditionController.checkIcons"] = 6,
+            ["ShakeAdditionController.addIcons"] = 5,   // the "+" between slots
+            ["ShakeAdditionController.colors"] = 4,     // the four base colours
             ["ScenarioContoller.clients"] = 4,          // a restaurant's four chefs, one of them the cook
             ["ScenarioContoller.extraSprites"] = 3,     // the three extras (IngredientPopup.PreparePopupForExtra 0..2)
             // The skins: ids 0..58 (GameControl.CheckUnlocks reaches 58), shown in order, eight
@@ -137,6 +147,8 @@ namespace Player
             ["QuestController.questAnimTime"] = 0.5f,
             // Coins and hearts fly at this many trips a second; at 0 they never arrive.
             ["CoinsPool.speed"] = 1f,
+            // The scene's camera controller is the main one (it sets CameraController.instance).
+            ["CameraController.main"] = true,
             ["SkinsController.skinsIndex"] = Sequence(Skins),
             ["SkinsController.skinPosition"] = Sequence(Skins),
         };
