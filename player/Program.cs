@@ -17,10 +17,20 @@ namespace Player
     {
         const float Frame = 1f / 60f;
         const float Settle = 0.5f;
+        // At the start the frames run until the menu's intro (0.67 s) and the 0.5 s before input is
+        // enabled are over, as a player waits before the first tap.
+        const float StartSettle = 1f;
 
         static Scene scene;
-        static readonly Dictionary<Text, (bool shown, string text)> printed = new Dictionary<Text, (bool, string)>();
+        static readonly Dictionary<Text, (bool shown, string text)> printed = new Dictionary<Text, (bool, string)>(ReferenceEqualityComparer.Instance);
         static List<string> printedGui = new List<string>();
+        static readonly Dictionary<GameObject, (bool shown, GameObject parent, string path)> objects = new Dictionary<GameObject, (bool, GameObject, string)>(ReferenceEqualityComparer.Instance);
+
+        /// <summary>On screen now and not at the last print (or new), or the other way round.</summary>
+        static bool Changed(GameObject go, bool shown)
+        {
+            return objects.TryGetValue(go, out (bool shown, GameObject parent, string path) last) ? last.shown != shown : shown;
+        }
 
         public static int Main(string[] args)
         {
@@ -29,7 +39,7 @@ namespace Player
             scene = Scene.Build();
             // The first frame runs Awake, OnEnable and Start; the later ones advance time.
             Step(0f);
-            Run(Settle);
+            Run(StartSettle);
             Print();
             string line;
             while(!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
@@ -258,28 +268,58 @@ namespace Player
         // ---- the screen ----
 
         /// <summary>
-        /// Prints each text on screen (its object active in the hierarchy and the Text enabled) that
-        /// changed or came back on screen since the last print, and the IMGUI texts that are new.
+        /// Prints what changed on screen since the last print: an object that came on or went off
+        /// screen (the topmost one of a change, `path: on` / `path: off`), each text on screen (its
+        /// object active in the hierarchy and the Text enabled) that changed or came back, and the
+        /// IMGUI texts that are new.
         /// </summary>
         static void Print()
         {
-            foreach(GameObject go in EngineHost.AllGameObjects().ToList())
+            List<GameObject> all = EngineHost.AllGameObjects().Where(go => go != null && !scene.IsPrefab(go)).ToList();
+            Dictionary<GameObject, (bool shown, GameObject parent)> now = new Dictionary<GameObject, (bool, GameObject)>(ReferenceEqualityComparer.Instance);
+            foreach(GameObject go in all)
             {
-                if(go == null || scene.IsPrefab(go))
+                now[go] = (go.activeInHierarchy, go.transform.parent != null ? go.transform.parent.gameObject : null);
+            }
+            // Objects destroyed since the last print that were on screen; one replaced by a copy at
+            // the same place counts as unchanged.
+            List<string> gone = objects.Where(o => !now.ContainsKey(o.Key) && o.Value.shown && (o.Value.parent is null || now.ContainsKey(o.Value.parent)))
+                .Select(o => o.Value.path).ToList();
+            foreach(GameObject go in all)
+            {
+                bool shown = now[go].shown;
+                GameObject parent = now[go].parent;
+                if(objects.Count > 0 && Changed(go, shown) && (parent is null || !now.ContainsKey(parent) || !(Changed(parent, now[parent].shown) && now[parent].shown == shown)))
                 {
-                    continue;
+                    if(!(shown && !objects.ContainsKey(go) && gone.Remove(Scene.Path(go))))
+                    {
+                        Console.WriteLine(Scene.Path(go) + ": " + (shown ? "on" : "off"));
+                    }
                 }
                 foreach(Text t in go.GetComponents<Text>())
                 {
-                    bool shown = go.activeInHierarchy && t.enabled;
+                    bool textShown = shown && t.enabled;
                     string text = t.text ?? string.Empty;
                     printed.TryGetValue(t, out (bool shown, string text) last);
-                    if(shown && (!last.shown || last.text != text) && (text.Length > 0 || last.text != null))
+                    if(textShown && (!last.shown || last.text != text) && (text.Length > 0 || last.text != null))
                     {
                         Console.WriteLine(Scene.Path(go) + ": " + OneLine(text));
                     }
-                    printed[t] = (shown, shown ? text : last.text);
+                    printed[t] = (textShown, textShown ? text : last.text);
                 }
+            }
+            foreach(string path in gone)
+            {
+                Console.WriteLine(path + ": off");
+            }
+            objects.Clear();
+            foreach(GameObject go in all)
+            {
+                objects[go] = (now[go].shown, now[go].parent, Scene.Path(go));
+            }
+            foreach(Text t in printed.Keys.Where(t => t == null).ToList())
+            {
+                printed.Remove(t);
             }
             List<string> gui = EngineHost.GuiTexts.ToList();
             List<string> before = new List<string>(printedGui);

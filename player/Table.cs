@@ -119,11 +119,49 @@ namespace Player
         public const int Restaurants = 10;
         public const int ChefsPerRestaurant = 4;
 
+        /// <summary>
+        /// Controllers that sit inside another object of the scene: the popups are children of the
+        /// popup canvas, which each of them opens (so they wake when it first opens).
+        /// </summary>
+        public static readonly Dictionary<string, string> Parents = new Dictionary<string, string> {
+            ["ChefPopup"] = "GameControl.popupCanvas",
+            ["CoinsPopup"] = "GameControl.popupCanvas",
+            ["IngredientPopup"] = "GameControl.popupCanvas",
+            ["NewSkinPopupController"] = "GameControl.popupCanvas",
+            ["SkinsPopupController"] = "GameControl.popupCanvas",
+        };
+
+        /// <summary>
+        /// Components that the scene puts on a field's object: iTween sends a tween's "oncomplete"
+        /// to the object it runs on (MainMenuController.TweenChefs runs on chefsContainer and ends
+        /// with AllowInteraction, which ChefsContainer holds).
+        /// </summary>
+        public static readonly Dictionary<string, string> Components = new Dictionary<string, string> {
+            ["MainMenuController.chefsContainer"] = "ChefsContainer",
+        };
+
+        public class Placed
+        {
+            public string Component;
+            public int Count;
+            public string Parent;
+            public Action<Component, int> Init;
+        }
+
+        /// <summary>Objects that no field holds: the scripts reach them through a static list of their own.</summary>
+        public static readonly Placed[] Objects = {
+            // The chefs panel's four cards, one per chef of the restaurant; each registers itself
+            // in ChefsUI.instances[index], which ChangeScenario refreshes.
+            new Placed { Component = "ChefsUI", Count = ChefsPerRestaurant, Parent = "GameControl.chefsPanel",
+                Init = (c, i) => Scene.Set(c, "index", i) },
+        };
+
         public class Prefab
         {
             public string Component;
             public int Count;
             public Action<Component, int> Init;
+            public Func<int, string> Name;
         }
 
         /// <summary>Prefab fields: the component that the code takes from each copy, and what it reads from it.</summary>
@@ -133,7 +171,9 @@ namespace Player
                 Init = (c, i) => Scene.Set(c, "index", i) },
             // Chef i belongs to restaurant i / 4 (GeneralStats.GetChef); its index is the restaurant's.
             ["GameControl.characterPrefs"] = new Prefab { Component = "ChefController", Count = Restaurants * ChefsPerRestaurant,
-                Init = (c, i) => Scene.Set(c, "index", i / ChefsPerRestaurant) },
+                Init = (c, i) => Scene.Set(c, "index", i / ChefsPerRestaurant),
+                // Chef.Name shows the prefab's name; the scene's own names are not in the project.
+                Name = i => "Chef " + (i + 1) },
             ["GameControl.exitPopup"] = new Prefab { Component = "ExitPopup" },
             // Nine ingredients a restaurant (ClienchefsGameOverController shows up to index 8).
             ["ScenarioContoller.burguerIngredientPrefabs"] = new Prefab { Component = "Ingredient", Count = 9 },
@@ -170,6 +210,18 @@ namespace Player
         /// </summary>
         public static void AfterFill(Scene scene)
         {
+            // The carousel's five slots, left to right, 1.5 world units apart (x -3 .. 3): a drag of
+            // |slot 0 x| turns one page (MainMenuController.DragContent), and a tap 0.75 above slot 1
+            // or 3 steps back or forward (OnPointerClick). At 0 they would divide by zero.
+            Component menu = scene.Controller("MainMenuController");
+            if(menu != null)
+            {
+                Array slots = (Array)Scene.Get(menu, "characterPositions");
+                for(int i = 0; i < slots.Length; i++)
+                {
+                    ((Transform)slots.GetValue(i)).localPosition = new Vector3(1.5f * (i - 2), 0f, 0f);
+                }
+            }
             Component skins = scene.Controller("SkinsController");
             if(skins == null)
             {
