@@ -53,6 +53,7 @@ namespace Player
                 {
                     break;
                 }
+                Console.WriteLine("> " + line);
                 try
                 {
                     Execute(line);

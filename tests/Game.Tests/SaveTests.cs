@@ -8,47 +8,9 @@ using SecPlayerPrefs;
 using UnityEngine;
 using Xunit;
 
+[Collection("Game statics")]
 public class SaveTests
 {
-    static string NewDataFolder()
-    {
-        string path = Path.Combine(Path.GetTempPath(), "savetests_" + Guid.NewGuid().ToString("N"));
-        Directory.CreateDirectory(path);
-        return path;
-    }
-
-    static string HostDll()
-    {
-        DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-        while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "player")))
-            dir = dir.Parent;
-        Assert.NotNull(dir);
-        return Directory.GetFiles(Path.Combine(dir.FullName, "player", "bin"), "Player.dll", SearchOption.AllDirectories).First();
-    }
-
-    static string RunHost(string _dataPath, params string[] _commands)
-    {
-        ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + HostDll() + "\"")
-        {
-            RedirectStandardInput = true,
-            RedirectStandardOutput = true,
-            RedirectStandardError = true,
-            UseShellExecute = false,
-        };
-        info.Environment["GAME_DATA_PATH"] = _dataPath;
-        using (Process host = Process.Start(info))
-        {
-            var error = host.StandardError.ReadToEndAsync();
-            foreach (string command in _commands)
-                host.StandardInput.WriteLine(command);
-            host.StandardInput.Close();
-            string output = host.StandardOutput.ReadToEnd();
-            Assert.True(host.WaitForExit(60000), "the host did not stop");
-            Assert.True(host.ExitCode == 0, output + error.Result);
-            return output;
-        }
-    }
-
     static object At(Dictionary<string, object> _save, string _path)
     {
         object node = _save;
@@ -59,13 +21,13 @@ public class SaveTests
 
     // A setting changed in one run is read back at the next start: there the sync finds it
     // missing in the cloud save and uploads the value that was read.
-    [Fact(Skip = "the host lands with issue 7")]
+    [Fact]
     public void SetValueComesBackAfterRestart()
     {
-        string data = NewDataFolder();
+        string data = Host.NewDataFolder();
 
-        RunHost(data, "Options.ToggleMusicVolume", "quit");
-        RunHost(data, "quit");
+        Host.RunIn(data, "Options.ToggleMusicVolume", "quit");
+        Host.RunIn(data, "quit");
 
         using (JsonDocument cloud = JsonDocument.Parse(File.ReadAllText(Path.Combine(data, "cloudsave.json"))))
         {
@@ -78,7 +40,7 @@ public class SaveTests
     [Fact]
     public void CloudSaveFromAnotherDeviceIsMergedByEachRule()
     {
-        string data = NewDataFolder();
+        string data = Host.NewDataFolder();
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", data);
         PlayerPrefs.DeleteAll();
 
