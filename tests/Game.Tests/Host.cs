@@ -49,6 +49,18 @@ public static class Host
         }
     }
 
+    // Sets saved values before a run, in the saved-data folder's PlayerPrefs file (ints, strings).
+    public static void Seed(string _dataPath, Dictionary<string, object> _values)
+    {
+        string file = Path.Combine(_dataPath, "prefs.json");
+        Dictionary<string, object> prefs = File.Exists(file)
+            ? System.Text.Json.JsonSerializer.Deserialize<Dictionary<string, object>>(File.ReadAllText(file))
+            : new Dictionary<string, object>();
+        foreach (KeyValuePair<string, object> value in _values)
+            prefs[value.Key] = value.Value;
+        File.WriteAllText(file, System.Text.Json.JsonSerializer.Serialize(prefs));
+    }
+
     // What the host printed after the command that starts with _command (the last such one).
     public static string After(string _output, string _command)
     {
