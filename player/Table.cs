@@ -86,7 +86,6 @@ namespace Player
             ["ClienchefsGameOverController.clientsContainers"] = 3, // the three helper chefs of a round
             ["ClienchefsGameOverController.clientsExp"] = 3,
             ["ClienchefsGameOverController.clientsDoubleIcon"] = 3,
-            ["CoinsPool.coinTypeSprites"] = 2,          // StartAnim: 0 coins, 1 gems
             ["OptionsPanel.sfxSlider"] = 2,             // 0 off, 1 on
             ["OptionsPanel.musicSlider"] = 2,
             ["OptionsPanel.notificationsSlider"] = 2,
