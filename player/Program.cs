@@ -135,7 +135,11 @@ namespace Player
             {
                 throw new ArgumentException("unknown command");
             }
-            Call(scene.Find(words[0].Substring(0, dot)), words[0].Substring(dot + 1), words.Skip(1).ToArray());
+            // A static class (Belnoren.Legal) has no object in the scene: its handler runs as the
+            // popup's button that calls it would run it.
+            Type holder = scene.GameType(words[0].Substring(0, dot));
+            bool isStatic = holder != null && holder.IsAbstract && holder.IsSealed;
+            Call(isStatic ? null : scene.Find(words[0].Substring(0, dot)), words[0].Substring(dot + 1), words.Skip(1).ToArray(), isStatic ? holder : null);
         }
 
         static string Arg(string[] words, int i)
@@ -187,16 +191,17 @@ namespace Player
         }
 
         /// <summary>Calls a public method of the component as the button wired to it would.</summary>
-        static void Call(Component target, string name, string[] args)
+        static void Call(Component target, string name, string[] args, Type type = null)
         {
-            MethodInfo method = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
+            type = type ?? target.GetType();
+            MethodInfo method = type.GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static)
                 .Where(m => m.Name == name && !m.IsGenericMethodDefinition)
                 .Where(m => m.GetParameters().Length >= args.Length && m.GetParameters().Count(p => !p.IsOptional) <= args.Length)
                 .OrderBy(m => m.GetParameters().Length)
                 .FirstOrDefault();
             if(method == null)
             {
-                throw new MissingMethodException(target.GetType().Name + " has no public " + name + " taking " + args.Length + " argument(s)");
+                throw new MissingMethodException(type.Name + " has no public " + name + " taking " + args.Length + " argument(s)");
             }
             ParameterInfo[] ps = method.GetParameters();
             object[] values = new object[ps.Length];

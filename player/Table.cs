@@ -23,6 +23,9 @@ namespace Player
             "IngameCurtainController", "Curtain", "ChefPopup", "SkinsPopupController", "ScreenSwipe",
             "NewSkinPopupController", "RateUsPoupup", "CoinsPopup", "IngredientPopup", "CameraController",
             "Belnoren.Beacon", "Belnoren.DebugMenu",
+            // Developer panels: Options.ClickVersion counts Testling.active down to open its panel;
+            // Tabulizer's Start loads the records that AddRecord appends to; Consoler lists the log.
+            "Testling", "Tabulizer", "Consoler",
         };
 
         /// <summary>The scene's one camera (Camera.main) sits with its CameraController, the main one.</summary>
@@ -52,6 +55,7 @@ namespace Player
             "AlternateShare.all",               // shown while a share picture is prepared
             "ChestAnim.backgroundBackground",   // shown while the chest opens
             "OptionsPanel.codes",               // opened by its button
+            "StoreController.noAdtext",         // PackA/packcoins show it for 1 s when no video is ready
         };
 
         /// <summary>Array lengths that the code indexes.</summary>
@@ -138,6 +142,8 @@ namespace Player
         /// </summary>
         public static readonly Dictionary<string, string> Components = new Dictionary<string, string> {
             ["MainMenuController.chefsContainer"] = "ChefsContainer",
+            // The scene's EventSystem (EventSystem.current, which DebugMenu switches off while its panel shows).
+            ["GameControl.eventSystem"] = "UnityEngine.EventSystems.EventSystem",
         };
 
         public class Placed
@@ -210,6 +216,14 @@ namespace Player
         /// </summary>
         public static void AfterFill(Scene scene)
         {
+            // The scene has one EventSystem, on GameControl.eventSystem: Testling switches that one.
+            Component testling = scene.Controller("Testling");
+            Component control = scene.Controller("GameControl");
+            if(testling != null && control != null)
+            {
+                UnityEngine.Object.DestroyImmediate(((Component)Scene.Get(testling, "system")).gameObject);
+                Scene.Set(testling, "system", ((GameObject)Scene.Get(control, "eventSystem")).GetComponent<UnityEngine.EventSystems.EventSystem>());
+            }
             // The carousel's five slots, left to right, 1.5 world units apart (x -3 .. 3): a drag of
             // |slot 0 x| turns one page (MainMenuController.DragContent), and a tap 0.75 above slot 1
             // or 3 steps back or forward (OnPointerClick). At 0 they would divide by zero.
