@@ -52,6 +52,7 @@ namespace Player
             "AlternateShare.all",               // shown while a share picture is prepared
             "ChestAnim.backgroundBackground",   // shown while the chest opens
             "OptionsPanel.codes",               // opened by its button
+            "StoreController.noAdtext",         // PackA and packcoins show it for 1 s when no ad is ready
         };
 
         /// <summary>Array lengths that the code indexes.</summary>

@@ -21,20 +21,19 @@ public class CoinsPopup : UI_Backable
     private bool collectAll;
     private bool startAnim;
     private bool avoidBackground;
-    private System.Action endAction;
 
     /// <summary>
     /// _collectAll: opened by the monthly event's "collect all", which pays its next prize when
-    /// this closes. _p4 is passed true only by the event's daily collect; nothing here reads it.
+    /// this closes. _p4 is passed true only by the event's daily collect, and every caller passes
+    /// a null _p6; nothing here reads them.
     /// _startAnim and _avoidBackground work as in NewSkinPopupController.PrepareForSkin.
     /// </summary>
-    public void PrepareFor(bool _soft, int _qty, bool _collectAll = false, bool _p4 = false, bool _startAnim = false, System.Action _endAction = null, bool _avoidBackground = false)
+    public void PrepareFor(bool _soft, int _qty, bool _collectAll = false, bool _p4 = false, bool _startAnim = false, System.Action _p6 = null, bool _avoidBackground = false)
     {
         soft = _soft;
         qty = _qty;
         collectAll = _collectAll;
         startAnim = _startAnim;
-        endAction = _endAction;
         avoidBackground = _avoidBackground;
 
         if (!gameObject.activeSelf)
@@ -69,11 +68,6 @@ public class CoinsPopup : UI_Backable
 
         if (startAnim)
             GameControl.instance.StartAnim();
-
-        if (endAction != null)
-        {
-            endAction();
-        }
 
         // The level rewards after a round go on with their next step; outside that panel this
         // does nothing.

@@ -50,7 +50,7 @@ public class UpgradesPanelController : MonoBehaviour
         {
             case 0: return "+" + GeneralStats.timeUpgrades[_level].content + "s";
             case 1: return "+" + GeneralStats.tipsUpgrades[_level].content + "%";
-            default: return GeneralStats.gemsUpgrades[Mathf.Min(_level, GeneralStats.gemsUpgrades.Length - 1)].ToString(CultureInfo.InvariantCulture) + "%";
+            default: return GeneralStats.gemsUpgrades[_level].ToString(CultureInfo.InvariantCulture) + "%";
         }
     }
 
