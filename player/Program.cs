@@ -213,10 +213,6 @@ namespace Player
             {
                 return s;
             }
-            if(type.IsEnum)
-            {
-                return Enum.Parse(type, s, true);
-            }
             if(type == typeof(bool))
             {
                 return bool.Parse(s);
@@ -276,7 +272,7 @@ namespace Player
         /// </summary>
         static void Print()
         {
-            List<GameObject> all = EngineHost.AllGameObjects().Where(go => go != null && !scene.IsPrefab(go)).ToList();
+            List<GameObject> all = EngineHost.AllGameObjects().Where(go => go != null).ToList();
             Dictionary<GameObject, (bool shown, GameObject parent)> now = new Dictionary<GameObject, (bool, GameObject)>(ReferenceEqualityComparer.Instance);
             foreach(GameObject go in all)
             {

@@ -101,7 +101,6 @@ namespace Player
             ["ScenarioContoller.extraSprites"] = 3,     // the three extras (IngredientPopup.PreparePopupForExtra 0..2)
             // The skins: ids 0..58 (GameControl.CheckUnlocks reaches 58), shown in order, eight
             // panels a page with the "none" panel first (SkinsController.Update's layout).
-            ["SkinsController.skinsIndex"] = Skins,
             ["SkinsController.skinsBodies"] = Skins,
             ["SkinsController.skinsBack"] = Skins,
             ["SkinsController.skinsFront"] = Skins,
@@ -110,7 +109,6 @@ namespace Player
             ["SkinsController.isKigurumi"] = Skins,
             ["SkinsController.skinsPrices"] = Skins,
             ["SkinsController.priceIsSoft"] = Skins,
-            ["SkinsController.skinPosition"] = Skins,
             ["SkinsController.menuPages"] = (Skins + 1 + 7) / 8,
             ["SkinMenuPage.panels"] = 8,
         };
