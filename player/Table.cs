@@ -97,6 +97,7 @@ namespace Player
             ["ShakeAdditionController.checkIcons"] = 6,
             ["ShakeAdditionController.addIcons"] = 5,   // the "+" between slots
             ["ShakeAdditionController.colors"] = 4,     // the four base colours
+            ["CoinsPool.coinTypeSprites"] = 3,          // coins, gems, hearts (HeartsController flies type 2)
             ["ScenarioContoller.clients"] = 4,          // a restaurant's four chefs, one of them the cook
             ["ScenarioContoller.extraSprites"] = 3,     // the three extras (IngredientPopup.PreparePopupForExtra 0..2)
             // The skins: ids 0..58 (GameControl.CheckUnlocks reaches 58), shown in order, eight

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// One round in the current restaurant: clients come one at a time with an order, the player
@@ -88,7 +87,6 @@ public class Cooking : MonoBehaviour {
     public GameObject game;
     public Pause pause;
     public ShakeAdditionController shakeAddition;
-    public Image clientTimeBar;
 
     public float angryClientPercent = 0.25f;
     public float gameTime = 45f;
@@ -489,7 +487,6 @@ public class Cooking : MonoBehaviour {
     void RefreshHUD() {
         GameControl.instance.gameTimeText.text = string.Empty + Mathf.CeilToInt(Mathf.Max(m_time, 0f));
         GameControl.instance.puntuacionText.text = string.Empty + (m_prizePool + m_prizePoolOnFire);
-        clientTimeBar.fillAmount = m_order.leftClientTime / m_order.totalClientTime;
     }
 
     void Update() {
