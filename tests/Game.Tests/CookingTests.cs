@@ -1,0 +1,227 @@
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Text;
+using System.Text.Json;
+using Xunit;
+
+public class CookingTests
+{
+    // A round's orders are random, so the taps are chosen from what the host prints: the host runs
+    // on its own process and the commands are written while its output is read.
+    sealed class LiveHost
+    {
+        readonly Process m_host;
+        readonly BlockingCollection<string> m_lines = new BlockingCollection<string>();
+        readonly StringBuilder m_output = new StringBuilder();
+
+        public LiveHost(string _data)
+        {
+            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
+            while (!Directory.Exists(Path.Combine(dir.FullName, "player")))
+                dir = dir.Parent;
+            string dll = Directory.GetFiles(Path.Combine(dir.FullName, "player", "bin"), "Player.dll", SearchOption.AllDirectories).First();
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\"")
+            {
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            };
+            info.Environment["GAME_DATA_PATH"] = _data;
+            m_host = Process.Start(info);
+            m_host.OutputDataReceived += (s, e) => { if (e.Data != null) m_lines.Add(e.Data); else m_lines.CompleteAdding(); };
+            m_host.BeginOutputReadLine();
+        }
+
+        public void Send(string _command)
+        {
+            m_host.StandardInput.WriteLine(_command);
+        }
+
+        // Reads on to the next line that starts with _prefix and gives the rest of it.
+        public string ReadTo(string _prefix)
+        {
+            foreach (string line in m_lines.GetConsumingEnumerable())
+            {
+                m_output.AppendLine(line);
+                if (line.StartsWith(_prefix))
+                    return line.Substring(_prefix.Length);
+            }
+            Assert.Fail("no " + _prefix + " in:\n" + m_output);
+            return null;
+        }
+
+        // Taps the steps of the order shown (codes like "i0 i7 i1" or "s0 c0 t0 e1"); gives the
+        // number of steps.
+        public int Serve()
+        {
+            string[] steps = ReadTo("GameControl/sequenceIndicator: ").Split(' ');
+            foreach (string step in steps)
+                Send(Handlers[step[0]] + " " + step.Substring(1));
+            return steps.Length;
+        }
+
+        public string Finish()
+        {
+            m_host.StandardInput.WriteLine("quit");
+            m_host.StandardInput.Close();
+            foreach (string line in m_lines.GetConsumingEnumerable())
+                m_output.AppendLine(line);
+            Assert.True(m_host.WaitForExit(120000), "the host did not stop");
+            return m_output.ToString();
+        }
+    }
+
+    static readonly Dictionary<char, string> Handlers = new Dictionary<char, string> {
+        { 'i', "Cooking.AddIngredient" }, { 'c', "Cooking.AddColor" }, { 's', "Cooking.AddSirup" },
+        { 't', "Cooking.AddTopping" }, { 'e', "Cooking.AddExtra" },
+    };
+
+    static Dictionary<string, JsonElement> Prefs(string _data)
+    {
+        return JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(Path.Combine(_data, "prefs.json")));
+    }
+
+    static int Pref(string _data, string _key)
+    {
+        return Prefs(_data).TryGetValue(_key, out JsonElement value) ? value.GetInt32() : 0;
+    }
+
+    // The output of one command, up to the next command's echo.
+    static string Of(string _output, string _command)
+    {
+        string after = Host.After(_output, _command);
+        int next = after.IndexOf("\n> ");
+        return next < 0 ? after : after.Substring(0, next);
+    }
+
+    static string Shown(string _output, string _path)
+    {
+        int at = _output.LastIndexOf(_path + ": ");
+        Assert.True(at >= 0, "no " + _path + " in:\n" + _output);
+        int end = _output.IndexOf('\n', at);
+        return _output.Substring(at + _path.Length + 2, end - at - _path.Length - 2).Trim();
+    }
+
+    // One order served, then the round runs out: the receipt, the saved coins and records, the
+    // quests, the XP screen (its double-XP video has no ad here and changes nothing).
+    [Fact]
+    public void PlayingARoundToItsEnd()
+    {
+        string data = Host.NewDataFolder();
+        LiveHost host = new LiveHost(data);
+        host.Send("GameControl.PlayButton");
+        int steps = host.Serve();
+        host.Send("wait 60");
+        host.Send("GameOverUI.Back");
+        host.Send("wait 8");
+        host.Send("ClienchefsGameOverController.Video");
+        string output = host.Finish();
+
+        string receipt = Of(output, "wait 60");
+        Assert.Equal(steps.ToString(), Shown(receipt, "GameOverUI/ordersServed"));
+        Assert.Equal("0", Shown(receipt, "GameOverUI/ordersMissed"));
+        int coins = int.Parse(Shown(receipt, "GameOverUI/coinsWonNormal")) + int.Parse(Shown(receipt, "GameOverUI/coinsWonOnFire"));
+        Assert.True(coins > 0);
+        Assert.Equal(coins, Pref(data, "coins"));
+        Assert.Equal(coins, Pref(data, "record"));
+        Assert.Equal(1, Pref(data, "ordersCompleted"));
+        // The hard daily quest (orders, tips or rounds played) moves with any served order.
+        Assert.True(Pref(data, "activeQuests2progress") > 0);
+
+        Assert.Contains("ClienchefsGameOverController: on", Of(output, "GameOverUI.Back"));
+        Assert.Equal("Level 1", Shown(Of(output, "GameOverUI.Back"), "ClienchefsGameOverController/levelBarText"));
+        Assert.Equal(Pref(data, "ordersCompleted"), Pref(data, "zonesActualXP_0"));
+    }
+
+    // Pause stops the round's time and Back starts it again; Quit leaves to the menu (where Escape
+    // opens the exit popup) with nothing paid, and the next round's time runs.
+    [Fact]
+    public void LeavingARound()
+    {
+        string data = Host.NewDataFolder();
+        string output = Host.RunIn(data, "GameControl.PlayButton", "wait 2", "Pause.PauseButton", "wait 3", "Pause.Back",
+            "wait 1", "Pause.PauseButton", "Pause.Quit", "key Escape", "GameControl.PlayButton", "wait 2", "quit");
+
+        Assert.DoesNotContain("gameTimeText", Of(output, "wait 3"));
+        Assert.Contains("GameControl/gameTimeText:", Of(output, "wait 1"));
+        Assert.Contains("Cooking/game: off", Of(output, "Pause.Quit"));
+        Assert.Contains("exitPopup(Clone): on", Of(output, "key Escape"));
+        Assert.DoesNotContain("GameOverUI/", output);
+        Assert.Equal(0, Pref(data, "coins"));
+        Assert.Contains("GameControl/gameTimeText:", Of(output, "wait 2"));
+    }
+
+    // A wrong tap is a fail and places nothing; a served order pays 5 coins plus one a step, plus
+    // the tips upgrade's percent; a client left alone leaves angry, unserved.
+    [Fact]
+    public void OrdersCompletionAndFails()
+    {
+        string data = Host.NewDataFolder();
+        Host.Seed(data, new Dictionary<string, object> { { "tipsUpgradeLvl", 15 } }); // +100 %
+        LiveHost host = new LiveHost(data);
+        host.Send("GameControl.PlayButton");
+        host.Send("Cooking.AddTopping 2"); // no order asks for it
+        int steps = host.Serve();
+        host.Send("wait 60");
+        string receipt = Of(host.Finish(), "wait 60");
+
+        Assert.Equal("1", Shown(receipt, "GameOverUI/ordersMissed"));
+        Assert.Equal(steps.ToString(), Shown(receipt, "GameOverUI/ordersServed"));
+        Assert.Equal("+" + (5 + steps) * 2, Shown(receipt, "GameOverUI/coinsWonNormal"));
+        Assert.Equal("1", Shown(receipt, "GameOverUI/matchTime"));            // happy clients
+        Assert.NotEqual("0", Shown(receipt, "GameOverUI/recordTime"));        // angry clients
+        Assert.Equal(1, Pref(data, "ordersCompleted"));
+    }
+
+    // Each served client is one XP of the restaurant; a level gained unlocks the level's
+    // ingredient or shake, or pays its coins or gems when there is none or it is owned; past the
+    // last level no more levels come.
+    [Fact]
+    public void ManageXPLevelsAndRewards()
+    {
+        string Round(string _data)
+        {
+            LiveHost host = new LiveHost(_data);
+            host.Send("GameControl.PlayButton");
+            host.Serve();
+            host.Send("wait 60");
+            host.Send("GameOverUI.Back");
+            host.Send("wait 8");
+            return Host.After(host.Finish(), "GameOverUI.Back");
+        }
+
+        // Level 1 unlocks the tomato.
+        string data = Host.NewDataFolder();
+        Host.Seed(data, new Dictionary<string, object> { { "zonesActualXP_0", 9 } });
+        Assert.Contains("IngredientPopup/itemName: tomato", Round(data));
+        Assert.Equal(1, Pref(data, "zonesLevel_0"));
+        Assert.Equal(0, Pref(data, "zonesActualXP_0"));
+        Assert.Equal(1, Pref(data, "unlockedZoneIngredients_0_0"));
+
+        // The tomato already owned: the level's 50 coins instead.
+        data = Host.NewDataFolder();
+        Host.Seed(data, new Dictionary<string, object> { { "zonesActualXP_0", 9 }, { "unlockedZoneIngredients_0_0", 1 } });
+        Assert.Contains("CoinsPopup/qtyText: +50", Round(data));
+        Assert.Equal(1, Pref(data, "zonesLevel_0"));
+
+        // Level 3 unlocks the orange shake (shake slot 1).
+        data = Host.NewDataFolder();
+        Host.Seed(data, new Dictionary<string, object> { { "zonesLevel_0", 2 }, { "zonesActualXP_0", 29 } });
+        Assert.Contains("IngredientPopup/itemName: orange", Round(data));
+        Assert.Equal(1, Pref(data, "unlockedShakeState_1"));
+
+        // Level 11 pays 3 gems.
+        data = Host.NewDataFolder();
+        Host.Seed(data, new Dictionary<string, object> { { "zonesLevel_0", 10 }, { "zonesActualXP_0", 99 } });
+        Assert.Contains("CoinsPopup/qtyText: +3", Round(data));
+        Assert.Equal(3, Pref(data, "hardCoins"));
+
+        // The last level reached: the XP adds up, the level stays.
+        data = Host.NewDataFolder();
+        Host.Seed(data, new Dictionary<string, object> { { "zonesLevel_0", 25 }, { "zonesActualXP_0", 500 } });
+        string output = Round(data);
+        Assert.DoesNotContain("Popup", output);
+        Assert.Equal(25, Pref(data, "zonesLevel_0"));
+        Assert.Equal(501, Pref(data, "zonesActualXP_0"));
+    }
+}
