@@ -116,7 +116,6 @@ namespace Player
             ["SkinsController.priceIsSoft"] = Skins,
             ["SkinsController.menuPages"] = (Skins + 1 + 7) / 8,
             ["SkinMenuPage.panels"] = 8,
-            ["CoinsPool.coinTypeSprites"] = 2,          // CoinsController.StartAnim: type 0 coins, 1 gems
         };
 
         public const int Skins = 59;
