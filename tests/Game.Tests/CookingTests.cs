@@ -16,11 +16,7 @@ public class CookingTests
 
         public LiveHost(string _data)
         {
-            DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
-            while (!Directory.Exists(Path.Combine(dir.FullName, "player")))
-                dir = dir.Parent;
-            string dll = Directory.GetFiles(Path.Combine(dir.FullName, "player", "bin"), "Player.dll", SearchOption.AllDirectories).First();
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\"")
+            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Host.Dll() + "\"")
             {
                 RedirectStandardInput = true,
                 RedirectStandardOutput = true,
@@ -76,14 +72,9 @@ public class CookingTests
         { 't', "Cooking.AddTopping" }, { 'e', "Cooking.AddExtra" },
     };
 
-    static Dictionary<string, JsonElement> Prefs(string _data)
+        static int Pref(string _data, string _key)
     {
-        return JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(Path.Combine(_data, "prefs.json")));
-    }
-
-    static int Pref(string _data, string _key)
-    {
-        return Prefs(_data).TryGetValue(_key, out JsonElement value) ? value.GetInt32() : 0;
+        return Host.Prefs(_data).TryGetValue(_key, out JsonElement value) ? value.GetInt32() : 0;
     }
 
     // The output of one command, up to the next command's echo.

@@ -1,4 +1,5 @@
 using System.Diagnostics;
+using System.Text.Json;
 using Xunit;
 
 // Runs the host (player/) as its own process on a saved-data folder, with commands on its input,
@@ -12,7 +13,7 @@ public static class Host
         return path;
     }
 
-    static string Dll()
+    public static string Dll()
     {
         DirectoryInfo dir = new DirectoryInfo(AppContext.BaseDirectory);
         while (dir != null && !Directory.Exists(Path.Combine(dir.FullName, "player")))
@@ -67,5 +68,56 @@ public static class Host
         int at = _output.LastIndexOf("> " + _command);
         Assert.True(at >= 0, "no echo of " + _command + " in:\n" + _output);
         return _output.Substring(at);
+    }
+
+    // What the host printed for one command only (up to the next echo).
+    public static string Only(string _output, string _command)
+    {
+        string after = After(_output, _command);
+        int next = after.IndexOf("\n> ");
+        return next < 0 ? after : after.Substring(0, next);
+    }
+
+    public static Dictionary<string, JsonElement> Prefs(string _dataPath)
+    {
+        return JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(Path.Combine(_dataPath, "prefs.json")));
+    }
+
+    // A saved int (the SecurePlayerPrefs stand-in keeps longs as strings); 0 when it was never set.
+    public static int Saved(string _dataPath, string _key)
+    {
+        JsonElement v;
+        if (!Prefs(_dataPath).TryGetValue(_key, out v))
+            return 0;
+        return v.ValueKind == JsonValueKind.String ? int.Parse(v.GetString()) : v.GetInt32();
+    }
+
+    // Start of this 12-hour quest window (or of one _hoursBack before it) and of today, in seconds,
+    // as QuestController counts them.
+    public static long Window(int _hoursBack = 0)
+    {
+        DateTime now = DateTime.Now;
+        return (long)(now.Date.AddHours(now.Hour >= 12 ? 12 : 0).AddHours(-_hoursBack) - new DateTime(1970, 1, 1)).TotalSeconds;
+    }
+
+    public static long Today()
+    {
+        return (long)(DateTime.Now.Date - new DateTime(1970, 1, 1)).TotalSeconds;
+    }
+
+    // A saved-data folder of a returning player in this quest window who has seen today's monthly
+    // event, with _more on top.
+    public static string ReturningPlayer(Dictionary<string, object> _more)
+    {
+        Dictionary<string, object> seed = new Dictionary<string, object>
+        {
+            { "ordersCompleted", 1 }, { "lastSessionDaySpecialEvent", (Today() / 86400).ToString() },
+            { "startTime", Window().ToString() }, { "start24HTime", Today().ToString() },
+        };
+        foreach (KeyValuePair<string, object> value in _more)
+            seed[value.Key] = value.Value;
+        string data = NewDataFolder();
+        Seed(data, seed);
+        return data;
     }
 }

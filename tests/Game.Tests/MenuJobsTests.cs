@@ -7,12 +7,6 @@ using Xunit;
 // Issue 8, jobs 2, 3, 7, 14 and 16 (job 1 is HostTests' start), each through the host.
 public class MenuJobsTests
 {
-    static int Saved(string _data, string _key)
-    {
-        using (JsonDocument prefs = JsonDocument.Parse(File.ReadAllText(Path.Combine(_data, "prefs.json"))))
-            return prefs.RootElement.TryGetProperty(_key, out JsonElement value) ? value.GetInt32() : 0;
-    }
-
     // Job 2: a tap on the chef left of the centre steps back from the first restaurant round to the
     // last; two swipes pass the first and rest on the second. Only where the carousel rests for its
     // delay is loaded and saved, and the next start opens there (its price, 15 gems).
@@ -28,7 +22,7 @@ public class MenuJobsTests
         string swipes = output.Substring(output.IndexOf("> drag"));
         Assert.DoesNotContain("scenarios[0](Clone): on", swipes);
         Assert.Contains("scenarios[1](Clone): on", swipes);
-        Assert.Equal(1, Saved(data, "actualScenaario"));
+        Assert.Equal(1, Host.Saved(data, "actualScenaario"));
         Assert.Contains("MainMenuController/unlockButtonText: 15", Host.RunIn(data, "quit"));
     }
 
@@ -46,9 +40,9 @@ public class MenuJobsTests
         string bought = output.Substring(output.IndexOf("> GameControl.PlayButton"));
         Assert.Contains("GameControl/coinsController/hardCoinsText: 5", bought.Substring(0, bought.IndexOf("> drag")));
         Assert.Contains("StoreController: on", Host.After(output, "GameControl.PlayButton"));
-        Assert.Equal(1, Saved(data, "unlockedCharacters_1"));
-        Assert.Equal(0, Saved(data, "unlockedCharacters_2"));
-        Assert.Equal(5, Saved(data, "hardCoins"));
+        Assert.Equal(1, Host.Saved(data, "unlockedCharacters_1"));
+        Assert.Equal(0, Host.Saved(data, "unlockedCharacters_2"));
+        Assert.Equal(5, Host.Saved(data, "hardCoins"));
     }
 
     // Job 7: the first restaurant's second chef (unlocked, saved state 1) is chosen on its card and
@@ -63,7 +57,7 @@ public class MenuJobsTests
 
         Assert.Contains("MainMenuController/chefsContainer/Chef 2(Clone): on", Host.After(output, "ChefsUI[1].Click"));
         Assert.Contains("GameControl/popupCanvas/ChefPopup/progress: 0/300", Host.After(output, "ChefsUI[2].Click"));
-        Assert.Equal(1, Saved(data, "chefsEquipped_0"));
+        Assert.Equal(1, Host.Saved(data, "chefsEquipped_0"));
     }
 
     // Job 14: no remote-config provider is set up, so the server values shown are their defaults:

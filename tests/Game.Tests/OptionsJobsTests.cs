@@ -5,12 +5,7 @@ using Xunit;
 
 public class OptionsJobsTests
 {
-    static Dictionary<string, JsonElement> Prefs(string _data)
-    {
-        return JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(Path.Combine(_data, "prefs.json")));
-    }
-
-    static string[] TenClicks(params string[] _then)
+        static string[] TenClicks(params string[] _then)
     {
         List<string> commands = new List<string> { "GameControl.OptionsMenu" };
         for (int i = 0; i < 10; i++)
@@ -30,7 +25,7 @@ public class OptionsJobsTests
         string output = Host.RunIn(data, "GameControl.OptionsMenu", "OptionsPanel.ToggleSFXVolume", "OptionsPanel.ToggleMusicVolume",
             "OptionsPanel.ToggleNotifications", "OptionsPanel.ToggleColorblindness", "OptionsPanel.LerpToPreviousLanguage", "OptionsPanel.Close", "quit");
 
-        Dictionary<string, JsonElement> prefs = Prefs(data);
+        Dictionary<string, JsonElement> prefs = Host.Prefs(data);
         Assert.Equal(0, prefs["options_sfx"].GetInt32());
         Assert.Equal(0, prefs["options_music"].GetInt32());
         Assert.Equal(0, prefs["options_notifications"].GetInt32());
@@ -52,7 +47,7 @@ public class OptionsJobsTests
             "OptionsPanel.LikeWeb", "focus false", "focus true", "quit");
 
         Assert.Contains("OpenURL: https://www.instagram.com/", Host.After(output, "OptionsPanel.LikeInstagram"));
-        Dictionary<string, JsonElement> prefs = Prefs(data);
+        Dictionary<string, JsonElement> prefs = Host.Prefs(data);
         Assert.Equal(1, prefs["skinsUnlocked_55"].GetInt32());
         Assert.Equal(1, prefs["skinsUnlocked_57"].GetInt32());
         Assert.Equal(1, prefs["skinsUnlocked_58"].GetInt32());
@@ -70,7 +65,7 @@ public class OptionsJobsTests
 
         Assert.Contains("OptionsPanel: off", Host.After(output, "focus true"));
         Assert.Contains("RateUsPoupup: off", Host.After(output, "focus true"));
-        Dictionary<string, JsonElement> prefs = Prefs(data);
+        Dictionary<string, JsonElement> prefs = Host.Prefs(data);
         Assert.Equal(42, prefs["skinsEquipped_0"].GetInt32());
         Assert.Equal(0, prefs["showRateUs"].GetInt32());
     }
@@ -87,7 +82,7 @@ public class OptionsJobsTests
 
         Assert.Contains("gameAnalyticsPrefab(Clone): on", Host.After(output, "Belnoren.Legal.HitConsent"));
         Assert.Contains("gameAnalyticsPrefab(Clone): off", Host.After(output, "Belnoren.Legal.HitMinor"));
-        Dictionary<string, JsonElement> prefs = Prefs(data);
+        Dictionary<string, JsonElement> prefs = Host.Prefs(data);
         Assert.Equal("Y", prefs["legal_text"].GetString());
         Assert.Equal(1, prefs["legal_minor"].GetInt32());
         Assert.Equal(1, prefs["legal_asked"].GetInt32());
@@ -105,7 +100,7 @@ public class OptionsJobsTests
 
         Assert.Contains("gui: +", output);
         Assert.Contains("gui: KITCHEN", Host.After(output, "gui \"+\""));
-        Assert.Equal(1, Prefs(data)["belnoren_debugmenu_active"].GetInt32());
+        Assert.Equal(1, Host.Prefs(data)["belnoren_debugmenu_active"].GetInt32());
     }
 
     // Job 18: the Testling panel behind the ten taps, the shared records, the console of the log,
@@ -146,7 +141,7 @@ public class OptionsJobsTests
         Assert.Contains("gui: KITCHEN", Host.After(output, "gui \"+\""));
         Assert.DoesNotContain("gui: DATA", Host.After(output, "gui \"+\""));
         Assert.DoesNotContain("gameAnalyticsPrefab(Clone): off", Host.After(output, "Belnoren.Legal.HitMinor"));
-        Dictionary<string, JsonElement> prefs = Prefs(data);
+        Dictionary<string, JsonElement> prefs = Host.Prefs(data);
         Assert.Equal(1, prefs["skinsUnlocked_42"].GetInt32());
         Assert.Equal(1, prefs["newSkinsUnlocked_42"].GetInt32());
         Assert.False(prefs.ContainsKey("skinsEquipped_0") && prefs["skinsEquipped_0"].GetInt32() == 42);

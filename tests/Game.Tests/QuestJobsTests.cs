@@ -11,25 +11,13 @@ using Xunit;
 // then the rules they rest on: the quest window's reset and reroll price, the menu's badges.
 public class QuestJobsTests
 {
-    // Start of this 12-hour quest window and of today, as QuestController.StartTimeInSeconds counts them.
-    static long Window(int _hoursBack = 0)
-    {
-        DateTime now = DateTime.Now;
-        return (long)(now.Date.AddHours(now.Hour >= 12 ? 12 : 0).AddHours(-_hoursBack) - new DateTime(1970, 1, 1)).TotalSeconds;
-    }
-
-    static long Today()
-    {
-        return (long)(DateTime.Now.Date - new DateTime(1970, 1, 1)).TotalSeconds;
-    }
-
     // A returning player in this quest window (burgers 15, blue shakes 10, 3 shifts), the event seen today.
     static Dictionary<string, object> Player(params (string key, object value)[] _more)
     {
         Dictionary<string, object> seed = new Dictionary<string, object>
         {
-            { "ordersCompleted", 1 }, { "lastSessionDaySpecialEvent", (Today() / 86400).ToString() },
-            { "startTime", Window().ToString() }, { "start24HTime", Today().ToString() },
+            { "ordersCompleted", 1 }, { "lastSessionDaySpecialEvent", (Host.Today() / 86400).ToString() },
+            { "startTime", Host.Window().ToString() }, { "start24HTime", Host.Today().ToString() },
             { "activeQuests0index", 0 }, { "activeQuests0readyToChange", 0 },
             { "activeQuests1index", 0 }, { "activeQuests1readyToChange", 0 }, { "activeQuests1extraInfo", 2 },
             { "activeQuests2index", 2 }, { "activeQuests2readyToChange", 0 },
@@ -44,25 +32,6 @@ public class QuestJobsTests
         string data = Host.NewDataFolder();
         Host.Seed(data, _seed);
         return data;
-    }
-
-    static int Saved(string _data, string _key)
-    {
-        using (JsonDocument prefs = JsonDocument.Parse(File.ReadAllText(Path.Combine(_data, "prefs.json"))))
-        {
-            JsonElement v;
-            if (!prefs.RootElement.TryGetProperty(_key, out v))
-                return 0;
-            return v.ValueKind == JsonValueKind.String ? int.Parse(v.GetString()) : v.GetInt32();
-        }
-    }
-
-    // What the host printed for one command only (up to the next echo).
-    static string Only(string _output, string _command)
-    {
-        string after = Host.After(_output, _command);
-        int next = after.IndexOf("\n> ");
-        return next < 0 ? after : after.Substring(0, next);
     }
 
     // ---- the jobs ----
@@ -80,19 +49,19 @@ public class QuestJobsTests
             "QuestController.VideoResestQuestsButton", "QuestController.HardCoinsResetQuestsButton", "quit");
 
         Assert.DoesNotContain("error:", output);
-        Assert.Contains("CoinsPopup/qtyText: +100", Only(output, "QuestController.MissionButton 2"));
-        Assert.Contains("QuestController/claimButton: on", Only(output, "QuestController.MissionButton 2"));
-        Assert.Contains("QuestController/resetPanel: on", Only(output, "wait 4"));
-        Assert.Contains("popupTitle: New outfit!", Only(output, "wait 4"));
+        Assert.Contains("CoinsPopup/qtyText: +100", Host.Only(output, "QuestController.MissionButton 2"));
+        Assert.Contains("QuestController/claimButton: on", Host.Only(output, "QuestController.MissionButton 2"));
+        Assert.Contains("QuestController/resetPanel: on", Host.Only(output, "wait 4"));
+        Assert.Contains("popupTitle: New outfit!", Host.Only(output, "wait 4"));
         // No ad is ready: the video reroll does nothing and is not offered.
-        Assert.DoesNotContain("missionPanels", Only(output, "QuestController.VideoResestQuestsButton"));
-        Assert.Contains("QuestController/questsPanel: on", Only(output, "QuestController.HardCoinsResetQuestsButton"));
-        Assert.Equal(225, Saved(data, "coins"));
-        Assert.Equal(1, Saved(data, "claimedChests"));
-        Assert.Equal(1, Enumerable.Range(0, 59).Count(i => Saved(data, "skinsUnlocked_" + i) == 1));
-        Assert.Equal(1, Saved(data, "timesQuestsRestarted"));
-        Assert.Equal(0, Saved(data, "hardCoins"));
-        Assert.All(new[] { 0, 1, 2 }, i => Assert.Equal(0, Saved(data, "activeQuests" + i + "claimed") + Saved(data, "activeQuests" + i + "progress")));
+        Assert.DoesNotContain("missionPanels", Host.Only(output, "QuestController.VideoResestQuestsButton"));
+        Assert.Contains("QuestController/questsPanel: on", Host.Only(output, "QuestController.HardCoinsResetQuestsButton"));
+        Assert.Equal(225, Host.Saved(data, "coins"));
+        Assert.Equal(1, Host.Saved(data, "claimedChests"));
+        Assert.Equal(1, Enumerable.Range(0, 59).Count(i => Host.Saved(data, "skinsUnlocked_" + i) == 1));
+        Assert.Equal(1, Host.Saved(data, "timesQuestsRestarted"));
+        Assert.Equal(0, Host.Saved(data, "hardCoins"));
+        Assert.All(new[] { 0, 1, 2 }, i => Assert.Equal(0, Host.Saved(data, "activeQuests" + i + "claimed") + Host.Saved(data, "activeQuests" + i + "progress")));
     }
 
     [Fact]
@@ -106,11 +75,11 @@ public class QuestJobsTests
             "AchievementPanel[0].Button", "AchievementPanel[1].Button", "wait 2", "quit");
 
         Assert.Contains("achievementPanels[0]/progressionText: 60/500", Host.After(output, "GameControl.Achievements"));
-        Assert.DoesNotContain("progressionText", Only(output, "AchievementPanel[0].Button"));
-        Assert.Contains("coinsController/hardCoinsText: 4", Only(output, "wait 2"));
-        Assert.Equal(4, Saved(data, "hardCoins"));
-        Assert.Equal(1, Saved(data, "achievementsachievement_1claimedStatus"));
-        Assert.Equal(2, Saved(data, "achievementsachievement_28claimedStatus"));
+        Assert.DoesNotContain("progressionText", Host.Only(output, "AchievementPanel[0].Button"));
+        Assert.Contains("coinsController/hardCoinsText: 4", Host.Only(output, "wait 2"));
+        Assert.Equal(4, Host.Saved(data, "hardCoins"));
+        Assert.Equal(1, Host.Saved(data, "achievementsachievement_1claimedStatus"));
+        Assert.Equal(2, Host.Saved(data, "achievementsachievement_28claimedStatus"));
     }
 
     [Fact]
@@ -123,14 +92,14 @@ public class QuestJobsTests
             "SkinPanel[0].Button", "SkinsPopupController.Next", "SkinsPopupController.Next", "SkinsPopupController.Prev",
             "SkinsPopupController.Button", "quit");
 
-        Assert.Contains("GameControl/popupCanvas: on", Only(output, "SkinPanel[0].Button"));
-        Assert.Contains("GameControl/popupCanvas: off", Only(output, "SkinsPopupController.Button"));
-        Assert.Equal(0, Saved(data, "newSkinsUnlocked_9"));
+        Assert.Contains("GameControl/popupCanvas: on", Host.Only(output, "SkinPanel[0].Button"));
+        Assert.Contains("GameControl/popupCanvas: off", Host.Only(output, "SkinsPopupController.Button"));
+        Assert.Equal(0, Host.Saved(data, "newSkinsUnlocked_9"));
         // Next skips the owned skin 1 to 2, then 3; Prev goes back to 2, which the button buys and puts on.
-        Assert.Equal(1, Saved(data, "skinsUnlocked_2"));
-        Assert.Equal(0, Saved(data, "skinsUnlocked_0") + Saved(data, "skinsUnlocked_3"));
-        Assert.Equal(2, Saved(data, "skinsEquipped_0"));
-        Assert.Equal(10, Saved(data, "hardCoins"));
+        Assert.Equal(1, Host.Saved(data, "skinsUnlocked_2"));
+        Assert.Equal(0, Host.Saved(data, "skinsUnlocked_0") + Host.Saved(data, "skinsUnlocked_3"));
+        Assert.Equal(2, Host.Saved(data, "skinsEquipped_0"));
+        Assert.Equal(10, Host.Saved(data, "hardCoins"));
     }
 
     [Fact]
@@ -140,20 +109,20 @@ public class QuestJobsTests
         string data = Seeded(Player(("lastSessionDaySpecialEvent", "0")));
         string output = Host.RunIn(data, "SpecialEventController.Collect", "CoinsPopup.Close", "quit");
         Assert.Contains("SpecialEventController/panels[0]/bottomText: 100", output);
-        Assert.Contains("SpecialEventController: off", Only(output, "SpecialEventController.Collect"));
-        Assert.Equal(100, Saved(data, "coins"));
-        Assert.Equal(1, Saved(data, "specialEventProgression"));
+        Assert.Contains("SpecialEventController: off", Host.Only(output, "SpecialEventController.Collect"));
+        Assert.Equal(100, Host.Saved(data, "coins"));
+        Assert.Equal(1, Host.Saved(data, "specialEventProgression"));
 
         // The next day: collect all pays the four prizes one popup after another, then the month's hat.
         Host.Seed(data, new Dictionary<string, object> { { "lastSessionDaySpecialEvent", "0" } });
         output = Host.RunIn(data, "SpecialEventController.SecondPanel", "SpecialEventController.CollectAll",
             "CoinsPopup.Close", "CoinsPopup.Close", "CoinsPopup.Close", "CoinsPopup.Close", "quit");
         Assert.Contains("CoinsPopup/qtyText: +500", Host.After(output, "SpecialEventController.CollectAll"));
-        Assert.Contains("popupTitle: New outfit!", Only(output, "CoinsPopup.Close"));
-        Assert.Equal(950, Saved(data, "coins"));
-        Assert.Equal(3, Saved(data, "hardCoins"));
-        Assert.Equal(1, Saved(data, "skinsUnlocked_" + SpecialEventController.monthToSkinId[DateTime.Today.Month - 1]));
-        Assert.Equal(4, Saved(data, "specialEventProgression"));
+        Assert.Contains("popupTitle: New outfit!", Host.Only(output, "CoinsPopup.Close"));
+        Assert.Equal(950, Host.Saved(data, "coins"));
+        Assert.Equal(3, Host.Saved(data, "hardCoins"));
+        Assert.Equal(1, Host.Saved(data, "skinsUnlocked_" + SpecialEventController.monthToSkinId[DateTime.Today.Month - 1]));
+        Assert.Equal(4, Host.Saved(data, "specialEventProgression"));
     }
 
     // ---- the quest window ----
@@ -165,17 +134,17 @@ public class QuestJobsTests
     [InlineData(-36)]
     public void QuestWindowResetRenewsQuestsAndReroll(int _hoursBack)
     {
-        string data = Seeded(Player(("startTime", Window(_hoursBack).ToString()),
+        string data = Seeded(Player(("startTime", Host.Window(_hoursBack).ToString()),
             ("activeQuests0progress", 15), ("activeQuests0claimed", 1), ("chestClaimed", 1),
             ("questsRestartCycle", 2), ("questsVideoRestartAvailable", 0)));
 
         Host.RunIn(data, "wait 1", "quit");
 
-        Assert.Equal(Window(), Saved(data, "startTime"));
-        Assert.Equal(0, Saved(data, "activeQuests0claimed") + Saved(data, "activeQuests0progress"));
-        Assert.Equal(0, Saved(data, "chestClaimed"));
-        Assert.Equal(0, Saved(data, "questsRestartCycle"));
-        Assert.Equal(1, Saved(data, "questsVideoRestartAvailable"));
+        Assert.Equal(Host.Window(), Host.Saved(data, "startTime"));
+        Assert.Equal(0, Host.Saved(data, "activeQuests0claimed") + Host.Saved(data, "activeQuests0progress"));
+        Assert.Equal(0, Host.Saved(data, "chestClaimed"));
+        Assert.Equal(0, Host.Saved(data, "questsRestartCycle"));
+        Assert.Equal(1, Host.Saved(data, "questsVideoRestartAvailable"));
     }
 
     // After the first free reroll each costs (cycle + 1) x 10 gems, raises the cycle and spends the
@@ -188,17 +157,17 @@ public class QuestJobsTests
 
         string output = Host.RunIn(data, "QuestController.HardCoinsResetQuestsButton", "quit");
         Assert.Contains("QuestController/resetQuestsPrice: 20", output);
-        Assert.Equal(15, Saved(data, "hardCoins"));
-        Assert.Equal(2, Saved(data, "questsRestartCycle"));
-        Assert.Equal(0, Saved(data, "questsVideoRestartAvailable"));
+        Assert.Equal(15, Host.Saved(data, "hardCoins"));
+        Assert.Equal(2, Host.Saved(data, "questsRestartCycle"));
+        Assert.Equal(0, Host.Saved(data, "questsVideoRestartAvailable"));
 
         // All claimed again in the same window: 30 gems now, 15 held.
         Host.Seed(data, allClaimed.ToDictionary(v => v.Item1, v => v.Item2));
         output = Host.RunIn(data, "QuestController.HardCoinsResetQuestsButton", "quit");
         Assert.Contains("QuestController/resetQuestsPrice: 30", output);
-        Assert.Contains("StoreController: on", Only(output, "QuestController.HardCoinsResetQuestsButton"));
-        Assert.Equal(15, Saved(data, "hardCoins"));
-        Assert.Equal(2, Saved(data, "timesQuestsRestarted"));
+        Assert.Contains("StoreController: on", Host.Only(output, "QuestController.HardCoinsResetQuestsButton"));
+        Assert.Equal(15, Host.Saved(data, "hardCoins"));
+        Assert.Equal(2, Host.Saved(data, "timesQuestsRestarted"));
     }
 
     // A round's end adds to the open quests; a claimed one keeps its state.
@@ -210,9 +179,9 @@ public class QuestJobsTests
         string output = Host.RunIn(data, "GameControl.PlayButton", "wait 50", "quit");
 
         Assert.Contains("QuestController/missionPanels[2]/progressionText: 2 / 3", Host.After(output, "wait 50"));
-        Assert.Equal(2, Saved(data, "activeQuests2progress"));
-        Assert.Equal(15, Saved(data, "activeQuests0progress"));
-        Assert.Equal(1, Saved(data, "activeQuests0claimed"));
+        Assert.Equal(2, Host.Saved(data, "activeQuests2progress"));
+        Assert.Equal(15, Host.Saved(data, "activeQuests0progress"));
+        Assert.Equal(1, Host.Saved(data, "activeQuests0claimed"));
     }
 }
 

@@ -11,62 +11,18 @@ using Xunit;
 // the store's daily offers, the upgrade and store badges.
 public class StoreJobsTests
 {
-    static long Window()
-    {
-        DateTime now = DateTime.Now;
-        return (long)(now.Date.AddHours(now.Hour >= 12 ? 12 : 0) - new DateTime(1970, 1, 1)).TotalSeconds;
-    }
-
-    static long Today()
-    {
-        return (long)(DateTime.Now.Date - new DateTime(1970, 1, 1)).TotalSeconds;
-    }
-
-    // A returning player in this quest window who has seen today's monthly event.
-    static string Player(Dictionary<string, object> _more)
-    {
-        Dictionary<string, object> seed = new Dictionary<string, object>
-        {
-            { "ordersCompleted", 1 }, { "lastSessionDaySpecialEvent", (Today() / 86400).ToString() },
-            { "startTime", Window().ToString() }, { "start24HTime", Today().ToString() },
-        };
-        foreach (KeyValuePair<string, object> value in _more)
-            seed[value.Key] = value.Value;
-        string data = Host.NewDataFolder();
-        Host.Seed(data, seed);
-        return data;
-    }
-
-    static int Saved(string _data, string _key)
-    {
-        using (JsonDocument prefs = JsonDocument.Parse(File.ReadAllText(Path.Combine(_data, "prefs.json"))))
-        {
-            JsonElement v;
-            if (!prefs.RootElement.TryGetProperty(_key, out v))
-                return 0;
-            return v.ValueKind == JsonValueKind.String ? int.Parse(v.GetString()) : v.GetInt32();
-        }
-    }
-
-    static string Only(string _output, string _command)
-    {
-        string after = Host.After(_output, _command);
-        int next = after.IndexOf("\n> ");
-        return next < 0 ? after : after.Substring(0, next);
-    }
-
     // Job 4: the skins tab turns to the page of the new skin 20 (page 2); leaving it for another
     // tab clears that page's marks only (skin 30 is on page 3).
     [Fact]
     public void Job4_TabsClearTheNewMarksOfTheSkinsPageLeft()
     {
-        string data = Player(new Dictionary<string, object> { { "skinsUnlocked_20", 1 }, { "newSkinsUnlocked_20", 1 }, { "skinsUnlocked_30", 1 }, { "newSkinsUnlocked_30", 1 } });
+        string data = Host.ReturningPlayer(new Dictionary<string, object> { { "skinsUnlocked_20", 1 }, { "newSkinsUnlocked_20", 1 }, { "skinsUnlocked_30", 1 }, { "newSkinsUnlocked_30", 1 } });
 
         string output = Host.RunIn(data, "GameControl.Skins", "GameControl.Upgrades", "GameControl.Quests", "GameControl.Achievements", "GameControl.Chefs", "quit");
 
         Assert.DoesNotContain("error:", output);
-        Assert.Equal(0, Saved(data, "newSkinsUnlocked_20"));
-        Assert.Equal(1, Saved(data, "newSkinsUnlocked_30"));
+        Assert.Equal(0, Host.Saved(data, "newSkinsUnlocked_20"));
+        Assert.Equal(1, Host.Saved(data, "newSkinsUnlocked_30"));
     }
 
     // Job 9: a new day rerolls pack B away from yesterday's (75 coins); no ad is ready for PackA
@@ -74,40 +30,40 @@ public class StoreJobsTests
     [Fact]
     public void Job9_StoreDailyOffersPacksSkinAndClose()
     {
-        string data = Player(new Dictionary<string, object> { { "coins", 10 }, { "lastSessionDay", "20000" }, { "packBselected", 1 } });
+        string data = Host.ReturningPlayer(new Dictionary<string, object> { { "coins", 10 }, { "lastSessionDay", "20000" }, { "packBselected", 1 } });
 
         string output = Host.RunIn(data, "GameControl.Store", "StoreController.PackA", "wait 1", "StoreController.packcoins", "wait 1",
             "StoreController.PackB", "wait 2", "StoreController.SkinButton", "StoreController.Close", "quit");
 
-        int pack = Saved(data, "packBselected");
+        int pack = Host.Saved(data, "packBselected");
         int qty = new[] { 50, 75, 100 }[pack];
         Assert.NotEqual(1, pack);
-        Assert.Equal(Today() / 86400, Saved(data, "lastSessionDay"));
-        Assert.Contains("StoreController/freePackBCoins: " + qty + " coins", Only(output, "GameControl.Store"));
-        Assert.Contains("StoreController/noAdtext: on", Only(output, "StoreController.PackA"));
-        Assert.Contains("StoreController/noAdtext: on", Only(output, "StoreController.packcoins"));
-        Assert.Contains("StoreController/coinsController/coinsText: " + (10 + qty), Only(output, "wait 2"));
-        Assert.Contains("SkinsPopupController/priceText: 20", Only(output, "StoreController.SkinButton"));
-        Assert.Contains("StoreController: off", Only(output, "StoreController.Close"));
-        Assert.Contains("GameControl/coinsController/coinsText: " + (10 + qty), Only(output, "StoreController.Close"));
-        Assert.Equal(10 + qty, Saved(data, "coins"));
-        Assert.Equal(0, Saved(data, "hardCoins"));
+        Assert.Equal(Host.Today() / 86400, Host.Saved(data, "lastSessionDay"));
+        Assert.Contains("StoreController/freePackBCoins: " + qty + " coins", Host.Only(output, "GameControl.Store"));
+        Assert.Contains("StoreController/noAdtext: on", Host.Only(output, "StoreController.PackA"));
+        Assert.Contains("StoreController/noAdtext: on", Host.Only(output, "StoreController.packcoins"));
+        Assert.Contains("StoreController/coinsController/coinsText: " + (10 + qty), Host.Only(output, "wait 2"));
+        Assert.Contains("SkinsPopupController/priceText: 20", Host.Only(output, "StoreController.SkinButton"));
+        Assert.Contains("StoreController: off", Host.Only(output, "StoreController.Close"));
+        Assert.Contains("GameControl/coinsController/coinsText: " + (10 + qty), Host.Only(output, "StoreController.Close"));
+        Assert.Equal(10 + qty, Host.Saved(data, "coins"));
+        Assert.Equal(0, Host.Saved(data, "hardCoins"));
     }
 
     // The same day keeps the offers; the day's skin already owned is not offered for sale.
     [Fact]
     public void SameDayKeepsTheOffersAndAnOwnedSkinIsNotSold()
     {
-        string data = Player(new Dictionary<string, object> { { "lastSessionDay", (Today() / 86400).ToString() }, { "packBselected", 2 }, { "storeSkin", 5 }, { "skinsUnlocked_5", 1 }, { "hardCoins", 30 } });
+        string data = Host.ReturningPlayer(new Dictionary<string, object> { { "lastSessionDay", (Host.Today() / 86400).ToString() }, { "packBselected", 2 }, { "storeSkin", 5 }, { "skinsUnlocked_5", 1 }, { "hardCoins", 30 } });
 
         string output = Host.RunIn(data, "GameControl.Store", "StoreController.SkinButton", "quit");
 
         Assert.Contains("StoreController/freePackBCoins: 100 coins", output);
         Assert.DoesNotContain("StoreController/skinPrice", output);
-        Assert.DoesNotContain("popupCanvas", Only(output, "StoreController.SkinButton"));
-        Assert.Equal(2, Saved(data, "packBselected"));
-        Assert.Equal(5, Saved(data, "storeSkin"));
-        Assert.Equal(30, Saved(data, "hardCoins"));
+        Assert.DoesNotContain("popupCanvas", Host.Only(output, "StoreController.SkinButton"));
+        Assert.Equal(2, Host.Saved(data, "packBselected"));
+        Assert.Equal(5, Host.Saved(data, "storeSkin"));
+        Assert.Equal(30, Host.Saved(data, "hardCoins"));
     }
 }
 
