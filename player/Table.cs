@@ -23,6 +23,9 @@ namespace Player
             "IngameCurtainController", "Curtain", "ChefPopup", "SkinsPopupController", "ScreenSwipe",
             "NewSkinPopupController", "RateUsPoupup", "CoinsPopup", "IngredientPopup", "CameraController",
             "Belnoren.Beacon", "Belnoren.DebugMenu",
+            // The achievements list (GameControl.achievementsScrollRect): it hands its horizontal
+            // drags on to the DragController, which swipes between the menu's panels.
+            "ScrollContainer",
             // Developer panels: Options.ClickVersion counts Testling.active down to open its panel;
             // Tabulizer's Start loads the records that AddRecord appends to; Consoler lists the log.
             "Testling", "Tabulizer", "Consoler",
@@ -132,6 +135,7 @@ namespace Player
             ["IngredientPopup"] = "GameControl.popupCanvas",
             ["NewSkinPopupController"] = "GameControl.popupCanvas",
             ["SkinsPopupController"] = "GameControl.popupCanvas",
+            ["ScrollContainer"] = "GameControl.achievementsPanel",
         };
 
         /// <summary>
