@@ -248,8 +248,7 @@ public class GameControl : UI_Backable {
         });
         // Save data is set up before the store, localization and stats that read it.
         SaveCentral.Initialize();
-        Belnoren.Publi_Test.instance = gameObject.AddComponent<Belnoren.Publi_Test>();
-        Belnoren.Publi.Initialize(new Belnoren.PubliNetwork[] { Belnoren.Publi_Test.instance });
+        Belnoren.Publi.Initialize(new Belnoren.PubliNetwork[0]);
         ServerConfigs.Initialize();
         store.SoftInit();
         Localization.Initialize();

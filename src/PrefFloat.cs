@@ -12,14 +12,6 @@ public class PrefFloat : Pref {
 
 	public PrefFloat(string _key, MergeType _merge, float _default, bool _preload=false) { key = _key; checkedKey=false; loaded = false; defaultContent=_default; merge = _merge; if(_preload) { float f = content; } }
 
-	public override void Save() {
-		if(deferred) {
-			deferred=false;
-			SecurePlayerPrefs.SetFloat(prefix+key, m_content);
-			SaveDirty ();
-		}
-	}
-
 	public void SetValue(float _value, bool _deferred=false)
 	{
 		if(!loaded) { float f = content; }

@@ -48,27 +48,6 @@ public class PrefParent : Pref
         }
     }
 
-    public override string ToSaveString()
-    {
-        string save = key + "\n" + prefs.Count + "\n";
-        for (int i = 0; i < prefs.Count; ++i)
-        {
-            save += prefs[i].ToSaveString();
-        }
-
-        return save;
-    }
-
-    public override bool GetDirty()
-    {
-        for (int i = 0; i < prefs.Count; ++i)
-        {
-            if (prefs[i].GetDirty())
-                return true;
-        }
-        return false;
-    }
-
     public override void SetDirty(bool _value, bool _deferred)
     {
         for (int i = 0; i < prefs.Count; ++i)
@@ -97,11 +76,5 @@ public class PrefParent : Pref
             }
         }
         return result;
-    }
-
-    public override void Erase()
-    {
-        for (int i = 0; i < prefs.Count; ++i)
-            prefs[i].Erase();
     }
 }
