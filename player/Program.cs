@@ -45,7 +45,7 @@ namespace Player
             while(!EngineHost.QuitRequested && (line = Console.ReadLine()) != null)
             {
                 line = line.Trim();
-                if(line.Length == 0 || line.StartsWith("#"))
+                if(line.Length == 0)
                 {
                     continue;
                 }
