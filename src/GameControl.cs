@@ -248,7 +248,8 @@ public class GameControl : UI_Backable {
         });
         // Save data is set up before the store, localization and stats that read it.
         SaveCentral.Initialize();
-        Belnoren.Publi.Initialize(new Belnoren.PubliNetwork[0]);
+        Belnoren.Publi_Test.instance = gameObject.AddComponent<Belnoren.Publi_Test>();
+        Belnoren.Publi.Initialize(new Belnoren.PubliNetwork[] { Belnoren.Publi_Test.instance });
         ServerConfigs.Initialize();
         store.SoftInit();
         Localization.Initialize();
