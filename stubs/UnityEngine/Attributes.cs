@@ -12,8 +12,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class HeaderAttribute : Attribute
 	{
-		public readonly string header;
-		public HeaderAttribute(string header) { this.header = header; }
+		public HeaderAttribute(string header) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]
@@ -25,8 +24,6 @@ namespace UnityEngine.Serialization
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
 	public class FormerlySerializedAsAttribute : Attribute
 	{
-		readonly string m_oldName;
-		public FormerlySerializedAsAttribute(string oldName) { m_oldName = oldName; }
-		public string oldName { get { return m_oldName; } }
+		public FormerlySerializedAsAttribute(string oldName) { }
 	}
 }

@@ -5,15 +5,7 @@ namespace UnityEngine
 	{
 		float m_length;
 
-		// A blank clip, of length 0.
-		public AudioClip() { }
-
-		public float length { get { return m_length; } }
-
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-		{
-			return new AudioClip { name = name, m_length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
-		}
+		internal float length { get { return m_length; } }
 	}
 
 	public class AudioSource : Behaviour
@@ -79,8 +71,5 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-	public class AudioMixerGroup : Object
-	{
-		public AudioMixerGroup() { }
-	}
+	public class AudioMixerGroup : Object { }
 }

@@ -1,11 +1,10 @@
 // Part of the engine's stand-in (UnityEngine.EventSystems): EventSystem, PointerEventData and the drag/click handler interfaces.
 namespace UnityEngine.EventSystems
 {
-	public interface IEventSystemHandler { }
-	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
-	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
-	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IBeginDragHandler { void OnBeginDrag(PointerEventData eventData); }
+	public interface IDragHandler { void OnDrag(PointerEventData eventData); }
+	public interface IEndDragHandler { void OnEndDrag(PointerEventData eventData); }
+	public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 
 	public class EventSystem : MonoBehaviour
 	{
@@ -17,7 +16,7 @@ namespace UnityEngine.EventSystems
 
 	public class PointerEventData
 	{
-		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+		public enum InputButton { Left = 0 }
 
 		public PointerEventData(EventSystem eventSystem) { }
 

@@ -115,9 +115,6 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		public T[] GetComponentsInChildren<T>() { return m_transform.GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) { return m_transform.GetComponentsInChildren<T>(includeInactive); }
-
 		public void SendMessage(string methodName) { SendMessage(methodName, SendMessageOptions.RequireReceiver); }
 
 		// Calls the method of that name (any visibility, no argument) on every behaviour of the object.
@@ -146,25 +143,5 @@ namespace UnityEngine
 		public override string name { get { return m_gameObject.name; } set { m_gameObject.name = value; } }
 
 		public T GetComponent<T>() { return m_gameObject.GetComponent<T>(); }
-		public Component GetComponent(Type type) { return m_gameObject.GetComponent(type); }
-		public T[] GetComponents<T>() { return m_gameObject.GetComponents<T>(); }
-
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
-
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
-		{
-			var list = new List<T>();
-			Collect(transform, list, includeInactive);
-			return list.ToArray();
-		}
-
-		static void Collect<T>(Transform t, List<T> list, bool includeInactive)
-		{
-			if (!includeInactive && !t.gameObject.activeInHierarchy) return;
-			list.AddRange(t.gameObject.GetComponents<T>());
-			foreach (Transform child in t.m_children) Collect(child, list, includeInactive);
-		}
-
-		public void SendMessage(string methodName) { m_gameObject.SendMessage(methodName); }
 	}
 }

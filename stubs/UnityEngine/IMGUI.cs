@@ -7,10 +7,9 @@ namespace UnityEngine
 		public GUIStyle(GUIStyle other) { fontSize = other.fontSize; }
 
 		public int fontSize { get; set; }
-		public string name { get; set; } = "";
 
 		// A style named in the skin (e.g. "box").
-		public static implicit operator GUIStyle(string str) { return new GUIStyle { name = str }; }
+		public static implicit operator GUIStyle(string str) { return new GUIStyle(); }
 	}
 
 	public sealed class GUISkin
@@ -24,10 +23,7 @@ namespace UnityEngine
 
 	public class GUIContent
 	{
-		public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
-
-		public string text { get; set; }
-		public string tooltip { get; set; }
+		public GUIContent(string text, string tooltip) { }
 	}
 
 	public sealed class GUILayoutOption { }

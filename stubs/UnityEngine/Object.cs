@@ -23,7 +23,6 @@ namespace UnityEngine
 			return ReferenceEquals(x, y);
 		}
 		public static bool operator !=(Object x, Object y) { return !(x == y); }
-		public static implicit operator bool(Object o) { return !IsNull(o); }
 
 		public override bool Equals(object other)
 		{

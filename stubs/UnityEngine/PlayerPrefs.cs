@@ -45,15 +45,12 @@ namespace UnityEngine
 		}
 
 		public static void DeleteAll() { Values.Clear(); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 
 		public static void SetInt(string key, int value) { Values[key] = value; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
 
 		public static void SetFloat(string key, float value) { Values[key] = value; }
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		// A float that the file holds as a whole number reads back as an int.
 		public static float GetFloat(string key, float defaultValue)
 		{
@@ -64,7 +61,6 @@ namespace UnityEngine
 		}
 
 		public static void SetString(string key, string value) { Values[key] = value; }
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
 	}
 }

@@ -49,8 +49,6 @@ namespace UnityEngine
 		readonly Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
 		readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
 
-		public Material() { }
-
 		public void SetColor(string name, Color value) { m_colors[name] = value; }
 		public void SetFloat(string name, float value) { m_floats[name] = value; }
 	}
@@ -85,15 +83,9 @@ namespace UnityEngine
 		public Color color { get { return m_color; } set { m_color = value; } }
 	}
 
-	public class Sprite : Object
-	{
-		public Sprite() { }
-	}
+	public class Sprite : Object { }
 
-	public class Texture2D : Object
-	{
-		public Texture2D(int width, int height) { }
-	}
+	public class Texture2D : Object { }
 
 	public class ParticleSystem : Component
 	{

@@ -8,7 +8,7 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly string m_text;
-		public TextAsset(string text) { m_text = text; }
+		internal TextAsset(string text) { m_text = text; }
 		public string text { get { return m_text; } }
 	}
 

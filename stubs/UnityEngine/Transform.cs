@@ -1,10 +1,9 @@
 // Part of the engine's stand-in (UnityEngine): Transform and RectTransform, a hierarchy with local and world values.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform m_parent;
 		internal readonly List<Transform> m_children = new List<Transform>();
@@ -62,11 +61,9 @@ namespace UnityEngine
 
 		public Transform parent { get { return m_parent; } set { SetParent(value); } }
 
-		public void SetParent(Transform parent) { SetParent(parent, true); }
-
-		public void SetParent(Transform parent, bool worldPositionStays)
+		// The world position, rotation and scale stay.
+		public void SetParent(Transform parent)
 		{
-			if (!worldPositionStays) { SetParentRaw(parent); return; }
 			Vector3 pos = position;
 			Quaternion rot = rotation;
 			Vector3 scale = lossyScale;
@@ -90,7 +87,6 @@ namespace UnityEngine
 
 		public int childCount { get { return m_children.Count; } }
 		public Transform GetChild(int index) { return m_children[index]; }
-		public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
 
 		internal virtual void CopyLocalFrom(Transform src)
 		{
@@ -115,8 +111,6 @@ namespace UnityEngine
 		public Vector2 anchorMin { get { return m_anchorMin; } set { m_anchorMin = value; } }
 		public Vector2 anchorMax { get { return m_anchorMax; } set { m_anchorMax = value; } }
 		public Vector2 anchoredPosition { get { return m_anchoredPosition; } set { m_anchoredPosition = value; } }
-		public Vector2 sizeDelta { get { return m_sizeDelta; } set { m_sizeDelta = value; } }
-		public Vector2 pivot { get { return m_pivot; } set { m_pivot = value; } }
 
 		// The parent's rect; a root canvas covers the screen.
 		Rect ParentRect

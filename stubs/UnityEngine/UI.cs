@@ -12,14 +12,11 @@ namespace UnityEngine
 		public bool interactable { get { return m_interactable; } set { m_interactable = value; } }
 	}
 
-	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+	public enum TextAnchor { UpperLeft = 0, MiddleCenter = 4, MiddleRight = 5 }
 
 	public class RectOffset
 	{
 		public int left { get; set; }
-		public int right { get; set; }
-		public int top { get; set; }
-		public int bottom { get; set; }
 	}
 
 	public static class RectTransformUtility
@@ -80,9 +77,7 @@ namespace UnityEngine.UI
 		public RectOffset padding { get { return m_Padding; } set { m_Padding = value; } }
 	}
 
-	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { }
-
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+	public class HorizontalLayoutGroup : LayoutGroup { }
 
 	public class ScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
