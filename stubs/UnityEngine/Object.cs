@@ -75,7 +75,10 @@ namespace UnityEngine
 				root.transform.rotation = srcGo.transform.rotation;
 			}
 			foreach (Component c in order)
-				CopyFields(c, (Component)map[c], map);
+			{
+				if (c is Behaviour b) ((Behaviour)map[c]).m_enabled = b.m_enabled;
+				CopyFields(c, map[c], map);
+			}
 			foreach (Component c in order)
 				if (map[c] is MonoBehaviour mb) EngineHost.RegisterBehaviour(mb);
 			foreach (Component c in order)
@@ -107,11 +110,12 @@ namespace UnityEngine
 			return dst;
 		}
 
+		static readonly MethodInfo s_memberwiseClone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+
 		static readonly HashSet<Type> s_stop = new HashSet<Type> { typeof(MonoBehaviour), typeof(Behaviour), typeof(Component), typeof(Object), typeof(object) };
 
-		static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
+		static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
 		{
-			if (src is Behaviour sb) ((Behaviour)dst).m_enabled = sb.m_enabled;
 			for (Type t = src.GetType(); t != null && !s_stop.Contains(t); t = t.BaseType)
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
@@ -126,11 +130,18 @@ namespace UnityEngine
 			if (v is Array arr)
 			{
 				var a = (Array)arr.Clone();
-				if (typeof(Object).IsAssignableFrom(arr.GetType().GetElementType()))
+				if (!arr.GetType().GetElementType().IsValueType)
 					for (int i = 0; i < a.Length; i++) a.SetValue(MapValue(arr.GetValue(i), map), i);
 				return a;
 			}
 			Type vt = v.GetType();
+			// An object of a [Serializable] class of the scripts is copied with its fields, as the engine serializes it.
+			if (vt.IsClass && vt.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(vt) && !(vt.Namespace ?? "").StartsWith("System"))
+			{
+				object copy = s_memberwiseClone.Invoke(v, null);
+				CopyFields(v, copy, map);
+				return copy;
+			}
 			if (vt.IsGenericType && vt.GetGenericTypeDefinition() == typeof(List<>))
 			{
 				var src = (IList)v;
