@@ -3,9 +3,8 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		float m_length;
-
-		internal float length { get { return m_length; } }
+		// A blank placeholder: it holds no samples, so it lasts no time.
+		internal float length { get { return 0f; } }
 	}
 
 	public class AudioSource : Behaviour

@@ -82,28 +82,12 @@ namespace UnityEngine.UI
 	public class ScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		Vector2 m_Velocity;
-		bool m_Dragging;
 
 		public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 
-		public virtual void OnBeginDrag(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left) return;
-			m_Velocity = Vector2.zero;
-			m_Dragging = true;
-		}
-
-		public virtual void OnDrag(PointerEventData eventData)
-		{
-			if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left) return;
-			float dt = Time.unscaledDeltaTime;
-			if (dt > 0f) m_Velocity = eventData.delta / dt;
-		}
-
-		public virtual void OnEndDrag(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left) return;
-			m_Dragging = false;
-		}
+		// Nothing is drawn, so there is no content to move: the handlers are there for the scripts to override.
+		public virtual void OnBeginDrag(PointerEventData eventData) { }
+		public virtual void OnDrag(PointerEventData eventData) { }
+		public virtual void OnEndDrag(PointerEventData eventData) { }
 	}
 }
