@@ -14,12 +14,12 @@ namespace UnityEngine
 	{
 		internal readonly string m_className;
 
-		internal AndroidJavaObject(string className, bool isClass) { m_className = className; }
+		internal AndroidJavaObject(string className) { m_className = className; }
 
 		public FieldType GetStatic<FieldType>(string fieldName)
 		{
 			object value = null;
-			if (m_className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity") value = new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity", false);
+			if (m_className == "com.unity3d.player.UnityPlayer" && fieldName == "currentActivity") value = new AndroidJavaObject("com.unity3d.player.UnityPlayerActivity");
 			else if (m_className == "android.content.Intent" && fieldName == "ACTION_VIEW") value = "android.intent.action.VIEW";
 			else throw new AndroidJavaException("java.lang.NoSuchFieldError: no static field \"" + fieldName + "\" in class " + m_className);
 			return (FieldType)value;
@@ -30,8 +30,8 @@ namespace UnityEngine
 			object value = null;
 			switch (m_className + "." + methodName)
 			{
-				case "com.unity3d.player.UnityPlayerActivity.getPackageManager": value = new AndroidJavaObject("android.content.pm.PackageManager", false); break;
-				case "com.unity3d.player.UnityPlayerActivity.getContentResolver": value = new AndroidJavaObject("android.content.ContentResolver", false); break;
+				case "com.unity3d.player.UnityPlayerActivity.getPackageManager": value = new AndroidJavaObject("android.content.pm.PackageManager"); break;
+				case "com.unity3d.player.UnityPlayerActivity.getContentResolver": value = new AndroidJavaObject("android.content.ContentResolver"); break;
 				// No other app is installed: there is no launch intent for any package.
 				case "android.content.pm.PackageManager.getLaunchIntentForPackage": value = null; break;
 				default: throw new AndroidJavaException("java.lang.NoSuchMethodError: no method \"" + methodName + "\" in class " + m_className);
@@ -54,7 +54,7 @@ namespace UnityEngine
 			object value = null;
 			switch (m_className + "." + methodName)
 			{
-				case "android.net.Uri.parse": value = new AndroidJavaObject("android.net.Uri", false); break;
+				case "android.net.Uri.parse": value = new AndroidJavaObject("android.net.Uri"); break;
 				case "android.provider.Settings$Secure.getString":
 					value = args.Length > 1 && (args[1] as string) == "android_id" ? AndroidId() : null;
 					break;
@@ -75,6 +75,6 @@ namespace UnityEngine
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className, true) { }
+		public AndroidJavaClass(string className) : base(className) { }
 	}
 }

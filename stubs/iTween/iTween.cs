@@ -65,14 +65,9 @@ public class iTween : MonoBehaviour
 		float eased = Ease(m_easeType, percentage);
 		if (m_from is Vector3 vFrom && m_to is Vector3 vTo)
 		{
-			var v = new Vector3(vFrom.x + (vTo.x - vFrom.x) * eased, vFrom.y + (vTo.y - vFrom.y) * eased, vFrom.z + (vTo.z - vFrom.z) * eased);
-			if (m_onUpdateVector != null) m_onUpdateVector(v);
+			if (m_onUpdateVector != null) m_onUpdateVector(Vector3.LerpUnclamped(vFrom, vTo, eased));
 		}
-		else
-		{
-			float from = Convert.ToSingle(m_from), to = Convert.ToSingle(m_to);
-			if (m_onUpdateFloat != null) m_onUpdateFloat(from + (to - from) * eased);
-		}
+		else if (m_onUpdateFloat != null) m_onUpdateFloat(Mathf.LerpUnclamped(Convert.ToSingle(m_from), Convert.ToSingle(m_to), eased));
 		if (!done) return;
 		m_stopped = true;
 		if (m_onComplete != null) gameObject.SendMessage(m_onComplete, SendMessageOptions.DontRequireReceiver);
