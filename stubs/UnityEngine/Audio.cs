@@ -3,17 +3,8 @@ namespace UnityEngine
 {
 	public class AudioClip : Object
 	{
-		float m_length;
-
-		// A blank clip, of length 0.
-		public AudioClip() { }
-
-		public float length { get { return m_length; } }
-
-		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
-		{
-			return new AudioClip { name = name, m_length = frequency > 0 ? (float)lengthSamples / frequency : 0f };
-		}
+		// A blank placeholder: it holds no samples, so it lasts no time.
+		internal float length { get { return 0f; } }
 	}
 
 	public class AudioSource : Behaviour
@@ -79,8 +70,5 @@ namespace UnityEngine
 
 namespace UnityEngine.Audio
 {
-	public class AudioMixerGroup : Object
-	{
-		public AudioMixerGroup() { }
-	}
+	public class AudioMixerGroup : Object { }
 }

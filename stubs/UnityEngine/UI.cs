@@ -12,14 +12,11 @@ namespace UnityEngine
 		public bool interactable { get { return m_interactable; } set { m_interactable = value; } }
 	}
 
-	public enum TextAnchor { UpperLeft = 0, UpperCenter = 1, UpperRight = 2, MiddleLeft = 3, MiddleCenter = 4, MiddleRight = 5, LowerLeft = 6, LowerCenter = 7, LowerRight = 8 }
+	public enum TextAnchor { UpperLeft = 0, MiddleCenter = 4, MiddleRight = 5 }
 
 	public class RectOffset
 	{
 		public int left { get; set; }
-		public int right { get; set; }
-		public int top { get; set; }
-		public int bottom { get; set; }
 	}
 
 	public static class RectTransformUtility
@@ -80,35 +77,17 @@ namespace UnityEngine.UI
 		public RectOffset padding { get { return m_Padding; } set { m_Padding = value; } }
 	}
 
-	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup { }
-
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
+	public class HorizontalLayoutGroup : LayoutGroup { }
 
 	public class ScrollRect : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		Vector2 m_Velocity;
-		bool m_Dragging;
 
 		public Vector2 velocity { get { return m_Velocity; } set { m_Velocity = value; } }
 
-		public virtual void OnBeginDrag(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left) return;
-			m_Velocity = Vector2.zero;
-			m_Dragging = true;
-		}
-
-		public virtual void OnDrag(PointerEventData eventData)
-		{
-			if (!m_Dragging || eventData.button != PointerEventData.InputButton.Left) return;
-			float dt = Time.unscaledDeltaTime;
-			if (dt > 0f) m_Velocity = eventData.delta / dt;
-		}
-
-		public virtual void OnEndDrag(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left) return;
-			m_Dragging = false;
-		}
+		// Nothing is drawn, so there is no content to move: the handlers are there for the scripts to override.
+		public virtual void OnBeginDrag(PointerEventData eventData) { }
+		public virtual void OnDrag(PointerEventData eventData) { }
+		public virtual void OnEndDrag(PointerEventData eventData) { }
 	}
 }
