@@ -56,7 +56,7 @@ public class MenuJobsTests
         string output = Host.RunIn(data, "ChefsUI[1].Click", "ChefsUI[2].Click", "quit");
 
         Assert.Contains("MainMenuController/chefsContainer/Chef 2(Clone): on", Host.After(output, "ChefsUI[1].Click"));
-        Assert.Contains("GameControl/popupCanvas/ChefPopup/progress: 0/300", Host.After(output, "ChefsUI[2].Click"));
+        Assert.Contains("GameControl/popupCanvas/ChefPopup/popup/progress: 0/300", Host.After(output, "ChefsUI[2].Click"));
         Assert.Equal(1, Host.Saved(data, "chefsEquipped_0"));
     }
 

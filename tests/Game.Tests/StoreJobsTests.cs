@@ -43,7 +43,7 @@ public class StoreJobsTests
         Assert.Contains("StoreController/noAdtext: on", Host.Only(output, "StoreController.PackA"));
         Assert.Contains("StoreController/noAdtext: on", Host.Only(output, "StoreController.packcoins"));
         Assert.Contains("StoreController/coinsController/coinsText: " + (10 + qty), Host.Only(output, "wait 2"));
-        Assert.Contains("SkinsPopupController/priceText: 20", Host.Only(output, "StoreController.SkinButton"));
+        Assert.Contains("SkinsPopupController/popup/priceText: 20", Host.Only(output, "StoreController.SkinButton"));
         Assert.Contains("StoreController: off", Host.Only(output, "StoreController.Close"));
         Assert.Contains("GameControl/coinsController/coinsText: " + (10 + qty), Host.Only(output, "StoreController.Close"));
         Assert.Equal(10 + qty, Host.Saved(data, "coins"));
