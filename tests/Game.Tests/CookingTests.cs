@@ -1,7 +1,6 @@
 using System.Collections.Concurrent;
 using System.Diagnostics;
 using System.Text;
-using System.Text.Json;
 using Xunit;
 
 public class CookingTests
@@ -13,17 +12,12 @@ public class CookingTests
         readonly Process m_host;
         readonly BlockingCollection<string> m_lines = new BlockingCollection<string>();
         readonly StringBuilder m_output = new StringBuilder();
+        readonly Task<string> m_error;
 
         public LiveHost(string _data)
         {
-            ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Host.Dll() + "\"")
-            {
-                RedirectStandardInput = true,
-                RedirectStandardOutput = true,
-                UseShellExecute = false,
-            };
-            info.Environment["GAME_DATA_PATH"] = _data;
-            m_host = Process.Start(info);
+            m_host = Host.Start(_data);
+            m_error = m_host.StandardError.ReadToEndAsync();
             m_host.OutputDataReceived += (s, e) => { if (e.Data != null) m_lines.Add(e.Data); else m_lines.CompleteAdding(); };
             m_host.BeginOutputReadLine();
         }
@@ -36,7 +30,8 @@ public class CookingTests
         // Reads on to the next line that starts with _prefix and gives the rest of it.
         public string ReadTo(string _prefix)
         {
-            foreach (string line in m_lines.GetConsumingEnumerable())
+            string line;
+            while (m_lines.TryTake(out line, 120000))
             {
                 m_output.AppendLine(line);
                 if (line.StartsWith(_prefix))
@@ -60,9 +55,10 @@ public class CookingTests
         {
             m_host.StandardInput.WriteLine("quit");
             m_host.StandardInput.Close();
+            Host.WaitOrKill(m_host);
             foreach (string line in m_lines.GetConsumingEnumerable())
                 m_output.AppendLine(line);
-            Assert.True(m_host.WaitForExit(120000), "the host did not stop");
+            Assert.True(m_host.ExitCode == 0, m_output + m_error.Result);
             return m_output.ToString();
         }
     }
@@ -71,19 +67,6 @@ public class CookingTests
         { 'i', "Cooking.AddIngredient" }, { 'c', "Cooking.AddColor" }, { 's', "Cooking.AddSirup" },
         { 't', "Cooking.AddTopping" }, { 'e', "Cooking.AddExtra" },
     };
-
-        static int Pref(string _data, string _key)
-    {
-        return Host.Prefs(_data).TryGetValue(_key, out JsonElement value) ? value.GetInt32() : 0;
-    }
-
-    // The output of one command, up to the next command's echo.
-    static string Of(string _output, string _command)
-    {
-        string after = Host.After(_output, _command);
-        int next = after.IndexOf("\n> ");
-        return next < 0 ? after : after.Substring(0, next);
-    }
 
     static string Shown(string _output, string _path)
     {
@@ -108,20 +91,20 @@ public class CookingTests
         host.Send("ClienchefsGameOverController.Video");
         string output = host.Finish();
 
-        string receipt = Of(output, "wait 60");
+        string receipt = Host.Only(output, "wait 60");
         Assert.Equal(steps.ToString(), Shown(receipt, "GameOverUI/ordersServed"));
         Assert.Equal("0", Shown(receipt, "GameOverUI/ordersMissed"));
         int coins = int.Parse(Shown(receipt, "GameOverUI/coinsWonNormal")) + int.Parse(Shown(receipt, "GameOverUI/coinsWonOnFire"));
         Assert.True(coins > 0);
-        Assert.Equal(coins, Pref(data, "coins"));
-        Assert.Equal(coins, Pref(data, "record"));
-        Assert.Equal(1, Pref(data, "ordersCompleted"));
+        Assert.Equal(coins, Host.Saved(data, "coins"));
+        Assert.Equal(coins, Host.Saved(data, "record"));
+        Assert.Equal(1, Host.Saved(data, "ordersCompleted"));
         // The hard daily quest (orders, tips or rounds played) moves with any served order.
-        Assert.True(Pref(data, "activeQuests2progress") > 0);
+        Assert.True(Host.Saved(data, "activeQuests2progress") > 0);
 
-        Assert.Contains("ClienchefsGameOverController: on", Of(output, "GameOverUI.Back"));
-        Assert.Equal("Level 1", Shown(Of(output, "GameOverUI.Back"), "ClienchefsGameOverController/levelBarText"));
-        Assert.Equal(Pref(data, "ordersCompleted"), Pref(data, "zonesActualXP_0"));
+        Assert.Contains("ClienchefsGameOverController: on", Host.Only(output, "GameOverUI.Back"));
+        Assert.Equal("Level 1", Shown(Host.Only(output, "GameOverUI.Back"), "ClienchefsGameOverController/levelBarText"));
+        Assert.Equal(Host.Saved(data, "ordersCompleted"), Host.Saved(data, "zonesActualXP_0"));
     }
 
     // Pause stops the round's time and Back starts it again; Quit leaves to the menu (where Escape
@@ -133,13 +116,13 @@ public class CookingTests
         string output = Host.RunIn(data, "GameControl.PlayButton", "wait 2", "Pause.PauseButton", "wait 3", "Pause.Back",
             "wait 1", "Pause.PauseButton", "Pause.Quit", "key Escape", "GameControl.PlayButton", "wait 2", "quit");
 
-        Assert.DoesNotContain("gameTimeText", Of(output, "wait 3"));
-        Assert.Contains("GameControl/gameTimeText:", Of(output, "wait 1"));
-        Assert.Contains("Cooking/game: off", Of(output, "Pause.Quit"));
-        Assert.Contains("exitPopup(Clone): on", Of(output, "key Escape"));
+        Assert.DoesNotContain("gameTimeText", Host.Only(output, "wait 3"));
+        Assert.Contains("GameControl/gameTimeText:", Host.Only(output, "wait 1"));
+        Assert.Contains("Cooking/game: off", Host.Only(output, "Pause.Quit"));
+        Assert.Contains("exitPopup(Clone): on", Host.Only(output, "key Escape"));
         Assert.DoesNotContain("GameOverUI/", output);
-        Assert.Equal(0, Pref(data, "coins"));
-        Assert.Contains("GameControl/gameTimeText:", Of(output, "wait 2"));
+        Assert.Equal(0, Host.Saved(data, "coins"));
+        Assert.Contains("GameControl/gameTimeText:", Host.Only(output, "wait 2"));
     }
 
     // A wrong tap is a fail and places nothing; a served order pays 5 coins plus one a step, plus
@@ -154,14 +137,14 @@ public class CookingTests
         host.Send("Cooking.AddTopping 2"); // no order asks for it
         int steps = host.Serve();
         host.Send("wait 60");
-        string receipt = Of(host.Finish(), "wait 60");
+        string receipt = Host.Only(host.Finish(), "wait 60");
 
         Assert.Equal("1", Shown(receipt, "GameOverUI/ordersMissed"));
         Assert.Equal(steps.ToString(), Shown(receipt, "GameOverUI/ordersServed"));
         Assert.Equal("+" + (5 + steps) * 2, Shown(receipt, "GameOverUI/coinsWonNormal"));
         Assert.Equal("1", Shown(receipt, "GameOverUI/matchTime"));            // happy clients
         Assert.NotEqual("0", Shown(receipt, "GameOverUI/recordTime"));        // angry clients
-        Assert.Equal(1, Pref(data, "ordersCompleted"));
+        Assert.Equal(1, Host.Saved(data, "ordersCompleted"));
     }
 
     // Each served client is one XP of the restaurant; a level gained unlocks the level's
@@ -185,34 +168,34 @@ public class CookingTests
         string data = Host.NewDataFolder();
         Host.Seed(data, new Dictionary<string, object> { { "zonesActualXP_0", 9 } });
         Assert.Contains("IngredientPopup/itemName: tomato", Round(data));
-        Assert.Equal(1, Pref(data, "zonesLevel_0"));
-        Assert.Equal(0, Pref(data, "zonesActualXP_0"));
-        Assert.Equal(1, Pref(data, "unlockedZoneIngredients_0_0"));
+        Assert.Equal(1, Host.Saved(data, "zonesLevel_0"));
+        Assert.Equal(0, Host.Saved(data, "zonesActualXP_0"));
+        Assert.Equal(1, Host.Saved(data, "unlockedZoneIngredients_0_0"));
 
         // The tomato already owned: the level's 50 coins instead.
         data = Host.NewDataFolder();
         Host.Seed(data, new Dictionary<string, object> { { "zonesActualXP_0", 9 }, { "unlockedZoneIngredients_0_0", 1 } });
         Assert.Contains("CoinsPopup/qtyText: +50", Round(data));
-        Assert.Equal(1, Pref(data, "zonesLevel_0"));
+        Assert.Equal(1, Host.Saved(data, "zonesLevel_0"));
 
         // Level 3 unlocks the orange shake (shake slot 1).
         data = Host.NewDataFolder();
         Host.Seed(data, new Dictionary<string, object> { { "zonesLevel_0", 2 }, { "zonesActualXP_0", 29 } });
         Assert.Contains("IngredientPopup/itemName: orange", Round(data));
-        Assert.Equal(1, Pref(data, "unlockedShakeState_1"));
+        Assert.Equal(1, Host.Saved(data, "unlockedShakeState_1"));
 
         // Level 11 pays 3 gems.
         data = Host.NewDataFolder();
         Host.Seed(data, new Dictionary<string, object> { { "zonesLevel_0", 10 }, { "zonesActualXP_0", 99 } });
         Assert.Contains("CoinsPopup/qtyText: +3", Round(data));
-        Assert.Equal(3, Pref(data, "hardCoins"));
+        Assert.Equal(3, Host.Saved(data, "hardCoins"));
 
         // The last level reached: the XP adds up, the level stays.
         data = Host.NewDataFolder();
         Host.Seed(data, new Dictionary<string, object> { { "zonesLevel_0", 25 }, { "zonesActualXP_0", 500 } });
         string output = Round(data);
         Assert.DoesNotContain("Popup", output);
-        Assert.Equal(25, Pref(data, "zonesLevel_0"));
-        Assert.Equal(501, Pref(data, "zonesActualXP_0"));
+        Assert.Equal(25, Host.Saved(data, "zonesLevel_0"));
+        Assert.Equal(501, Host.Saved(data, "zonesActualXP_0"));
     }
 }

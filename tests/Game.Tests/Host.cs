@@ -29,6 +29,22 @@ public static class Host
 
     public static string RunIn(string _dataPath, params string[] _commands)
     {
+        using (Process host = Start(_dataPath))
+        {
+            Task<string> error = host.StandardError.ReadToEndAsync();
+            Task<string> output = host.StandardOutput.ReadToEndAsync();
+            foreach (string command in _commands)
+                host.StandardInput.WriteLine(command);
+            host.StandardInput.Close();
+            WaitOrKill(host);
+            Assert.True(host.ExitCode == 0, output.Result + error.Result);
+            return output.Result;
+        }
+    }
+
+    // The host on its own process, its input, output and errors redirected.
+    public static Process Start(string _dataPath)
+    {
         ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Dll() + "\"")
         {
             RedirectStandardInput = true,
@@ -37,17 +53,16 @@ public static class Host
             UseShellExecute = false,
         };
         info.Environment["GAME_DATA_PATH"] = _dataPath;
-        using (Process host = Process.Start(info))
-        {
-            Task<string> error = host.StandardError.ReadToEndAsync();
-            Task<string> output = host.StandardOutput.ReadToEndAsync();
-            foreach (string command in _commands)
-                host.StandardInput.WriteLine(command);
-            host.StandardInput.Close();
-            Assert.True(host.WaitForExit(120000), "the host did not stop");
-            Assert.True(host.ExitCode == 0, output.Result + error.Result);
-            return output.Result;
-        }
+        return Process.Start(info);
+    }
+
+    // A host that has not stopped in two minutes is stopped, and the test fails.
+    public static void WaitOrKill(Process _host)
+    {
+        if (_host.WaitForExit(120000))
+            return;
+        _host.Kill();
+        Assert.Fail("the host did not stop");
     }
 
     // Sets saved values before a run, in the saved-data folder's PlayerPrefs file (ints, strings).
@@ -76,6 +91,13 @@ public static class Host
         string after = After(_output, _command);
         int next = after.IndexOf("\n> ");
         return next < 0 ? after : after.Substring(0, next);
+    }
+
+    // What the host printed for each run of the command that starts with _command, in order, each
+    // up to the next echo.
+    public static string[] Each(string _output, string _command)
+    {
+        return ("\n" + _output).Split("\n> ").Skip(1).Where(c => c.StartsWith(_command)).Select(c => "> " + c).ToArray();
     }
 
     public static Dictionary<string, JsonElement> Prefs(string _dataPath)
