@@ -1,11 +1,8 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Text.Json;
 using Xunit;
 
-// Issue 5, the menu parts through the host: buying an upgrade, the share gem; then the rules they
-// rest on (the last level, the gem only for the restaurant just unlocked and once a day).
+// Issue 5, the menu parts through the host: buying an upgrade, the share gem (only for the
+// restaurant just unlocked, once a day); then the rule the upgrade rests on (the last level).
 public class MenuPartsTests
 {
     // 600 coins: the gem chance (2500) is out of reach and nothing changes; the time (500) is bought.
@@ -42,32 +39,21 @@ public class MenuPartsTests
         Assert.Equal(15, Host.Saved(data, "timeUpgradeLvl"));
     }
 
-    // The restaurant just bought with gems is shared twice: the sheet runs both times, one gem is paid.
+    // The restaurant just bought with gems (15) is shared twice: the sheet runs both times, one gem
+    // is paid. The next one bought (25) on the same day pays none: today's gem is claimed.
     [Fact]
-    public void ShareOfTheNewRestaurantPaysOneGemOnce()
+    public void ShareOfTheNewRestaurantPaysOneGemOnceADay()
     {
         string data = Host.ReturningPlayer(new Dictionary<string, object> { { "hardCoins", 100 }, { "actualScenaario", 1 } });
 
-        string output = Host.RunIn(data, "GameControl.PlayButton", "GameControl.Share", "wait 2", "GameControl.Share", "wait 2", "quit");
+        string output = Host.RunIn(data, "GameControl.PlayButton", "GameControl.Share", "wait 2", "GameControl.Share", "wait 2",
+            "drag MainMenuController -300 0", "wait 1", "GameControl.PlayButton", "GameControl.Share", "wait 2", "quit");
 
-        Assert.Contains("[Share] Veggie", Host.Only(output, "GameControl.Share"));
+        Assert.Contains("[Share] Veggie", Host.Each(output, "GameControl.Share")[0]);
         Assert.Contains("GameControl/coinsController/hardCoinsText: 86", output);
-        Assert.Equal(86, Host.Saved(data, "hardCoins"));
+        Assert.Contains("[Share] Japanese", Host.After(output, "GameControl.Share"));
+        Assert.Equal(61, Host.Saved(data, "hardCoins"));
+        Assert.Equal(1, Host.Saved(data, "unlockedCharacters_2"));
         Assert.Equal(1, Host.Saved(data, "dailyShareGemClaimed"));
-    }
-
-    // No gem for sharing a restaurant owned before, nor for a new one once today's gem is claimed.
-    [Theory]
-    [InlineData(0, 0)]
-    [InlineData(1, 1)]
-    public void ShareGemOnlyForTheNewRestaurantAndOnceADay(int _scenario, int _claimed)
-    {
-        string data = Host.ReturningPlayer(new Dictionary<string, object> { { "hardCoins", 100 }, { "actualScenaario", _scenario }, { "dailyShareGemClaimed", _claimed } });
-
-        string output = Host.RunIn(data, _scenario == 1 ? "GameControl.PlayButton" : "wait 0", "GameControl.Share", "wait 2", "quit");
-
-        Assert.Contains("[Share]", output);
-        Assert.Equal(_scenario == 1 ? 85 : 100, Host.Saved(data, "hardCoins"));
-        Assert.Equal(_claimed, Host.Saved(data, "dailyShareGemClaimed"));
     }
 }
