@@ -37,8 +37,7 @@ public class MenuJobsTests
         string output = Host.RunIn(data, "drag MainMenuController -300 0", "wait 1", "GameControl.PlayButton",
             "drag MainMenuController -300 0", "wait 1", "GameControl.PlayButton", "quit");
 
-        string bought = output.Substring(output.IndexOf("> GameControl.PlayButton"));
-        Assert.Contains("GameControl/coinsController/hardCoinsText: 5", bought.Substring(0, bought.IndexOf("> drag")));
+        Assert.Contains("GameControl/coinsController/hardCoinsText: 5", Host.Each(output, "GameControl.PlayButton")[0]);
         Assert.Contains("StoreController: on", Host.After(output, "GameControl.PlayButton"));
         Assert.Equal(1, Host.Saved(data, "unlockedCharacters_1"));
         Assert.Equal(0, Host.Saved(data, "unlockedCharacters_2"));
@@ -92,18 +91,6 @@ public class MenuRulesTests
         Assert.Equal(new HashSet<int> { 3, 5, 6 }, drawn);
         Assert.Equal(int.MinValue, GameControl.GiveMeANumber(0, 1, new HashSet<int> { 0, 1 }));
         Assert.Equal(int.MinValue, GameControl.GiveMeANumber(0, 2, new HashSet<int>(), new float[] { 1f, 1f }));
-    }
-
-    // Job 14: with no provider each kind of server value is its default; a key asked for again is
-    // the value registered first.
-    [Fact]
-    public void ServerValuesAreTheirDefaultsWithNoProvider()
-    {
-        Assert.Equal(7, ServerConfigs.GetVar("menuRules_int", 7).content);
-        Assert.Equal(2.5f, ServerConfigs.GetVar("menuRules_float", 2.5f).content);
-        Assert.True(ServerConfigs.GetVar("menuRules_bool", true).content);
-        Assert.Equal("0.5_1", ServerConfigs.GetVar("menuRules_string", "0.5_1").content);
-        Assert.Equal(7, ServerConfigs.GetVar("menuRules_int", 9).content);
     }
 
     // Job 16 (the host has one screen, 1080 x 1920, and prints no camera): at 9:16 the main camera

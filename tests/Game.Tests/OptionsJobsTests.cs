@@ -116,8 +116,7 @@ public class OptionsJobsTests
         Assert.Contains("gui: Internet access", Host.After(output, "gui \"\""));
         Assert.Contains("[Share] 0\tround\t12", Host.After(output, "Tabulizer.Share"));
         Assert.Contains("gui: Console", Host.After(output, "Consoler.Toggle"));
-        string firstPause = output.Substring(output.IndexOf("> GameControl.Pause"));
-        Assert.Contains("GameControl/logGO: on", firstPause.Substring(0, firstPause.LastIndexOf("> GameControl.Pause")));
+        Assert.Contains("GameControl/logGO: on", Host.Each(output, "GameControl.Pause")[0]);
         Assert.Contains("GameControl/logGO: off", Host.After(output, "GameControl.Pause"));
     }
 

@@ -7,19 +7,25 @@ using Xunit;
 public class TextsTests
 {
     // The menu starts in English; the next language's file is read at once by the options board
-    // and by the menu when the options close, and the previous one brings English back.
+    // and by the menu when the options close, and the previous one brings English back. The ten
+    // languages wrap round: previous from English is Korean, next from Korean is English.
     [Fact]
     public void LanguageChangesToTheNextFileAndBack()
     {
         string output = Host.Run("GameControl.OptionsMenu", "OptionsPanel.LerpToNextLanguage", "OptionsPanel.Close",
-            "GameControl.OptionsMenu", "OptionsPanel.LerpToPreviousLanguage", "OptionsPanel.Close", "quit");
+            "GameControl.OptionsMenu", "OptionsPanel.LerpToPreviousLanguage", "OptionsPanel.Close",
+            "GameControl.OptionsMenu", "OptionsPanel.LerpToPreviousLanguage", "OptionsPanel.LerpToNextLanguage", "quit");
 
+        string[] next = Host.Each(output, "OptionsPanel.LerpToNextLanguage");
+        string[] previous = Host.Each(output, "OptionsPanel.LerpToPreviousLanguage");
+        string[] close = Host.Each(output, "OptionsPanel.Close");
         Assert.Contains("GameControl/record: Best: 0", output.Substring(0, output.IndexOf("> ")));
-        Assert.Contains("OptionsPanel/languageSelectedText: Español", Host.After(output, "OptionsPanel.LerpToNextLanguage"));
-        string firstClose = output.Substring(output.IndexOf("> OptionsPanel.Close"));
-        Assert.Contains("GameControl/record: Récord: 0", firstClose.Substring(0, firstClose.IndexOf("> GameControl.OptionsMenu")));
-        Assert.Contains("OptionsPanel/languageSelectedText: English", Host.After(output, "OptionsPanel.LerpToPreviousLanguage"));
-        Assert.Contains("GameControl/record: Best: 0", Host.After(output, "OptionsPanel.Close"));
+        Assert.Contains("OptionsPanel/languageSelectedText: Español", next[0]);
+        Assert.Contains("GameControl/record: Récord: 0", close[0]);
+        Assert.Contains("OptionsPanel/languageSelectedText: English", previous[0]);
+        Assert.Contains("GameControl/record: Best: 0", close[1]);
+        Assert.Contains("OptionsPanel/languageSelectedText: 한국어", previous[1]);
+        Assert.Contains("OptionsPanel/languageSelectedText: English", next[1]);
     }
 
     // Escape closes the newest open menu, then opens the exit popup; Escape on that popup is its
@@ -30,7 +36,7 @@ public class TextsTests
         string output = Host.Run("GameControl.OptionsMenu", "key Escape", "key Escape", "key Escape", "key Escape",
             "ExitPopup.Yes", "GameControl.Store", "quit");
 
-        string[] afterKeys = output.Split("> key Escape").Skip(1).ToArray();
+        string[] afterKeys = Host.Each(output, "key Escape");
         Assert.Contains("OptionsPanel: off", afterKeys[0]);
         Assert.Contains("exitPopup(Clone): on", afterKeys[1]);
         Assert.Contains("exitPopup(Clone): off", afterKeys[2]);
@@ -40,21 +46,6 @@ public class TextsTests
 
     // ---- the rules that these jobs rest on ----
 
-    // Ten languages wrap round: next from the last (Korean) is English, previous from English
-    // is Korean.
-    [Fact]
-    public void LanguagesWrapAtBothEnds()
-    {
-        string data = Host.NewDataFolder();
-        Host.Seed(data, new Dictionary<string, object> { { "options_language", 9 } });
-
-        string output = Host.RunIn(data, "GameControl.OptionsMenu", "OptionsPanel.LerpToNextLanguage", "OptionsPanel.LerpToPreviousLanguage", "quit");
-
-        Assert.Contains("OptionsPanel/languageSelectedText: 한국어", Host.After(output, "GameControl.OptionsMenu"));
-        Assert.Contains("OptionsPanel/languageSelectedText: English", Host.After(output, "OptionsPanel.LerpToNextLanguage"));
-        Assert.Contains("OptionsPanel/languageSelectedText: 한국어", Host.After(output, "OptionsPanel.LerpToPreviousLanguage"));
-    }
-
     // The back stack: the newest menu goes first (the rate popup over the options), a menu closed
     // by its own button is skipped, and in a round Escape pauses and then resumes.
     [Fact]
@@ -63,7 +54,7 @@ public class TextsTests
         string output = Host.Run("GameControl.OptionsMenu", "OptionsPanel.RateApp", "key Escape", "key Escape",
             "GameControl.OptionsMenu", "OptionsPanel.Close", "GameControl.PlayButton", "wait 2", "key Escape", "key Escape", "quit");
 
-        string[] afterKeys = output.Split("> key Escape").Skip(1).ToArray();
+        string[] afterKeys = Host.Each(output, "key Escape");
         Assert.Contains("RateUsPoupup: off", afterKeys[0]);
         Assert.DoesNotContain("OptionsPanel: off", afterKeys[0]);
         Assert.Contains("OptionsPanel: off", afterKeys[1]);
