@@ -186,6 +186,7 @@ public class QuestJobsTests
 }
 
 // The menu's badges (GameControl.RefreshNotified), on the game's statics with only what it reads.
+// The upgrades panel counts as seen (no upgrade badge) but in the upgrade badge's own test.
 [Collection("Game statics")]
 public class MenuBadgesTests
 {
@@ -210,6 +211,10 @@ public class MenuBadgesTests
         GeneralStats.chefs = Enumerable.Range(0, 4).Select(i => new Chef(new PrefInt("p" + i, Pref.MergeType.Greater), null, i, new PrefInt("s" + i, Pref.MergeType.Greater))).ToArray();
         GeneralStats.chestClaimed = new PrefBool("chestClaimed", Pref.MergeType.Greater, false);
         GeneralStats.packBAvailable = new PrefBool("packBAvailable", Pref.MergeType.Greater, false);
+        GeneralStats.coins = new PrefInt("coins", Pref.MergeType.Greater);
+        GeneralStats.timeUpgradeLvl = new PrefInt("timeUpgradeLvl", Pref.MergeType.Greater);
+        GeneralStats.tipsUpgradeLvl = new PrefInt("tipsUpgradeLvl", Pref.MergeType.Greater);
+        GeneralStats.gemsUpgradeLvl = new PrefInt("gemsUpgradeLvl", Pref.MergeType.Greater);
         QuestController.instance = new GameObject("QuestController").AddComponent<QuestController>();
         for (int i = 0; i < 3; i++)
         {
@@ -271,5 +276,31 @@ public class MenuBadgesTests
 
         GeneralStats.chestClaimed.SetValue(true);
         Assert.False(Badges(menu, 1)[2]);
+    }
+
+    // The upgrade badge shows while a next level is affordable (time 500 at level 0); a maxed row
+    // has no next price; once the upgrades panel has been open it shows no more.
+    [Fact]
+    public void UpgradeBadgeUntilThePanelIsSeenAndStoreBadgeForPackB()
+    {
+        GameControl menu = Menu();
+        GameControl.upgradeNotified = false;
+        GeneralStats.coins.SetValue(499);
+        Assert.False(Badges(menu, 0)[3]);
+        GeneralStats.coins.SetValue(500);
+        Assert.True(Badges(menu, 0)[3]);
+
+        GeneralStats.timeUpgradeLvl.SetValue(GeneralStats.timeUpgradesPrice.Length - 1);
+        Assert.False(Badges(menu, 0)[3]);
+        GeneralStats.timeUpgradeLvl.SetValue(0);
+
+        Assert.False(Badges(menu, 1)[3]);
+        Assert.False(Badges(menu, 0)[3]);
+
+        // The store badge follows pack B's daily availability.
+        Assert.False(menu.storeNotification.enabled);
+        GeneralStats.packBAvailable.SetValue(true);
+        menu.RefreshNotified();
+        Assert.True(menu.storeNotification.enabled);
     }
 }

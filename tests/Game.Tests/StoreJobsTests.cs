@@ -1,14 +1,8 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
-using System.Linq;
-using System.Text.Json;
-using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// Issue 8, jobs 4 (main-menu tabs) and 9 (store) through the host; then the rules they rest on:
-// the store's daily offers, the upgrade and store badges.
+// Issue 8, jobs 4 (main-menu tabs) and 9 (store) through the host; then the rule the store rests
+// on: its daily offers (the upgrade and store badges are in MenuBadgesTests).
 public class StoreJobsTests
 {
     // Job 4: the skins tab turns to the page of the new skin 20 (page 2); leaving it for another
@@ -64,86 +58,5 @@ public class StoreJobsTests
         Assert.Equal(2, Host.Saved(data, "packBselected"));
         Assert.Equal(5, Host.Saved(data, "storeSkin"));
         Assert.Equal(30, Host.Saved(data, "hardCoins"));
-    }
-}
-
-// The upgrade and store badges of GameControl.RefreshNotified, on the game's statics with only
-// what it reads.
-[Collection("Game statics")]
-public class UpgradeStoreBadgesTests
-{
-    static Image[] Images(int _n)
-    {
-        return Enumerable.Range(0, _n).Select(i => new GameObject("badge" + i).AddComponent<Image>()).ToArray();
-    }
-
-    static GameControl Menu()
-    {
-        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Host.NewDataFolder());
-        PlayerPrefs.DeleteAll();
-        GameControl menu = new GameObject("GameControl").AddComponent<GameControl>();
-        menu.menuNotifications = Images(5);
-        menu.menuButtonsBackground = Images(5);
-        menu.menuButtonsIcons = Images(5);
-        menu.storeNotification = Images(1)[0];
-        GameControl.instance = menu;
-        GameControl.upgradeNotified = false;
-        GeneralStats.newSkinsUnlocked = new PrefBoolArray("newSkinsUnlocked", Pref.MergeType.Greater, false, 59);
-        GeneralStats.actualScenario = new PrefInt("actualScenaario", Pref.MergeType.Lower);
-        GeneralStats.chefs = Enumerable.Range(0, 4).Select(i => new Chef(new PrefInt("p" + i, Pref.MergeType.Greater), null, i, new PrefInt("s" + i, Pref.MergeType.Greater))).ToArray();
-        GeneralStats.chestClaimed = new PrefBool("chestClaimed", Pref.MergeType.Greater, false);
-        GeneralStats.packBAvailable = new PrefBool("packBAvailable", Pref.MergeType.Greater, false);
-        GeneralStats.coins = new PrefInt("coins", Pref.MergeType.Greater);
-        GeneralStats.timeUpgradeLvl = new PrefInt("timeUpgradeLvl", Pref.MergeType.Greater);
-        GeneralStats.tipsUpgradeLvl = new PrefInt("tipsUpgradeLvl", Pref.MergeType.Greater);
-        GeneralStats.gemsUpgradeLvl = new PrefInt("gemsUpgradeLvl", Pref.MergeType.Greater);
-        QuestController.instance = new GameObject("QuestController").AddComponent<QuestController>();
-        for (int i = 0; i < 3; i++)
-        {
-            QuestController.instance.activeQuests[i] = new QuestController.QuestInstance
-            {
-                qty = 10,
-                progress = new PrefInt("progress" + i, Pref.MergeType.Greater),
-                claimed = new PrefBool("claimed" + i, Pref.MergeType.Greater, false),
-            };
-        }
-        foreach (QuestController.Achievement a in QuestController.achievements)
-        {
-            a.progression = new PrefInt("progress" + a.id, Pref.MergeType.Greater);
-            a.claimedStatus = new PrefInt("claimedStatus" + a.id, Pref.MergeType.Greater);
-        }
-        return menu;
-    }
-
-    static bool UpgradeBadge(GameControl _menu, int _panel)
-    {
-        GameControl.activePanel = _panel;
-        _menu.RefreshNotified();
-        return _menu.menuNotifications[3].enabled;
-    }
-
-    // The upgrade badge shows while a next level is affordable (time 500 at level 0); a maxed row
-    // has no next price; once the upgrades panel has been open it shows no more.
-    [Fact]
-    public void UpgradeBadgeUntilThePanelIsSeenAndStoreBadgeForPackB()
-    {
-        GameControl menu = Menu();
-        GeneralStats.coins.SetValue(499);
-        Assert.False(UpgradeBadge(menu, 0));
-        GeneralStats.coins.SetValue(500);
-        Assert.True(UpgradeBadge(menu, 0));
-
-        GeneralStats.timeUpgradeLvl.SetValue(GeneralStats.timeUpgradesPrice.Length - 1);
-        Assert.False(UpgradeBadge(menu, 0));
-        GeneralStats.timeUpgradeLvl.SetValue(0);
-
-        Assert.False(UpgradeBadge(menu, 1));
-        Assert.False(UpgradeBadge(menu, 0));
-
-        // The store badge follows pack B's daily availability.
-        Assert.False(menu.storeNotification.enabled);
-        GeneralStats.packBAvailable.SetValue(true);
-        menu.RefreshNotified();
-        Assert.True(menu.storeNotification.enabled);
     }
 }
