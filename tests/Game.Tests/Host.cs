@@ -45,6 +45,7 @@ public static class Host
     // The host on its own process, its input, output and errors redirected.
     public static Process Start(string _dataPath)
     {
+        ClearOfWindowEdge(20);
         ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Dll() + "\"")
         {
             RedirectStandardInput = true,
@@ -122,15 +123,28 @@ public static class Host
         return (long)(now.Date.AddHours(now.Hour >= 12 ? 12 : 0).AddHours(-_hoursBack) - new DateTime(1970, 1, 1)).TotalSeconds;
     }
 
+    // Waits out the few seconds around noon and midnight (a new quest window, day or month) when
+    // one is less than _seconds away, so that it can't fall inside a run or between the seeding
+    // of a window and the runs on it.
+    public static void ClearOfWindowEdge(int _seconds)
+    {
+        DateTime now = DateTime.Now;
+        DateTime edge = now.Date.AddHours(now.Hour >= 12 ? 24 : 12);
+        if (edge - now < TimeSpan.FromSeconds(_seconds))
+            Thread.Sleep(edge - now + TimeSpan.FromSeconds(2));
+    }
+
     public static long Today()
     {
         return (long)(DateTime.Now.Date - new DateTime(1970, 1, 1)).TotalSeconds;
     }
 
     // A saved-data folder of a returning player in this quest window who has seen today's monthly
-    // event, with _more on top.
+    // event, with _more on top; the window's end is at least 90 seconds off (a run waits out its
+    // last 20).
     public static string ReturningPlayer(Dictionary<string, object> _more)
     {
+        ClearOfWindowEdge(90);
         Dictionary<string, object> seed = new Dictionary<string, object>
         {
             { "ordersCompleted", 1 }, { "lastSessionDaySpecialEvent", (Today() / 86400).ToString() },

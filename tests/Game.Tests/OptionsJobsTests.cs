@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
+using System.Net.NetworkInformation;
 using System.Text.Json;
 using Xunit;
 
@@ -36,8 +36,12 @@ public class OptionsJobsTests
         Assert.Contains("OptionsPanel: off", Host.After(output, "OptionsPanel.Close"));
     }
 
+    // What the engine reports to the game: the links and the rate page open only where a network is
+    // up, so the jobs below are asserted on the branch that this machine takes.
+    static readonly bool Online = NetworkInterface.GetIsNetworkAvailable();
+
     // Job 11: the links open (app link, then the web page); coming back to the game unlocks the
-    // skins for the outside actions. Needs a network (the links are skipped offline).
+    // skins for the outside actions. Offline the links are skipped and nothing unlocks.
     [Fact]
     public void SocialLinksUnlockTheirSkinsOnComingBack()
     {
@@ -46,15 +50,12 @@ public class OptionsJobsTests
         string output = Host.RunIn(data, "OptionsPanel.LikeTwitter", "OptionsPanel.LikeFacebook", "OptionsPanel.LikeInstagram",
             "OptionsPanel.LikeWeb", "focus false", "focus true", "quit");
 
-        Assert.Contains("OpenURL: https://www.instagram.com/", Host.After(output, "OptionsPanel.LikeInstagram"));
-        Dictionary<string, JsonElement> prefs = Host.Prefs(data);
-        Assert.Equal(1, prefs["skinsUnlocked_55"].GetInt32());
-        Assert.Equal(1, prefs["skinsUnlocked_57"].GetInt32());
-        Assert.Equal(1, prefs["skinsUnlocked_58"].GetInt32());
+        Assert.Equal(Online, Host.Only(output, "OptionsPanel.LikeInstagram").Contains("OpenURL: https://www.instagram.com/"));
+        Assert.All(new[] { 55, 57, 58 }, skin => Assert.Equal(Online ? 1 : 0, Host.Saved(data, "skinsUnlocked_" + skin)));
     }
 
     // Job 12: rating while the popup is open gives its skin, equipped, and closes the popup and the
-    // options; "don't show again" is saved.
+    // options (offline the rate page is skipped and both stay); "don't show again" is saved.
     [Fact]
     public void RateUsGivesItsSkinAndDontShowAgainIsSaved()
     {
@@ -63,11 +64,10 @@ public class OptionsJobsTests
         string output = Host.RunIn(data, "GameControl.OptionsMenu", "OptionsPanel.RateApp", "RateUsPoupup.Rate", "focus false", "focus true",
             "OptionsPanel.RateApp", "RateUsPoupup.DontShowAgain", "quit");
 
-        Assert.Contains("OptionsPanel: off", Host.After(output, "focus true"));
-        Assert.Contains("RateUsPoupup: off", Host.After(output, "focus true"));
-        Dictionary<string, JsonElement> prefs = Host.Prefs(data);
-        Assert.Equal(42, prefs["skinsEquipped_0"].GetInt32());
-        Assert.Equal(0, prefs["showRateUs"].GetInt32());
+        Assert.Equal(Online, Host.Only(output, "focus true").Contains("OptionsPanel: off"));
+        Assert.Equal(Online, Host.Only(output, "focus true").Contains("RateUsPoupup: off"));
+        Assert.Equal(Online ? 42 : 0, Host.Saved(data, "skinsEquipped_0"));
+        Assert.Equal(0, Host.Prefs(data)["showRateUs"].GetInt32());
     }
 
     // Job 15: the consent text can't be fetched here, so the stored one holds; with consent shown,
@@ -140,10 +140,9 @@ public class OptionsJobsTests
         Assert.Contains("gui: KITCHEN", Host.After(output, "gui \"+\""));
         Assert.DoesNotContain("gui: DATA", Host.After(output, "gui \"+\""));
         Assert.DoesNotContain("gameAnalyticsPrefab(Clone): off", Host.After(output, "Belnoren.Legal.HitMinor"));
-        Dictionary<string, JsonElement> prefs = Host.Prefs(data);
-        Assert.Equal(1, prefs["skinsUnlocked_42"].GetInt32());
-        Assert.Equal(1, prefs["newSkinsUnlocked_42"].GetInt32());
-        Assert.False(prefs.ContainsKey("skinsEquipped_0") && prefs["skinsEquipped_0"].GetInt32() == 42);
-        Assert.Equal(1, prefs["legal_minor"].GetInt32());
+        Assert.Equal(Online ? 1 : 0, Host.Saved(data, "skinsUnlocked_42"));
+        Assert.Equal(Online ? 1 : 0, Host.Saved(data, "newSkinsUnlocked_42"));
+        Assert.NotEqual(42, Host.Saved(data, "skinsEquipped_0"));
+        Assert.Equal(1, Host.Saved(data, "legal_minor"));
     }
 }

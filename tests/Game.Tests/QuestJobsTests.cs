@@ -12,26 +12,17 @@ using Xunit;
 public class QuestJobsTests
 {
     // A returning player in this quest window (burgers 15, blue shakes 10, 3 shifts), the event seen today.
-    static Dictionary<string, object> Player(params (string key, object value)[] _more)
+    static string Player(params (string key, object value)[] _more)
     {
         Dictionary<string, object> seed = new Dictionary<string, object>
         {
-            { "ordersCompleted", 1 }, { "lastSessionDaySpecialEvent", (Host.Today() / 86400).ToString() },
-            { "startTime", Host.Window().ToString() }, { "start24HTime", Host.Today().ToString() },
             { "activeQuests0index", 0 }, { "activeQuests0readyToChange", 0 },
             { "activeQuests1index", 0 }, { "activeQuests1readyToChange", 0 }, { "activeQuests1extraInfo", 2 },
             { "activeQuests2index", 2 }, { "activeQuests2readyToChange", 0 },
         };
         foreach ((string key, object value) in _more)
             seed[key] = value;
-        return seed;
-    }
-
-    static string Seeded(Dictionary<string, object> _seed)
-    {
-        string data = Host.NewDataFolder();
-        Host.Seed(data, _seed);
-        return data;
+        return Host.ReturningPlayer(seed);
     }
 
     // ---- the jobs ----
@@ -39,7 +30,7 @@ public class QuestJobsTests
     [Fact]
     public void Job5_DailyQuestsClaimedThenChestThenFreeReroll()
     {
-        string data = Seeded(Player(("activeQuests0progress", 15), ("activeQuests1progress", 10), ("activeQuests2progress", 3)));
+        string data = Player(("activeQuests0progress", 15), ("activeQuests1progress", 10), ("activeQuests2progress", 3));
 
         string output = Host.RunIn(data, "GameControl.Quests",
             "QuestController.MissionButton 0", "CoinsPopup.Close",
@@ -68,8 +59,8 @@ public class QuestJobsTests
     public void Job6_AchievementPanelClaimsItsTierForGems()
     {
         // Burgers 60 (tier 1 of 50 ready), orders 1000 (tier 1 claimed, tier 2 of 1000 ready); the ready ones sort first.
-        string data = Seeded(Player(("achievementsachievement_1progress", 60),
-            ("achievementsachievement_28progress", 1000), ("achievementsachievement_28claimedStatus", 1)));
+        string data = Player(("achievementsachievement_1progress", 60),
+            ("achievementsachievement_28progress", 1000), ("achievementsachievement_28claimedStatus", 1));
 
         string output = Host.RunIn(data, "GameControl.Achievements", "AchievementPanel[0].Button",
             "AchievementPanel[0].Button", "AchievementPanel[1].Button", "wait 2", "quit");
@@ -86,7 +77,7 @@ public class QuestJobsTests
     public void Job8_SkinsEquipRemoveAndBuyTheNextLocked()
     {
         // Skin 1 and 9 owned; panel 0 shows skin 0, panel 10 (page 1, slot 2) skin 9.
-        string data = Seeded(Player(("hardCoins", 60), ("skinsUnlocked_1", 1), ("skinsUnlocked_9", 1), ("newSkinsUnlocked_9", 1)));
+        string data = Player(("hardCoins", 60), ("skinsUnlocked_1", 1), ("skinsUnlocked_9", 1), ("newSkinsUnlocked_9", 1));
 
         string output = Host.RunIn(data, "GameControl.Skins", "SkinPanel[10].Button", "SkinsController.RemoveSkin",
             "SkinPanel[0].Button", "SkinsPopupController.Next", "SkinsPopupController.Next", "SkinsPopupController.Prev",
@@ -106,7 +97,7 @@ public class QuestJobsTests
     public void Job13_MonthlyEventCollectThenCollectAll()
     {
         // First visit today: the event opens at the start; Collect pays day 1.
-        string data = Seeded(Player(("lastSessionDaySpecialEvent", "0")));
+        string data = Player(("lastSessionDaySpecialEvent", "0"));
         string output = Host.RunIn(data, "SpecialEventController.Collect", "CoinsPopup.Close", "quit");
         Assert.Contains("SpecialEventController/panels[0]/bottomText: 100", output);
         Assert.Contains("SpecialEventController: off", Host.Only(output, "SpecialEventController.Collect"));
@@ -134,9 +125,10 @@ public class QuestJobsTests
     [InlineData(-36)]
     public void QuestWindowResetRenewsQuestsAndReroll(int _hoursBack)
     {
-        string data = Seeded(Player(("startTime", Host.Window(_hoursBack).ToString()),
+        Host.ClearOfWindowEdge(90);
+        string data = Player(("startTime", Host.Window(_hoursBack).ToString()),
             ("activeQuests0progress", 15), ("activeQuests0claimed", 1), ("chestClaimed", 1),
-            ("questsRestartCycle", 2), ("questsVideoRestartAvailable", 0)));
+            ("questsRestartCycle", 2), ("questsVideoRestartAvailable", 0));
 
         Host.RunIn(data, "wait 1", "quit");
 
@@ -153,7 +145,7 @@ public class QuestJobsTests
     public void PaidRerollPriceGrowsThenStoreOpens()
     {
         (string, object)[] allClaimed = { ("chestClaimed", 1), ("activeQuests0claimed", 1), ("activeQuests1claimed", 1), ("activeQuests2claimed", 1) };
-        string data = Seeded(Player(allClaimed.Append(("timesQuestsRestarted", 1)).Append(("questsRestartCycle", 1)).Append(("hardCoins", 35)).ToArray()));
+        string data = Player(allClaimed.Append(("timesQuestsRestarted", 1)).Append(("questsRestartCycle", 1)).Append(("hardCoins", 35)).ToArray());
 
         string output = Host.RunIn(data, "QuestController.HardCoinsResetQuestsButton", "quit");
         Assert.Contains("QuestController/resetQuestsPrice: 20", output);
@@ -174,7 +166,7 @@ public class QuestJobsTests
     [Fact]
     public void RoundEndProgressesOpenQuestsOnly()
     {
-        string data = Seeded(Player(("activeQuests0progress", 15), ("activeQuests0claimed", 1), ("activeQuests2progress", 1)));
+        string data = Player(("activeQuests0progress", 15), ("activeQuests0claimed", 1), ("activeQuests2progress", 1));
 
         string output = Host.RunIn(data, "GameControl.PlayButton", "wait 50", "quit");
 
