@@ -29,6 +29,23 @@ public static class Host
 
     public static string RunIn(string _dataPath, params string[] _commands)
     {
+        using (Process host = Start(_dataPath))
+        {
+            Task<string> error = host.StandardError.ReadToEndAsync();
+            Task<string> output = host.StandardOutput.ReadToEndAsync();
+            foreach (string command in _commands)
+                host.StandardInput.WriteLine(command);
+            host.StandardInput.Close();
+            WaitOrKill(host);
+            Assert.True(host.ExitCode == 0, output.Result + error.Result);
+            return output.Result;
+        }
+    }
+
+    // The host on its own process, its input, output and errors redirected.
+    public static Process Start(string _dataPath)
+    {
+        ClearOfWindowEdge(20);
         ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Dll() + "\"")
         {
             RedirectStandardInput = true,
@@ -37,17 +54,16 @@ public static class Host
             UseShellExecute = false,
         };
         info.Environment["GAME_DATA_PATH"] = _dataPath;
-        using (Process host = Process.Start(info))
-        {
-            Task<string> error = host.StandardError.ReadToEndAsync();
-            Task<string> output = host.StandardOutput.ReadToEndAsync();
-            foreach (string command in _commands)
-                host.StandardInput.WriteLine(command);
-            host.StandardInput.Close();
-            Assert.True(host.WaitForExit(120000), "the host did not stop");
-            Assert.True(host.ExitCode == 0, output.Result + error.Result);
-            return output.Result;
-        }
+        return Process.Start(info);
+    }
+
+    // A host that has not stopped in two minutes is stopped, and the test fails.
+    public static void WaitOrKill(Process _host)
+    {
+        if (_host.WaitForExit(120000))
+            return;
+        _host.Kill();
+        Assert.Fail("the host did not stop");
     }
 
     // Sets saved values before a run, in the saved-data folder's PlayerPrefs file (ints, strings).
@@ -78,6 +94,13 @@ public static class Host
         return next < 0 ? after : after.Substring(0, next);
     }
 
+    // What the host printed for each run of the command that starts with _command, in order, each
+    // up to the next echo.
+    public static string[] Each(string _output, string _command)
+    {
+        return ("\n" + _output).Split("\n> ").Skip(1).Where(c => c.StartsWith(_command)).Select(c => "> " + c).ToArray();
+    }
+
     public static Dictionary<string, JsonElement> Prefs(string _dataPath)
     {
         return JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(Path.Combine(_dataPath, "prefs.json")));
@@ -100,15 +123,28 @@ public static class Host
         return (long)(now.Date.AddHours(now.Hour >= 12 ? 12 : 0).AddHours(-_hoursBack) - new DateTime(1970, 1, 1)).TotalSeconds;
     }
 
+    // Waits out the few seconds around noon and midnight (a new quest window, day or month) when
+    // one is less than _seconds away, so that it can't fall inside a run or between the seeding
+    // of a window and the runs on it.
+    public static void ClearOfWindowEdge(int _seconds)
+    {
+        DateTime now = DateTime.Now;
+        DateTime edge = now.Date.AddHours(now.Hour >= 12 ? 24 : 12);
+        if (edge - now < TimeSpan.FromSeconds(_seconds))
+            Thread.Sleep(edge - now + TimeSpan.FromSeconds(2));
+    }
+
     public static long Today()
     {
         return (long)(DateTime.Now.Date - new DateTime(1970, 1, 1)).TotalSeconds;
     }
 
     // A saved-data folder of a returning player in this quest window who has seen today's monthly
-    // event, with _more on top.
+    // event, with _more on top; the window's end is at least 90 seconds off (a run waits out its
+    // last 20).
     public static string ReturningPlayer(Dictionary<string, object> _more)
     {
+        ClearOfWindowEdge(90);
         Dictionary<string, object> seed = new Dictionary<string, object>
         {
             { "ordersCompleted", 1 }, { "lastSessionDaySpecialEvent", (Today() / 86400).ToString() },
