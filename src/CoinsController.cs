@@ -34,6 +34,16 @@ public class CoinsController : MonoBehaviour
         FinishAnimation();
     }
 
+    /// <summary>
+    /// Back on screen, it shows the saved amounts, as Initialize does; before Initialize nothing is
+    /// loaded to show.
+    /// </summary>
+    void OnEnable()
+    {
+        if (sortingLayer != null)
+            FinishAnimation();
+    }
+
     public void SoftRefresh()
     {
         shownCoins = GeneralStats.coins.content;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows a coins or gems reward that the caller has already paid. Closing it sends the pieces
+/// Shows a coins or gems reward, which its caller pays after PrepareFor. Closing it sends the pieces
 /// flying to the main counter, then hands on to whatever flow opened it.
 /// </summary>
 public class CoinsPopup : UI_Backable

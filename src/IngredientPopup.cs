@@ -44,7 +44,7 @@ public class IngredientPopup : UI_Backable
     }
 
     /// <summary>
-    /// _extra 0 potatoes, 1 nuggets, 2 muffins, in the order of the quest objectives.
+    /// _extra 0 nuggets, 1 potatoes, 2 muffins, as the orders number them.
     /// </summary>
     public void PreparePopupForExtra(int _extra, int _scenario)
     {
@@ -52,7 +52,13 @@ public class IngredientPopup : UI_Backable
 
         extraSpriteRenderer.sprite = GameControl.instance.scenarios[_scenario].GetComponent<ScenarioContoller>().extraSprites[_extra];
 
-        SetName(QuestController.GetLocalizationIndex(QuestController.Objective.PotatoesExtra + _extra), _scenario);
+        QuestController.Objective objective = QuestController.Objective.MuffinExtra;
+        switch (_extra)
+        {
+            case 0: objective = QuestController.Objective.NuggetsExtra; break;
+            case 1: objective = QuestController.Objective.PotatoesExtra; break;
+        }
+        SetName(QuestController.GetLocalizationIndex(objective), _scenario);
     }
 
     /// <summary>

@@ -34,27 +34,6 @@ public class PrefBoolArray : Pref
         }
     }
 
-    public override string ToSaveString()
-    {
-        string save = key + "\n" + prefs.Length + "\n";
-        for (int i = 0; i < prefs.Length; ++i)
-        {
-            save += prefs[i].ToSaveString();
-        }
-
-        return save;
-    }
-
-    public override bool GetDirty()
-    {
-        for (int i = 0; i < prefs.Length; ++i)
-        {
-            if (prefs[i].GetDirty())
-                return true;
-        }
-        return false;
-    }
-
     public override void SetDirty(bool _value, bool _deferred)
     {
         for (int i = 0; i < prefs.Length; ++i)
@@ -86,11 +65,4 @@ public class PrefBoolArray : Pref
         }
         return result;
     }
-
-    public override void Erase()
-    {
-        for (int i = 0; i < prefs.Length; ++i)
-            prefs[i].Erase();
-    }
-
 }

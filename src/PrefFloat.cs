@@ -5,7 +5,7 @@ using SecPlayerPrefs;
 /// </summary>
 public class PrefFloat : Pref {
 
-	public float 				defaultContent; 	// Default value for content (Used for erase and initializing)
+	public float 				defaultContent; 	// Default value for content (Used for initializing)
 
 	float 						m_content; 			// Stored Data
 	public float content { get { if(!loaded) { m_content = SecurePlayerPrefs.HasKey(prefix+key) ? SecurePlayerPrefs.GetFloat(prefix+key) : defaultContent; loaded = true; GetDirty(); } return m_content; } } 	// Content
@@ -20,7 +20,6 @@ public class PrefFloat : Pref {
 			hasKey=true;
 			checkedKey=true;
 			m_content=_value;
-			deferred = _deferred;
 			if(!_deferred)SecurePlayerPrefs.SetFloat(prefix+key, m_content);
 			SetDirty (true, _deferred);
 		}

@@ -102,11 +102,6 @@ public class PrefInt : Pref {
 		SetValue( this.content+_qty, _deferred );
 	}
 
-	public override string ToSaveString()
-	{
-		return key + "\n" + this.content.ToString() + '\n';
-	}
-
 	public override int Merge(object _value, SaveCentral.SyncState _syncState, bool _override=false)
 	{
 		// The cloud save hands numbers back as boxed longs.
@@ -155,16 +150,5 @@ public class PrefInt : Pref {
 		this.SetDirty((serverValue != ( (this.merge != MergeType.Incremental) ? this.m_content : this.m_content+this.m_base ) ), false );
 
 		return 2;
-	}
-
-	public override void Erase()
-	{
-		if( this.merge == MergeType.Incremental ){
-			this.m_base = 0;
-		}
-
-		this.m_content = this.defaultContent;
-
-		base.Erase();
 	}
 }

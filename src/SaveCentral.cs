@@ -4,8 +4,9 @@ using System.Collections.Generic;
 /// <summary>
 /// Builds the saved settings and syncs them with the cloud save. A sync downloads the cloud save,
 /// merges each registered pref with its value by the pref's MergeType, then uploads what is dirty.
-/// saveCount counts this device's uploads; saveCountServer is the count that the cloud save held
-/// at the last sync, so a local count above it means that this device's save is the newer one.
+/// saveCount is the save's upload count over all devices: each upload sets it to the larger of the
+/// local and the server count, plus one. saveCountServer is the count that the cloud save held at
+/// the last sync, so a local count above it means that this device's save is the newer one.
 /// </summary>
 public static class SaveCentral {
 	public enum SyncState { Downloaded }

@@ -10,7 +10,7 @@ public class iTween : MonoBehaviour
 
 	object m_from, m_to;
 	float m_time, m_elapsed;
-	EaseType m_easeType = EaseType.easeOutExpo;
+	EaseType m_easeType;
 	Action<float> m_onUpdateFloat;
 	Action<Vector3> m_onUpdateVector;
 	string m_onComplete;
@@ -36,11 +36,8 @@ public class iTween : MonoBehaviour
 		iTween tween = target.AddComponent<iTween>();
 		tween.m_from = Arg(args, "from");
 		tween.m_to = Arg(args, "to");
-		object time = Arg(args, "time");
-		tween.m_time = time == null ? 1f : Convert.ToSingle(time);
-		object ease = Arg(args, "easetype");
-		if (ease is EaseType e) tween.m_easeType = e;
-		else if (ease is string s) tween.m_easeType = (EaseType)Enum.Parse(typeof(EaseType), s, true);
+		tween.m_time = Convert.ToSingle(Arg(args, "time"));
+		tween.m_easeType = (EaseType)Arg(args, "easetype");
 		object onUpdate = Arg(args, "onupdate");
 		tween.m_onUpdateFloat = onUpdate as Action<float>;
 		tween.m_onUpdateVector = onUpdate as Action<Vector3>;

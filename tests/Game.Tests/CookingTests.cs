@@ -148,7 +148,7 @@ public class CookingTests
     }
 
     // Each served client is one XP of the restaurant; a level gained unlocks the level's
-    // ingredient or shake, or pays its coins or gems when there is none or it is owned; past the
+    // ingredient, extra or shake, or pays its coins or gems when there is none or it is owned; past the
     // last level no more levels come.
     [Fact]
     public void ManageXPLevelsAndRewards()
@@ -183,6 +183,12 @@ public class CookingTests
         Host.Seed(data, new Dictionary<string, object> { { "zonesLevel_0", 2 }, { "zonesActualXP_0", 29 } });
         Assert.Contains("IngredientPopup/itemName: orange", Round(data));
         Assert.Equal(1, Host.Saved(data, "unlockedShakeState_1"));
+
+        // Level 9 unlocks the nuggets (extra 0).
+        data = Host.NewDataFolder();
+        Host.Seed(data, new Dictionary<string, object> { { "zonesLevel_0", 8 }, { "zonesActualXP_0", 89 } });
+        Assert.Contains("IngredientPopup/itemName: nuggets", Round(data));
+        Assert.Equal(1, Host.Saved(data, "unlockedZoneIngredients_0_5"));
 
         // Level 11 pays 3 gems.
         data = Host.NewDataFolder();

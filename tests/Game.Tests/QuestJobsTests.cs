@@ -35,8 +35,7 @@ public class QuestJobsTests
         string output = Host.RunIn(data, "GameControl.Quests",
             "QuestController.MissionButton 0", "CoinsPopup.Close",
             "QuestController.MissionButton 1", "CoinsPopup.Close",
-            "QuestController.MissionButton 2", "CoinsPopup.Close",
-            "QuestController.ClaimChest", "wait 4", "NewSkinPopupController.Close",
+            "QuestController.MissionButton 2", "QuestController.ClaimChest", "wait 4", "NewSkinPopupController.Close",
             "QuestController.VideoResestQuestsButton", "QuestController.HardCoinsResetQuestsButton", "quit");
 
         Assert.DoesNotContain("error:", output);
@@ -44,6 +43,7 @@ public class QuestJobsTests
         Assert.Contains("QuestController/claimButton: on", Host.Only(output, "QuestController.MissionButton 2"));
         Assert.Contains("QuestController/resetPanel: on", Host.Only(output, "wait 4"));
         Assert.Contains("popupTitle: New outfit!", Host.Only(output, "wait 4"));
+        Assert.Contains("NewSkinPopupController/popup/coinsController/coinsText: 225", Host.Only(output, "wait 4"));
         // No ad is ready: the video reroll does nothing and is not offered.
         Assert.DoesNotContain("missionPanels", Host.Only(output, "QuestController.VideoResestQuestsButton"));
         Assert.Contains("QuestController/questsPanel: on", Host.Only(output, "QuestController.HardCoinsResetQuestsButton"));

@@ -20,14 +20,16 @@ public class StoreJobsTests
     }
 
     // Job 9: a new day rerolls pack B away from yesterday's (75 coins); no ad is ready for PackA
-    // or packcoins; PackB pays its coins; SkinButton offers the day's skin; Close shows the menu's coins.
+    // or packcoins; PackB pays its coins; SkinButton offers the day's skin, bought for 20 gems; the
+    // menu's counter, back when the new-outfit popup closes, shows the saved coins and gems.
     [Fact]
     public void Job9_StoreDailyOffersPacksSkinAndClose()
     {
-        string data = Host.ReturningPlayer(new Dictionary<string, object> { { "coins", 10 }, { "lastSessionDay", "20000" }, { "packBselected", 1 } });
+        string data = Host.ReturningPlayer(new Dictionary<string, object> { { "coins", 10 }, { "hardCoins", 25 }, { "lastSessionDay", "20000" }, { "packBselected", 1 } });
 
         string output = Host.RunIn(data, "GameControl.Store", "StoreController.PackA", "wait 1", "StoreController.packcoins", "wait 1",
-            "StoreController.PackB", "wait 2", "StoreController.SkinButton", "StoreController.Close", "quit");
+            "StoreController.PackB", "wait 2", "StoreController.SkinButton",
+            "SkinsPopupController.Button", "key Escape", "StoreController.Close", "quit");
 
         int pack = Host.Saved(data, "packBselected");
         int qty = new[] { 50, 75, 100 }[pack];
@@ -39,9 +41,10 @@ public class StoreJobsTests
         Assert.Contains("StoreController/coinsController/coinsText: " + (10 + qty), Host.Only(output, "wait 2"));
         Assert.Contains("SkinsPopupController/popup/priceText: 20", Host.Only(output, "StoreController.SkinButton"));
         Assert.Contains("StoreController: off", Host.Only(output, "StoreController.Close"));
-        Assert.Contains("GameControl/coinsController/coinsText: " + (10 + qty), Host.Only(output, "StoreController.Close"));
+        Assert.Contains("GameControl/coinsController/coinsText: " + (10 + qty), Host.Only(output, "key Escape"));
+        Assert.Contains("GameControl/coinsController/hardCoinsText: 5", Host.Only(output, "key Escape"));
         Assert.Equal(10 + qty, Host.Saved(data, "coins"));
-        Assert.Equal(0, Host.Saved(data, "hardCoins"));
+        Assert.Equal(5, Host.Saved(data, "hardCoins"));
     }
 
     // The same day keeps the offers; the day's skin already owned is not offered for sale.
