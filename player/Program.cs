@@ -24,6 +24,7 @@ namespace Player
         static Scene scene;
         static readonly Dictionary<Text, (bool shown, string text)> printed = new Dictionary<Text, (bool, string)>(ReferenceEqualityComparer.Instance);
         static List<string> printedGui = new List<string>();
+        static readonly Dictionary<Image, bool> images = new Dictionary<Image, bool>(ReferenceEqualityComparer.Instance);
         static readonly Dictionary<GameObject, (bool shown, GameObject parent, string path)> objects = new Dictionary<GameObject, (bool, GameObject, string)>(ReferenceEqualityComparer.Instance);
 
         /// <summary>On screen now and not at the last print (or new), or the other way round.</summary>
@@ -115,7 +116,12 @@ namespace Player
                     EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), Arg(words, 1), true));
                     return;
                 case "gui":
-                    EngineHost.ClickGui(Arg(words, 1));
+                    // "\n" in a label is the newline that the print shows as \n.
+                    string label = Arg(words, 1).Replace("\\n", "\n");
+                    if(!EngineHost.ClickGui(label))
+                    {
+                        throw new ArgumentException("no button \"" + OneLine(label) + "\" on screen");
+                    }
                     return;
                 case "focus":
                     EngineHost.SetFocus(bool.Parse(Arg(words, 1)));
@@ -271,7 +277,8 @@ namespace Player
 
         /// <summary>
         /// Prints what changed on screen since the last print: an object that came on or went off
-        /// screen (the topmost one of a change, `path: on` / `path: off`), each text on screen (its
+        /// screen (the topmost one of a change, `path: on` / `path: off`), an Image on screen whose
+        /// enabled flag changed (`path: on` / `path: off`), each text on screen (its
         /// object active in the hierarchy and the Text enabled) that changed or came back, and the
         /// IMGUI texts that are new.
         /// </summary>
@@ -298,6 +305,14 @@ namespace Player
                         Console.WriteLine(Scene.Path(go) + ": " + (shown ? "on" : "off"));
                     }
                 }
+                foreach(Image i in go.GetComponents<Image>())
+                {
+                    if(shown && images.TryGetValue(i, out bool was) && was != i.enabled)
+                    {
+                        Console.WriteLine(Scene.Path(go) + ": " + (i.enabled ? "on" : "off"));
+                    }
+                    images[i] = i.enabled;
+                }
                 foreach(Text t in go.GetComponents<Text>())
                 {
                     bool textShown = shown && t.enabled;
@@ -322,6 +337,10 @@ namespace Player
             foreach(Text t in printed.Keys.Where(t => t == null).ToList())
             {
                 printed.Remove(t);
+            }
+            foreach(Image i in images.Keys.Where(i => i == null).ToList())
+            {
+                images.Remove(i);
             }
             List<string> gui = EngineHost.GuiTexts.ToList();
             List<string> before = new List<string>(printedGui);

@@ -1,5 +1,6 @@
 // Part of the engine's stand-in (UnityEngine): Application, Debug, Screen, Time and Input.
 using System;
+using System.Globalization;
 using System.IO;
 using System.Net.NetworkInformation;
 
@@ -24,7 +25,26 @@ namespace UnityEngine
 		public static event LogCallback logMessageReceived;
 
 		public static string version { get { return "1.0"; } }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+		// The machine's UI language (LANG), as the engine answers the device's.
+		public static SystemLanguage systemLanguage
+		{
+			get
+			{
+				switch (CultureInfo.CurrentUICulture.TwoLetterISOLanguageName)
+				{
+					case "es": return SystemLanguage.Spanish;
+					case "fr": return SystemLanguage.French;
+					case "de": return SystemLanguage.German;
+					case "it": return SystemLanguage.Italian;
+					case "pt": return SystemLanguage.Portuguese;
+					case "ru": return SystemLanguage.Russian;
+					case "zh": return SystemLanguage.Chinese;
+					case "ja": return SystemLanguage.Japanese;
+					case "ko": return SystemLanguage.Korean;
+					default: return SystemLanguage.English;
+				}
+			}
+		}
 		public static int targetFrameRate { get; set; } = -1;
 
 		// The engine reports whether a network is up; it does not test the internet.

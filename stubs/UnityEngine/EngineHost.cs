@@ -21,6 +21,8 @@ namespace UnityEngine
 		internal static List<string> s_clicks = new List<string>();
 		internal static List<string> s_guiTexts = new List<string>();
 		static List<string> s_lastGuiTexts = new List<string>();
+		internal static List<string> s_guiButtons = new List<string>();
+		static List<string> s_lastGuiButtons = new List<string>();
 
 		class Invocation { public MonoBehaviour target; public string method; public float time; }
 
@@ -37,7 +39,13 @@ namespace UnityEngine
 		}
 
 		public static void PressKey(KeyCode key) { s_pendingKeys.Add(key); }
-		public static void ClickGui(string label) { s_pendingClicks.Add(label); }
+		// A click lands on a button drawn in the last OnGUI pass; false when none has that label.
+		public static bool ClickGui(string label)
+		{
+			if (!s_lastGuiButtons.Contains(label)) return false;
+			s_pendingClicks.Add(label);
+			return true;
+		}
 
 		// Added to the contract: marks an object as a prefab asset, outside the scene (no life cycle; Instantiate copies it).
 		public static void MakePrefab(GameObject go)
@@ -96,9 +104,11 @@ namespace UnityEngine
 				if (b.m_onEnabled && b.m_started && !b.m_destroyed) Send(b, "LateUpdate");
 
 			s_guiTexts = new List<string>();
+			s_guiButtons = new List<string>();
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
 				if (b.m_onEnabled && !b.m_destroyed) Send(b, "OnGUI");
 			s_lastGuiTexts = s_guiTexts;
+			s_lastGuiButtons = s_guiButtons;
 			s_clicks.Clear();
 
 			while (s_destroyQueue.Count > 0)

@@ -44,6 +44,7 @@ namespace UnityEngine
 		internal static bool Clicked(string text)
 		{
 			Record(text);
+			if (text != null) EngineHost.s_guiButtons.Add(text);
 			return text != null && EngineHost.s_clicks.Remove(text);
 		}
 

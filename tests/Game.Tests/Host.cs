@@ -29,7 +29,13 @@ public static class Host
 
     public static string RunIn(string _dataPath, params string[] _commands)
     {
-        using (Process host = Start(_dataPath))
+        return RunWith(null, _dataPath, _commands);
+    }
+
+    // On a machine whose UI language is _lang (LANG); null is English.
+    public static string RunWith(string _lang, string _dataPath, params string[] _commands)
+    {
+        using (Process host = Start(_dataPath, _lang))
         {
             Task<string> error = host.StandardError.ReadToEndAsync();
             Task<string> output = host.StandardOutput.ReadToEndAsync();
@@ -43,7 +49,7 @@ public static class Host
     }
 
     // The host on its own process, its input, output and errors redirected.
-    public static Process Start(string _dataPath)
+    public static Process Start(string _dataPath, string _lang = null)
     {
         ClearOfWindowEdge(20);
         ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Dll() + "\"")
@@ -54,6 +60,9 @@ public static class Host
             UseShellExecute = false,
         };
         info.Environment["GAME_DATA_PATH"] = _dataPath;
+        info.Environment["LANG"] = _lang ?? "C";
+        info.Environment.Remove("LC_ALL");
+        info.Environment.Remove("LC_MESSAGES");
         return Process.Start(info);
     }
 

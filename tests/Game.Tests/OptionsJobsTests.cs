@@ -89,18 +89,23 @@ public class OptionsJobsTests
     }
 
     // Job 17: where its prefs allow it, ten taps on the version turn the debug menu on; its "+"
-    // opens the panel with the sections.
+    // opens the panel with the sections; KITCHEN's COINS button (a label with a newline) pays
+    // 10000 coins. A label that no button on screen has is an error.
     [Fact]
     public void TenTapsOnTheVersionOpenTheDebugMenu()
     {
         string data = Host.NewDataFolder();
         Host.Seed(data, new Dictionary<string, object> { { "belnoren_debugmenu_enabledAll", 1 } });
 
-        string output = Host.RunIn(data, TenClicks("gui \"+\""));
+        string output = Host.RunIn(data, TenClicks("gui \"+\"", "gui \"KITCHEN\"", "gui \"COINS\\n10000\"", "gui \"COINS\""));
 
         Assert.Contains("gui: +", output);
-        Assert.Contains("gui: KITCHEN", Host.After(output, "gui \"+\""));
+        Assert.Contains("gui: KITCHEN", Host.Only(output, "gui \"+\""));
+        Assert.Contains("gui: COINS\\n10000", Host.Only(output, "gui \"KITCHEN\""));
+        Assert.DoesNotContain("error:", Host.Only(output, "gui \"COINS\\n10000\""));
+        Assert.Contains("error: gui \"COINS\": ArgumentException: no button \"COINS\" on screen", Host.Only(output, "gui \"COINS\""));
         Assert.Equal(1, Host.Prefs(data)["belnoren_debugmenu_active"].GetInt32());
+        Assert.Equal(10000, Host.Saved(data, "coins"));
     }
 
     // Job 18: the Testling panel behind the ten taps, the shared records, the console of the log,

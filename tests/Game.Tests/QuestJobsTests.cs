@@ -84,6 +84,7 @@ public class QuestJobsTests
             "SkinsPopupController.Button", "quit");
 
         Assert.Contains("GameControl/popupCanvas: on", Host.Only(output, "SkinPanel[0].Button"));
+        Assert.Contains("SkinsPopupController/popup/priceText: 50", Host.Only(output, "SkinPanel[0].Button"));
         Assert.Contains("GameControl/popupCanvas: off", Host.Only(output, "SkinsPopupController.Button"));
         Assert.Equal(0, Host.Saved(data, "newSkinsUnlocked_9"));
         // Next skips the owned skin 1 to 2, then 3; Prev goes back to 2, which the button buys and puts on.

@@ -6,15 +6,19 @@ using Xunit;
 public class StoreJobsTests
 {
     // Job 4: the skins tab turns to the page of the new skin 20 (page 2); leaving it for another
-    // tab clears that page's marks only (skin 30 is on page 3).
+    // tab clears that page's marks only (skin 30 is on page 3). A quest's 50 coins make the first
+    // upgrade (500) affordable, and its badge shows until the upgrades tab opens.
     [Fact]
     public void Job4_TabsClearTheNewMarksOfTheSkinsPageLeft()
     {
-        string data = Host.ReturningPlayer(new Dictionary<string, object> { { "skinsUnlocked_20", 1 }, { "newSkinsUnlocked_20", 1 }, { "skinsUnlocked_30", 1 }, { "newSkinsUnlocked_30", 1 } });
+        string data = Host.ReturningPlayer(new Dictionary<string, object> { { "skinsUnlocked_20", 1 }, { "newSkinsUnlocked_20", 1 }, { "skinsUnlocked_30", 1 }, { "newSkinsUnlocked_30", 1 },
+            { "coins", 450 }, { "activeQuests0index", 0 }, { "activeQuests0readyToChange", 0 }, { "activeQuests0progress", 15 } });
 
-        string output = Host.RunIn(data, "GameControl.Skins", "GameControl.Upgrades", "GameControl.Quests", "GameControl.Achievements", "GameControl.Chefs", "quit");
+        string output = Host.RunIn(data, "GameControl.Skins", "GameControl.Quests", "QuestController.MissionButton 0", "GameControl.Upgrades", "GameControl.Achievements", "GameControl.Chefs", "quit");
 
         Assert.DoesNotContain("error:", output);
+        Assert.Contains("GameControl/menuNotifications[3]: on", Host.Only(output, "QuestController.MissionButton 0"));
+        Assert.Contains("GameControl/menuNotifications[3]: off", Host.Only(output, "GameControl.Upgrades"));
         Assert.Equal(0, Host.Saved(data, "newSkinsUnlocked_20"));
         Assert.Equal(1, Host.Saved(data, "newSkinsUnlocked_30"));
     }

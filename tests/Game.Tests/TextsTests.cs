@@ -8,7 +8,8 @@ public class TextsTests
 {
     // The menu starts in English; the next language's file is read at once by the options board
     // and by the menu when the options close, and the previous one brings English back. The ten
-    // languages wrap round: previous from English is Korean, next from Korean is English.
+    // languages wrap round: previous from English is Korean, next from Korean is English. A first
+    // start on a Spanish machine is in Spanish.
     [Fact]
     public void LanguageChangesToTheNextFileAndBack()
     {
@@ -26,6 +27,8 @@ public class TextsTests
         Assert.Contains("GameControl/record: Best: 0", close[1]);
         Assert.Contains("OptionsPanel/languageSelectedText: 한국어", previous[1]);
         Assert.Contains("OptionsPanel/languageSelectedText: English", next[1]);
+
+        Assert.Contains("GameControl/record: Récord: 0", Host.RunWith("es_ES.UTF-8", Host.NewDataFolder(), "quit"));
     }
 
     // Escape closes the newest open menu, then opens the exit popup; Escape on that popup is its
