@@ -202,7 +202,8 @@ namespace Player
             ["SkinsController.skinsIndex"] = Sequence(Skins),
             ["SkinsController.skinPosition"] = Sequence(Skins),
             // SkinsPopupController.Button buys a skin for 50 gems; the skins that outside actions give
-            // (GameControl.CheckUnlocks: 40 to 42, 55 to 58) have no price, and their popup offers the install button.
+            // (GameControl.CheckUnlocks: 40 to 42, 55 to 58) have no price, and their popup offers the
+            // install button.
             ["SkinsController.skinsPrices"] = Sequence(Skins).Select(i => i >= 40 && i <= 42 || i >= 55 ? -1 : 50).ToArray(),
         };
 
