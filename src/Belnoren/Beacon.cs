@@ -125,6 +125,7 @@ namespace Belnoren
 				{
 					_onSuccess?.Invoke(www.text);
 				}
+				www.Dispose();
 			}
 			// _onEnd always runs. Its flag means "not timed out", not "request succeeded".
 			_onEnd?.Invoke(!failed);

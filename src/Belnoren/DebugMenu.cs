@@ -119,7 +119,7 @@ namespace Belnoren
 				{
 					eventSystem = EventSystem.current;
 				}
-				eventSystem.enabled = showing;
+				eventSystem.enabled = !showing;
 				open = 0;
 			}
 		}
@@ -273,12 +273,12 @@ namespace Belnoren
 			{
 				int number = 0;
 
-				// Input that does not parse keeps the window open. The min and max stored for the
-				// window are not applied here.
+				// Input that does not parse keeps the window open. A number outside the window's min
+				// and max is clamped to them.
 				if (Int32.TryParse(currentWindowNumber, out number))
 				{
 					onNumberWindow = false;
-					numberWindowAction(number);
+					numberWindowAction(Mathf.Clamp(number, numberWindowMin, numberWindowMax));
 				}
 			}
 			if (GUI.Button(new Rect(new Rect(Screen.width * 0.5f, Screen.height * 0.5f, Screen.width * 0.25f, Screen.height * 0.1f)), "Cancel", DebugSection.GetDefaultStyle()))

@@ -18,7 +18,7 @@ namespace Belnoren
 		public GameObject Get()
 		{
 			// Hands back the first inactive item and marks it active. If none is free it
-			// instantiates a new copy, and that copy is not added to the list.
+			// instantiates a new copy and adds it to the list.
 			foreach(PoolItem<GameObject> item in pool)
 			{
 				if(!item.poolActive)
@@ -27,7 +27,9 @@ namespace Belnoren
 					return item.instance;
 				}
 			}
-			return GameObject.Instantiate(mPrefab);
+			GameObject newObj = GameObject.Instantiate(mPrefab);
+			pool.Add(new PoolItem<GameObject>(newObj, true));
+			return newObj;
 		}
 	}
 }

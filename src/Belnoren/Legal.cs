@@ -160,15 +160,24 @@ namespace Belnoren
 
 		public static bool read = false;
 		private static bool reading1 = false;
+		private static Action onRead;
 		/// <summary>
-		/// Fetches the consent text only until one success. The callback is skipped if the caller
-		/// object has been destroyed.
+		/// Fetches the consent text only until one success. A caller that asks while a fetch runs
+		/// is called back when it ends, and one that asks after a success at once. The callback is
+		/// skipped if the caller object has been destroyed.
 		/// </summary>
 		public static void RefreshConsent(Action _callback, GameObject _caller)
 		{
 			Initialize();
 			if (!read)
 			{
+				onRead += () =>
+				{
+					if (_caller != null && _callback != null)
+					{
+						_callback.Invoke();
+					}
+				};
 				if (!reading1)
 				{
 					reading1 = true;
@@ -183,14 +192,17 @@ namespace Belnoren
 						(bool a) =>
 						{
 							reading1 = false;
-							if (_caller != null && _callback != null)
-							{
-								_callback.Invoke();
-							}
+							Action waiting = onRead;
+							onRead = null;
+							waiting.Invoke();
 						},
 						3f
 					);
 				}
+			}
+			else if (_caller != null && _callback != null)
+			{
+				_callback.Invoke();
 			}
 		}
 

@@ -17,6 +17,7 @@ namespace Belnoren
 		public PoolItem(T _instance, bool _active = true)
 		{
 			instance = _instance;
+			poolActive = _active;
 		}
 		public bool poolActive;
 		public T instance;

@@ -3,9 +3,9 @@ using UnityEngine;
 namespace Belnoren
 {
 	/// <summary>
-	/// Plain base class with empty hooks, so subclasses override only the ones they need.
+	/// Component base class with empty hooks, so subclasses override only the ones they need.
 	/// </summary>
-	public class PoolObject
+	public class PoolObject : MonoBehaviour
 	{
 		#region Virtual methods
 		public virtual void OnCreate()

@@ -239,9 +239,11 @@ namespace Belnoren
 		}
 		private static void DoEndLight()
 		{
+			// The close action runs once: a finish that comes after the close gives only the reward.
 			if (closeAction != null)
 			{
 				closeAction.Invoke();
+				closeAction = null;
 			}
 		}
 		public static void Initialize(PubliNetwork[] _networks)
@@ -315,7 +317,7 @@ namespace Belnoren
 					(bool a) =>
 					{
 						readingRemoveInterstitials = false;
-						readRemoveInterstitials = readSwap || readRemoveInterstitials;
+						readRemoveInterstitials |= a;
 					},
 					3f
 				);

@@ -34,15 +34,15 @@ namespace Belnoren
 			// Make new one if no object avaliable
 			if (mPrefab != null)
 			{
-				// With a prefab, the new instance comes from the prefab and is not added to the
-				// list.
+				// With a prefab, the new instance comes from the prefab and is added to the list.
 				GameObject newObj = GameObject.Instantiate<GameObject>(mPrefab);
+				pool.Add(new PoolItem<PoolObject>(newObj.GetComponent<PoolObject>(), true));
 				return newObj.GetComponent<PoolObject>();
 			}
 			else
 			{
-				// Without a prefab, a plain PoolObject is created and added to the list.
-				PoolObject newObj = new PoolObject();
+				// Without a prefab, a PoolObject is created on a new object and added to the list.
+				PoolObject newObj = new GameObject("PoolObject").AddComponent<PoolObject>();
 				pool.Add(new PoolItem<PoolObject>(newObj, true));
 				return newObj;
 			}

@@ -5,7 +5,7 @@ namespace  Belnoren
 {
 	public static class Tools
 	{
-	    private static int nowSeconds_tick;
+	    private static int nowSeconds_tick = -1;
 	    private static long nowSeconds_cache;
 	    /// <summary>
 	    /// Seconds since 1970, computed once per frame and reused by later calls in that same
