@@ -94,7 +94,7 @@ public class CameraController : MonoBehaviour
 			// Only one main camera is kept; whichever scene camera was main before is destroyed.
 			if (Camera.main != cam && Camera.main != null)
 			{
-				Destroy(Camera.main);
+				Destroy(Camera.main.gameObject);
 			}
 
 			instance = this;
@@ -126,11 +126,12 @@ public class CameraController : MonoBehaviour
 
         Rect safeArea = Screen.safeArea;
         
-        // Converts the safe area into normalized anchors, measured from the top of the canvas.
-        float heigth = _canvas.canvas.pixelRect.height - (safeArea.size.y + safeArea.position.y);
+        // Converts the safe area into normalized anchors, measured from the bottom of the canvas as
+        // the safe area is.
+        float heigth = safeArea.position.y;
         Vector2 anchorMin = new Vector2(0, heigth);
 
-        Vector2 anchorMax = new Vector2(_canvas.canvas.pixelRect.width, _canvas.canvas.pixelRect.height - safeArea.position.y);
+        Vector2 anchorMax = new Vector2(_canvas.canvas.pixelRect.width, safeArea.position.y + safeArea.size.y);
         anchorMin.x /= _canvas.canvas.pixelRect.width;
         anchorMin.y /= _canvas.canvas.pixelRect.height;
         anchorMax.x /= _canvas.canvas.pixelRect.width;
@@ -239,15 +240,14 @@ public class CameraController : MonoBehaviour
 
 	private void ComputeCameraAspect(float screenAspect)
 	{
-		// Despite the name, an aspect above 1 is wide; it is clamped between 3/4 and 9/19.5 as
-		// written.
+		// Despite the name, an aspect above 1 is wide; it is clamped between 4/3 and 19.5/9.
 		bool portrait = screenAspect > 1;
 		heightMultiplier = 1;
 
 		if(portrait)
 		{
-			float min = landscapeMinAspectRatio.x / landscapeMinAspectRatio.y;
-			float max = landscapeMaxAspectRatio.x / landscapeMaxAspectRatio.y;
+			float min = landscapeMinAspectRatio.y / landscapeMinAspectRatio.x;
+			float max = landscapeMaxAspectRatio.y / landscapeMaxAspectRatio.x;
 
 			camAspect = Mathf.Clamp(screenAspect, min, max);
 		}

@@ -343,9 +343,8 @@ public class ChefController : MonoBehaviour
         foreach (CharacterPart characterPart in extraParts)
         {
             if (characterPart == null) continue;
-            // Starts from the current enabled state, so a part hidden by an earlier skin stays
-            // hidden.
-            bool active = characterPart.rend.enabled;
+            // Starts visible, so a part hidden by an earlier skin shows again.
+            bool active = true;
             for (int i = 0; i < characterPart.hideInSkins.Length; i++)
             {
                 if(characterPart.hideInSkins[i] == _index)

@@ -97,6 +97,8 @@ public class ClientController : MonoBehaviour
         if (visible)
         {
             iTween.Stop(gameObject);
+            // A Show less than 0.3 s ago has its TweenIn still pending.
+            CancelInvoke();
             TweenOut();
             visible = false;
         }

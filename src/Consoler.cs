@@ -51,14 +51,14 @@ public class Consoler : MonoBehaviour {
 	{
 		instance = this;
 
-		// OnEnable adds the handler and OnDisable leaves it in place, so enabling twice makes
-		// every message arrive twice.
+		// OnEnable adds the handler and OnDisable removes it, so logs are recorded only while
+		// enabled.
 		Application.logMessageReceived += HandleLog;
 	}
 
 	void OnDisable()
 	{
-
+		Application.logMessageReceived -= HandleLog;
 	}
 
 

@@ -841,7 +841,9 @@ public class GameControl : UI_Backable {
     bool animDone = false;
 
     public void Quests(bool avoidSound = false) {
-        MelvovexAudio.WEvent("button", 0f, 1f, 1f);
+        if(!avoidSound) {
+            MelvovexAudio.WEvent("button", 0f, 1f, 1f);
+        }
         QuestController.instance.PrepareAnim();
         if(activePanel != 0) {
             iTween.Stop(gameObject);

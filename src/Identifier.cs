@@ -8,10 +8,10 @@ public static class Identifier
     {
         get
         {
-            UnityEngine.AndroidJavaClass clsUnity = new UnityEngine.AndroidJavaClass("com.unity3d.player.UnityPlayer");
-            UnityEngine.AndroidJavaObject objActivity = clsUnity.GetStatic<UnityEngine.AndroidJavaObject>("currentActivity");
-            UnityEngine.AndroidJavaObject objResolver = objActivity.Call<UnityEngine.AndroidJavaObject>("getContentResolver");
-                UnityEngine.AndroidJavaClass clsSecure = new UnityEngine.AndroidJavaClass("android.provider.Settings$Secure");
+            using (UnityEngine.AndroidJavaClass clsUnity = new UnityEngine.AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (UnityEngine.AndroidJavaObject objActivity = clsUnity.GetStatic<UnityEngine.AndroidJavaObject>("currentActivity"))
+            using (UnityEngine.AndroidJavaObject objResolver = objActivity.Call<UnityEngine.AndroidJavaObject>("getContentResolver"))
+            using (UnityEngine.AndroidJavaClass clsSecure = new UnityEngine.AndroidJavaClass("android.provider.Settings$Secure"))
             return clsSecure.CallStatic<string>("getString", objResolver, "android_id");
         }
     }

@@ -157,8 +157,8 @@ public static class Localization {
             // including the '\r' of CRLF files, is trimmed.
             texts[_i] = texts[_i].Replace("\\n", "\n").TrimEnd();
 
-            // A header "## name" maps name to the 1-based line two below it, so an id of 1 under
-            // that header reads the line directly after it. Duplicate names throw.
+            // A header "## name" maps name to the 1-based number of the line after it, so an id of 0
+            // under that header reads that line. Duplicate names throw.
             if (texts[_i].StartsWith("##"))
                 indexes.Add(texts[_i].Substring(3).TrimEnd(), _i + 2);
         }

@@ -238,12 +238,13 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
 
 
     /// <summary>
-    /// A two-page jump is allowed only when it stays away from the ends: going up needs
-    /// selectedPage below screenCount - 2, going down needs it above 1.
+    /// A two-page jump is allowed only for a swipe longer than skipScreenVelocityThreshold that
+    /// stays away from the ends: going up needs selectedPage below screenCount - 2, going down
+    /// needs it above 1.
     /// </summary>
     private bool CanSkipScreen(float velocity, bool increase)
     {
-        if (!skipScreen || skipScreenVelocityThreshold <= 0)
+        if (!skipScreen || skipScreenVelocityThreshold <= 0 || velocity <= skipScreenVelocityThreshold)
             return false;
         else
             return increase ? selectedPage < screenCount - 2 : selectedPage > 1 ;
@@ -741,6 +742,8 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
         {
             playButton.SetActive(true);
             unlockButton.SetActive(false);
+            shareButton.SetActive(true);
+            leaderboardButton.SetActive(true);
             // The share gem shows only for the restaurant in newScenario, and only while the daily
             // share gem has not been claimed.
             shareGem.enabled = (newScenario == GameControl.instance.chef.index && !GeneralStats.dailyShareGemClaimed.content);

@@ -45,6 +45,8 @@ public class MelvovexAudioInstance : MonoBehaviour
 
         fadein = 0;
 
+        delay = 0;
+
         canceled = false;
 
         // Without extraTriggers only the first trigger entry is checked.

@@ -77,7 +77,8 @@ public class Pref {
 
 	public virtual void Erase () {
 		checkedKey = false;
-		loaded = false;
+		// The default that the subclass set in memory is kept; Save writes it.
+		loaded = true;
 		deferred = true;
 	}
 }

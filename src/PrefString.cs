@@ -74,8 +74,8 @@ public class PrefString : Pref
     {
         string value = WWW.UnEscapeURL((string)_value);
         // Override and Server take the server value, Local keeps its own, and any other type also
-        // takes the server value. The flag is cleared afterwards so the merged value is not
-        // uploaded back.
+        // takes the server value. The flag is then set only where the kept value differs from the
+        // server's, so a local change is still uploaded.
         if (_override || merge == Pref.MergeType.Server)
             SetValue(value, true);
         else if (merge != Pref.MergeType.Local)
@@ -83,7 +83,7 @@ public class PrefString : Pref
             SetValue(value, true);
         }
         
-        SetDirty(false, false);
+        SetDirty(value != m_content, false);
         
         return 2;
     }

@@ -625,10 +625,11 @@ public class QuestController : MonoBehaviour {
 				if(requiredPool[j].dependencePref == null || requiredPool[j].dependencePref.content > 0)
 					availableQuests.Add (new Tuple<int, DailyQuestTemplate>(j,requiredPool[j]));
 			}
-			// The current pool index is excluded so a reroll gives a different quest. With one
-			// candidate or fewer the exclusion is -1, which matches no index, so a lone quest can
-			// be picked again. The result indexes availableQuests, not the pool.
-			int auxRandom = GameControl.GiveMeANumber (0, availableQuests.Count - 1, new HashSet<int>(){availableQuests.Count <= 1 ? -1 : activeQuests [i].index.content}, null);
+			// The current quest's position in availableQuests is excluded so a reroll gives a
+			// different quest. With one candidate or fewer, or no current quest among them, the
+			// exclusion is -1, which matches no index, so a lone quest can be picked again. The
+			// result indexes availableQuests, not the pool.
+			int auxRandom = GameControl.GiveMeANumber (0, availableQuests.Count - 1, new HashSet<int>(){availableQuests.Count <= 1 ? -1 : availableQuests.FindIndex (q => q.Item1 == activeQuests [i].index.content)}, null);
 			auxQuest = availableQuests[auxRandom].Item2;
 			//Update quest info in global pool
 			activeQuests[i].index.SetValue(availableQuests[auxRandom].Item1);

@@ -131,7 +131,7 @@ public class SkinPanel : MonoBehaviour
                     seasonal = i;
             }
             
-            price.text = "50";
+            price.text = tieneSkin ? string.Empty + SkinsController.instance.skinsPricesDictionary[skinID] : string.Empty;
             // The price is red when the balance in its currency is below the price. For example,
             // 30 coins against a price of 40 is red.
             price.color = (SkinsController.instance.priceIsSoftDictionary[skinID] ? GeneralStats.coins.content : GeneralStats.hardCoins.content) < SkinsController.instance.skinsPricesDictionary[skinID] ? Color.red : Color.white;
@@ -149,8 +149,9 @@ public class SkinPanel : MonoBehaviour
             if(!buttonCanvas.activeSelf)
                 buttonCanvas.SetActive(true);
 
-            // Only the locked panel for skin 0 makes its button pulse. Unlocking clears this in
-            // the branch above.
+            // Only the locked panel for skin 0 makes its button pulse; another locked skin and
+            // unlocking (the branch above) clear it.
+            parpadeo = false;
             if (skinID == 0)
             {
                 parpadeo = true;
@@ -172,7 +173,7 @@ public class SkinPanel : MonoBehaviour
         bool tieneSkin = SkinsController.instance.skinsPricesDictionary[skinID] >= 0;
         buttonBackground.sprite = !tieneSkin ? buttonBackgroundFree : buttonBackgroundMoney;
             
-        price.text = "50";
+        price.text = tieneSkin ? string.Empty + SkinsController.instance.skinsPricesDictionary[skinID] : string.Empty;
         price.color = (SkinsController.instance.priceIsSoftDictionary[skinID] ? GeneralStats.coins.content : GeneralStats.hardCoins.content) < SkinsController.instance.skinsPricesDictionary[skinID] ? Color.red : Color.white;
     }
     

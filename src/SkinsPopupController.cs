@@ -234,7 +234,7 @@ public class SkinsPopupController : UI_Backable
                 estrellitasEm.enabled = true;
                 break;
             default:
-                estrellitasEm.enabled = wasSpecialEventHat ? true : true;
+                estrellitasEm.enabled = wasSpecialEventHat;
                 break;
         }
 

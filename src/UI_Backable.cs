@@ -63,6 +63,7 @@ public class UI_Backable : MonoBehaviour {
 	}
 
 	public virtual void DoClose() {
+		Initialize();
 		ClearClosed();
 
 		// Pops only when this menu is on top; a menu lower down stays until it reaches the top.

@@ -8,8 +8,9 @@ using Xunit;
 public class MenuJobsTests
 {
     // Job 2: a tap on the chef left of the centre steps back from the first restaurant round to the
-    // last; two swipes pass the first and rest on the second. Only where the carousel rests for its
-    // delay is loaded and saved, and the next start opens there (its price, 15 gems).
+    // last; two swipes pass the first (its share button back on) and rest on the second. Only where
+    // the carousel rests for its delay is loaded and saved, and the next start opens there (its
+    // price, 15 gems).
     [Fact]
     public void BrowsingSavesTheRestaurantWhereTheCarouselRests()
     {
@@ -22,6 +23,7 @@ public class MenuJobsTests
         string swipes = output.Substring(output.IndexOf("> drag"));
         Assert.DoesNotContain("scenarios[0](Clone): on", swipes);
         Assert.Contains("scenarios[1](Clone): on", swipes);
+        Assert.Contains("MainMenuController/shareButton: on", Host.Each(output, "drag")[0]);
         Assert.Equal(1, Host.Saved(data, "actualScenaario"));
         Assert.Contains("MainMenuController/unlockButtonText: 15", Host.RunIn(data, "quit"));
     }

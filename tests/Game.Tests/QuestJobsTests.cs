@@ -76,7 +76,8 @@ public class QuestJobsTests
     [Fact]
     public void Job8_SkinsEquipRemoveAndBuyTheNextLocked()
     {
-        // Skin 1 and 9 owned; panel 0 shows skin 0, panel 10 (page 1, slot 2) skin 9.
+        // Skin 1 and 9 owned; panel 0 shows skin 0, panel 10 (page 1, slot 2) skin 9, page 5's
+        // slot 1 skin 40, which has no price.
         string data = Player(("hardCoins", 60), ("skinsUnlocked_1", 1), ("skinsUnlocked_9", 1), ("newSkinsUnlocked_9", 1));
 
         string output = Host.RunIn(data, "GameControl.Skins", "SkinPanel[10].Button", "SkinsController.RemoveSkin",
@@ -85,6 +86,7 @@ public class QuestJobsTests
 
         Assert.Contains("GameControl/popupCanvas: on", Host.Only(output, "SkinPanel[0].Button"));
         Assert.Contains("SkinsPopupController/popup/priceText: 50", Host.Only(output, "SkinPanel[0].Button"));
+        Assert.DoesNotContain("menuPages[5]/panels[1]/price:", output);
         Assert.Contains("GameControl/popupCanvas: off", Host.Only(output, "SkinsPopupController.Button"));
         Assert.Equal(0, Host.Saved(data, "newSkinsUnlocked_9"));
         // Next skips the owned skin 1 to 2, then 3; Prev goes back to 2, which the button buys and puts on.

@@ -35,6 +35,22 @@ public class SaveTests
         }
     }
 
+    // An erased setting reads its default at once, and Save stores that default.
+    [Fact]
+    public void EraseGoesBackToTheDefault()
+    {
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", Host.NewDataFolder());
+        PlayerPrefs.DeleteAll();
+        PrefString name = new PrefString("erased", Pref.MergeType.Local, "none");
+        name.SetValue("chef");
+
+        name.Erase();
+
+        Assert.Equal("none", name.content);
+        name.Save();
+        Assert.Equal("none", SecurePlayerPrefs.GetString("erased", "?"));
+    }
+
     // This device holds a save; the cloud holds a newer one from another device. Initialize
     // merges each value by its MergeType, raises onMerge, and uploads the merged save.
     [Fact]
