@@ -424,9 +424,12 @@ public class SkinsPopupController : UI_Backable
         MelvovexAudio.WEvent("wee", 0, 1f);
     }
 
+    /// <summary>
+    /// -1 in store mode, where no list position is set.
+    /// </summary>
     public int GetActualSkin()
     {
-        return SkinsController.instance.skinPositionDictionary[actualSkinPosition];
+        return actualSkinPosition >= 0 ? SkinsController.instance.skinPositionDictionary[actualSkinPosition] : -1;
     }
 
     //      //Popup circle close button

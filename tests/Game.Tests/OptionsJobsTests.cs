@@ -41,14 +41,16 @@ public class OptionsJobsTests
     static readonly bool Online = NetworkInterface.GetIsNetworkAvailable();
 
     // Job 11: the links open (app link, then the web page); coming back to the game unlocks the
-    // skins for the outside actions. Offline the links are skipped and nothing unlocks.
+    // skins for the outside actions, also after the store's skin was seen in the skin popup.
+    // Offline the links are skipped and nothing unlocks.
     [Fact]
     public void SocialLinksUnlockTheirSkinsOnComingBack()
     {
         string data = Host.NewDataFolder();
 
-        string output = Host.RunIn(data, "OptionsPanel.LikeTwitter", "OptionsPanel.LikeFacebook", "OptionsPanel.LikeInstagram",
-            "OptionsPanel.LikeWeb", "focus false", "focus true", "quit");
+        string output = Host.RunIn(data, "GameControl.Store", "StoreController.SkinButton", "SkinsPopupController.Close",
+            "OptionsPanel.LikeTwitter", "OptionsPanel.LikeFacebook", "OptionsPanel.LikeInstagram", "OptionsPanel.LikeWeb",
+            "focus false", "focus true", "quit");
 
         Assert.Equal(Online, Host.Only(output, "OptionsPanel.LikeInstagram").Contains("OpenURL: https://www.instagram.com/"));
         Assert.All(new[] { 55, 57, 58 }, skin => Assert.Equal(Online ? 1 : 0, Host.Saved(data, "skinsUnlocked_" + skin)));
