@@ -518,8 +518,8 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
                         orderedSpawnedCharacters[i].Item2.transform.localScale = Vector3.Lerp(characterPositions[1].localScale, characterPositions[0].localScale, decimals);
                         break;
                     case 4:
-                        orderedSpawnedCharacters[i].Item2.transform.localPosition = characterPositions[0].localPosition;
-                        orderedSpawnedCharacters[i].Item2.transform.localScale = characterPositions[0].localScale;
+                        orderedSpawnedCharacters[i].Item2.transform.localPosition = characterPositions[4].localPosition;
+                        orderedSpawnedCharacters[i].Item2.transform.localScale = characterPositions[4].localScale;
                         break;
                     case 2:
                         orderedSpawnedCharacters[i].Item2.transform.localPosition = Vector3.Lerp(characterPositions[3].localPosition, characterPositions[2].localPosition, decimals);
