@@ -159,7 +159,7 @@ namespace Belnoren
 
 
 		public static bool read = false;
-		private static bool reading1 = false;
+		private static bool reading = false;
 		private static Action onRead;
 		/// <summary>
 		/// Fetches the consent text only until one success. A caller that asks while a fetch runs
@@ -178,9 +178,9 @@ namespace Belnoren
 						_callback.Invoke();
 					}
 				};
-				if (!reading1)
+				if (!reading)
 				{
-					reading1 = true;
+					reading = true;
 					Beacon.ReadFirebaseWS
 					(
 						checkConsent,
@@ -191,12 +191,12 @@ namespace Belnoren
 						},
 						(bool a) =>
 						{
-							reading1 = false;
+							reading = false;
 							Action waiting = onRead;
 							onRead = null;
 							waiting.Invoke();
 						},
-						3f
+						timeOut
 					);
 				}
 			}
@@ -223,20 +223,19 @@ namespace Belnoren
 				{
 					// The total counter is hit after the state counter ends, whether or not that
 					// request succeeded.
-					String url2 = "https://consent-config.example/g_android_total";
 					Beacon.ReadFirebaseWS
 					(
-						url2,
+						"https://consent-config.example/g_android_total",
 						(String g) =>
 						{
 						},
 						(bool h) =>
 						{
 						},
-						3f
+						timeOut
 					);
 				},
-				3f
+				timeOut
 			);
 		}
 
@@ -257,7 +256,7 @@ namespace Belnoren
 					(bool a) =>
 					{
 					},
-					3f
+					timeOut
 				);
 			}
 		}

@@ -314,10 +314,10 @@ namespace Belnoren
 						removeInterstitial.SetValue(content.StartsWith("1"), false);
 						ReloadInterstitial();
 					},
-					(bool a) =>
+					(bool success) =>
 					{
 						readingRemoveInterstitials = false;
-						readRemoveInterstitials |= a;
+						readRemoveInterstitials |= success;
 					},
 					3f
 				);
