@@ -269,7 +269,7 @@ namespace Belnoren
 		private static void OnNumberWindow()
 		{
 			currentWindowNumber = GUI.TextField(new Rect(Screen.width * 0.25f, Screen.height * 0.4f, Screen.width * 0.5f, Screen.height * 0.1f), currentWindowNumber);
-			if (GUI.Button(new Rect(new Rect(Screen.width * 0.25f, Screen.height * 0.5f, Screen.width * 0.25f, Screen.height * 0.1f)), "OK", DebugSection.GetDefaultStyle()))
+			if (GUI.Button(new Rect(Screen.width * 0.25f, Screen.height * 0.5f, Screen.width * 0.25f, Screen.height * 0.1f), "OK", DebugSection.GetDefaultStyle()))
 			{
 				int number = 0;
 
@@ -281,7 +281,7 @@ namespace Belnoren
 					numberWindowAction(Mathf.Clamp(number, numberWindowMin, numberWindowMax));
 				}
 			}
-			if (GUI.Button(new Rect(new Rect(Screen.width * 0.5f, Screen.height * 0.5f, Screen.width * 0.25f, Screen.height * 0.1f)), "Cancel", DebugSection.GetDefaultStyle()))
+			if (GUI.Button(new Rect(Screen.width * 0.5f, Screen.height * 0.5f, Screen.width * 0.25f, Screen.height * 0.1f), "Cancel", DebugSection.GetDefaultStyle()))
 			{
 				onNumberWindow = false;
 			}

@@ -8,7 +8,7 @@ namespace Belnoren
 	/// </summary>
 	public class DebugSection
 	{
-		public static GUIStyle style = new GUIStyle((GUIStyle)"box");
+		public static GUIStyle style = new GUIStyle("box");
 		public string title;
 		public string id;
 		public PrefBool sectionEnabled;
