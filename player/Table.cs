@@ -50,7 +50,7 @@ namespace Player
             "IngredientPopup",                  // the same
             "GameControl.sailorCatsPopup",      // DoBack would go to it first if it were open
             "GameControl.popupCanvas",          // the chef and skin popups open it
-            "GameControl.eventSystem",          // AllowItneraction enables input 0.5 s after the intro
+            "GameControl.eventSystem",          // AllowInteraction enables input 0.5 s after the intro
             "GameControl.logGO",                // GameControl.Pause opens the log
             "GameControl.firstTimePlayButton",  // shown only by PrepareForFirstTime
             "ChefPopup.popup",

@@ -126,7 +126,7 @@ public class Curtain : MonoBehaviour
         if ((endAnimTimer / endAnimTime) > 1f && !interactionDone)
         {
             interactionDone = true;
-            GameControl.instance.AllowItneraction();
+            GameControl.instance.AllowInteraction();
         }
         if (time < 0f)
         {

@@ -86,7 +86,7 @@ public class DebugMenu_Kitchen : DebugSection
 			{
 				// Chefs are stored four per scenario, so scenario 2 with button 1 edits chef 9.
 				int index = GeneralStats.actualScenario.content * 4 + i;
-				DebugMenu.StartNumberWindow(0, int.MaxValue, GeneralStats.chefs[index].Progress(), delegate (int newProrgess) { GeneralStats.chefs[index].SetProgress(newProrgess); });
+				DebugMenu.StartNumberWindow(0, int.MaxValue, GeneralStats.chefs[index].Progress(), delegate (int newProgress) { GeneralStats.chefs[index].SetProgress(newProgress); });
 			}
         }
  

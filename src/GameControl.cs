@@ -136,15 +136,15 @@ public class GameControl : UI_Backable {
         // Roulette selection over the kept weights. With weights 1, 3 the total is 4 and a roll of
         // 2.5 passes 1 and stops at the second value, since 2.5 <= 1+3.
         float rand = Random.Range(0, maximal);
-        float acummulated = 0f;
+        float accumulated = 0f;
         for(int i = 0; i < probs.Count; i++) {
             // Stops at the first bucket whose running total reaches the roll, so later buckets
             // can't overwrite the pick.
             if(finalPos >= 0) {
                 break;
             }
-            acummulated += probs[i];
-            if(rand <= acummulated) {
+            accumulated += probs[i];
+            if(rand <= accumulated) {
                 finalPos = i;
             }
         }
@@ -299,12 +299,12 @@ public class GameControl : UI_Backable {
         // With no curtain transition running, input is enabled here. Otherwise that step is left
         // to the curtain.
         if(Curtain.instance == null) {
-            AllowItneraction();
+            AllowInteraction();
         }
         MainMenuController.avoidSFX = false;
     }
 
-    public void RefreshLocalizetdTexts() {
+    public void RefreshLocalizedTexts() {
         RefreshRecord();
         UpgradesPanelController.instance.RefreshLocalizedTexts();
         SkinsController.instance.RefreshPanelsText();
@@ -318,7 +318,7 @@ public class GameControl : UI_Backable {
     public void EnableEventSystem() {
         eventSystem.SetActive(true);
     }
-    public void AllowItneraction() {
+    public void AllowInteraction() {
         // The 0.5 s delay keeps taps made during the opening animation from reaching the menu.
         Invoke("EnableEventSystem", 0.5f);
         // New players (no completed orders) always get the intro animation. Returning players get
@@ -682,7 +682,7 @@ public class GameControl : UI_Backable {
     public Text timeAddedText;
     [HideInInspector] public float timeAddedTimer;
     bool showXP = false;
-    bool disapear = false;
+    bool disappear = false;
     public CanvasGroup xpBar;
     public RectTransform xpBarInitPos;
     public RectTransform xpBarEndPos;
@@ -701,7 +701,7 @@ public class GameControl : UI_Backable {
         if(showXP) {
             showXP = false;
             showXPTimer = 0f;
-            disapear = true;
+            disappear = true;
         }
     }
     public static GameControl instance;
@@ -737,16 +737,16 @@ public class GameControl : UI_Backable {
             // then fades in over showXPTime while sliding toward its end position.
             if(showXPTimer < showXPTime + 0.5f) {
                 showXPTimer += Time.deltaTime;
-                if(disapear && showXPTimer >= hideXPTime) {
+                if(disappear && showXPTimer >= hideXPTime) {
                     xpBar.alpha = Mathf.Clamp01(xpBar.alpha - (Time.deltaTime / hideXPTime));
-                    disapear = false;
+                    disappear = false;
                 }
                 if(showXPTimer > 0.5f) {
                     xpBar.alpha = Mathf.Clamp01(xpBar.alpha + (Time.deltaTime / showXPTime));
-                    disapear = false;
+                    disappear = false;
                     xpBar.transform.localPosition = Vector3.Lerp(xpBarInitPos.localPosition, xpBarEndPos.localPosition, xpBar.alpha);
                 }
-                else if(disapear && showXPTimer < hideXPTime) {
+                else if(disappear && showXPTimer < hideXPTime) {
                     xpBar.alpha = Mathf.Clamp01(xpBar.alpha - (Time.deltaTime / hideXPTime));
                 }
             }

@@ -196,7 +196,7 @@ public class GameOverUI : UI_Backable
 
         totalHard = hardCoinsPrizePool;
 
-        // All three buttons start hidden. continueButton is shown only in AnimPrefect, and DoBack
+        // All three buttons start hidden. continueButton is shown only in AnimPerfect, and DoBack
         // depends on that to block back until the ticket has landed.
         multiplyButton.SetActive(false);
 
@@ -213,7 +213,7 @@ public class GameOverUI : UI_Backable
         hardCoinsWon.text = "+" + hardCoinsPrizePool + "";
 
         // The ticket tween chain runs StartTicketAnim, SecondTicketAnim, ThirdTicketAnim,
-        // FourthTicketAnim, AnimPrefect through iTween oncomplete names. Renaming a step breaks
+        // FourthTicketAnim, AnimPerfect through iTween oncomplete names. Renaming a step breaks
         // the chain without any error.
         StartTicketAnim();
 
@@ -540,10 +540,10 @@ public class GameOverUI : UI_Backable
     {
         MelvovexAudio.WEvent("ticket_2");
 
-        TweenTicketVerticalPos(animPositions[3].position.y, animPositions[4].position.y, "AnimPrefect");
+        TweenTicketVerticalPos(animPositions[3].position.y, animPositions[4].position.y, "AnimPerfect");
     }
 
-    private void AnimPrefect()
+    private void AnimPerfect()
     {
         continueButton.SetActive(true);
 

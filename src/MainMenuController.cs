@@ -261,11 +261,11 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
         bool swipe = Time.time - startTime < swipeTime;
         float absoluteX = Mathf.Abs(velocity.x);
         float absoluteY = Mathf.Abs(velocity.y);
-        bool swipeVelociy = absoluteX > absoluteY && absoluteX > swipeVelocityThreshold;
+        bool swipeVelocity = absoluteX > absoluteY && absoluteX > swipeVelocityThreshold;
         float pointDistance = Mathf.Abs(Camera.main.ScreenToWorldPoint(currentPosition).x - Camera.main.ScreenToWorldPoint(dragStartPos).x);
 
-        bool unltmateValidation = pointDistance < Mathf.Abs(characterPositions[0].position.x);
-        return swipe && swipeVelociy && unltmateValidation;
+        bool ultimateValidation = pointDistance < Mathf.Abs(characterPositions[0].position.x);
+        return swipe && swipeVelocity && ultimateValidation;
     }
 
     /// <summary>

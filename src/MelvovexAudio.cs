@@ -153,7 +153,7 @@ public class MelvovexAudio : MonoBehaviour
 		{
 			// Sounds that need no GameObject play as a one-shot on the shared source. That
 			// source's pan is global, so it also moves one-shots still playing.
-			if (this.template.NeedGameOBject(_pitch))
+			if (this.template.NeedGameObject(_pitch))
 			{
 				if (this.template.loop)
 				{

@@ -152,7 +152,7 @@ public class MelvovexAudioSound
 		return volumeValue * (music ? MelvovexAudio.musicVolume : MelvovexAudio.sfxVolume);
 	}
 
-	public bool NeedGameOBject(float _receivedPitch) {
+	public bool NeedGameObject(float _receivedPitch) {
 		bool needForTriggers = false;
 		bool needForCancelTriggers = false;
 

@@ -287,7 +287,7 @@ public class OptionsPanel : UI_Backable
         MelvovexAudio.WEvent("button");
         LocalizedText.RefreshAll();
         // Localised texts are refreshed on close because the language may have changed while open.
-        GameControl.instance.RefreshLocalizetdTexts();
+        GameControl.instance.RefreshLocalizedTexts();
         QuestController.instance.LoadQuests();
         QuestController.instance.RefreshAchievementsPanel(false);
         gameObject.SetActive(false);

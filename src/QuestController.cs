@@ -93,12 +93,12 @@ public class QuestController : MonoBehaviour {
 		public bool oneRound;
 		public PrefInt dependencePref;
 		public PrefBool claimed;
-		public DailyQuestTemplate(Tuple<int,int> _localizationIndex,Objective _objective, int _qty, bool _oneRound, PrefInt _dependecePref){
+		public DailyQuestTemplate(Tuple<int,int> _localizationIndex,Objective _objective, int _qty, bool _oneRound, PrefInt _dependencePref){
 			localizationIndex = _localizationIndex;
 			objective = _objective;
 			qty = _qty;			
 			oneRound = _oneRound;
-			dependencePref = _dependecePref;
+			dependencePref = _dependencePref;
 		}
 	}
 	public class QuestTemplate{
@@ -121,7 +121,7 @@ public class QuestController : MonoBehaviour {
 		/// -1 means no tutorial dependence and no zone. maxQty defaults to int.MaxValue and minQty
 		/// to 0.
 		/// </summary>
-		public QuestTemplate(Tuple<int,int> _localizationIndex, Objective _objective, int _qty, bool _oneRound, int _level, int _id = -1, QuestTemplate[] _subquests = null, int _tutorialDependece = -1, int _zone = -1,int _maxQty = int.MaxValue, int _minQty = 0){
+		public QuestTemplate(Tuple<int,int> _localizationIndex, Objective _objective, int _qty, bool _oneRound, int _level, int _id = -1, QuestTemplate[] _subquests = null, int _tutorialDependence = -1, int _zone = -1,int _maxQty = int.MaxValue, int _minQty = 0){
 			id = _id;
 			localizationIndex = _localizationIndex;
 			objective = _objective;
@@ -129,7 +129,7 @@ public class QuestController : MonoBehaviour {
 			oneRound = _oneRound;
 			level = _level;
 			subquests = _subquests;
-			tutorialDependence = _tutorialDependece;
+			tutorialDependence = _tutorialDependence;
 			zone = _zone;
 			maxQty = _maxQty;
 			minQty = _minQty;
@@ -208,7 +208,7 @@ public class QuestController : MonoBehaviour {
 			return Mathf.Clamp01((float)progression.content / (float)qty [0]);
 		}
 	}
-	private List<int> questsAcheived = new List<int>();
+	private List<int> questsAchieved = new List<int>();
     public static QuestController instance;
 	static long auxStartTime = 0;
 	static long aux24HTime = 0;
@@ -381,7 +381,7 @@ public class QuestController : MonoBehaviour {
 		instance = this;
 	}		
 	public List<int> TutorialQuestsAchieved(){	
-		return questsAcheived;
+		return questsAchieved;
 	}
 	//Create quest instances
 	public void Initialize(){
@@ -950,7 +950,7 @@ public class QuestController : MonoBehaviour {
 			// While a bar animates, its claim state is left alone so the button does not show
 			// before the fill ends.
 			if(!questsAnimPrepared[i] && !questsAnimOnProgress[i]){ 
-				RefresMissionPanelState (i);
+				RefreshMissionPanelState (i);
 			}
 		}
 		if (auxAllCompleted) {
@@ -1686,7 +1686,7 @@ public class QuestController : MonoBehaviour {
 			}
 		}
 	}
-	private bool RefresMissionPanelState(int index){
+	private bool RefreshMissionPanelState(int index){
 		if (activeQuests [index].claimed.content) {
 			missionPanels [index].claimButton.alpha = 0;
 			missionPanels [index].claimButton.interactable = false;
@@ -1856,7 +1856,7 @@ public class QuestController : MonoBehaviour {
 					questsAnimPrepared [i] = false;
 					// The claim button appears only after the fill ends. The sound plays only when
 					// the quest became claimable.
-					if (RefresMissionPanelState (i)) {
+					if (RefreshMissionPanelState (i)) {
 						MelvovexAudio.WEvent ("quest_complete");
 					}
 				}

@@ -31,7 +31,7 @@ public class SkinsPopupController : UI_Backable
 
     public ParticleSystem estrellitas;
     private ParticleSystem.EmissionModule estrellitasEm;
-    private bool loadedEstellitas = false;
+    private bool loadedEstrellitas = false;
 
     public static SkinsPopupController _instance;
     private void Awake()
@@ -50,9 +50,9 @@ public class SkinsPopupController : UI_Backable
         storeSkin = true;
 
         //inicializamos los emitter
-        if (!loadedEstellitas)
+        if (!loadedEstrellitas)
         {
-            loadedEstellitas = true;
+            loadedEstrellitas = true;
             estrellitasEm = estrellitas.emission;
         }
 
@@ -126,9 +126,9 @@ public class SkinsPopupController : UI_Backable
         storeSkin = false;
 
         //inicializamos los emitter 
-        if (!loadedEstellitas)
+        if (!loadedEstrellitas)
         {
-            loadedEstellitas = true;
+            loadedEstrellitas = true;
             estrellitasEm = estrellitas.emission;
         }
 

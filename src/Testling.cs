@@ -50,9 +50,9 @@ public class Testling : MonoBehaviour
             // Width kept free at the right for the A and M buttons, one button size each. With
             // Screen.height 1000 the size is 100, so a unit with both loses 200 from its name
             // button.
-            float ammendX = (manual ? buttonSize : 0.0f) + (auto ? buttonSize : 0.0f);
+            float amendX = (manual ? buttonSize : 0.0f) + (auto ? buttonSize : 0.0f);
             // Print module with button
-            if (GUI.Button(new Rect(_x, _y, Screen.width - ammendX, buttonSize),
+            if (GUI.Button(new Rect(_x, _y, Screen.width - amendX, buttonSize),
                 name))
             {
                 // A unit that is still Processing ignores further presses of its name button.
@@ -79,9 +79,9 @@ public class Testling : MonoBehaviour
             if (manual)
             {
                 GUI.color = manualStateColor;
-                // Placed at Screen.width - ammendX, so when both buttons show, M sits just left of
+                // Placed at Screen.width - amendX, so when both buttons show, M sits just left of
                 // A.
-                if (GUI.Button(new Rect(_x + Screen.width - ammendX, _y, buttonSize, buttonSize), "M"))
+                if (GUI.Button(new Rect(_x + Screen.width - amendX, _y, buttonSize, buttonSize), "M"))
                 {
                     instance.StartCoroutine(Manual());
                 }
@@ -323,11 +323,11 @@ public class Testling : MonoBehaviour
             if (stop)
                 break;
 
-            TestlingUnit testle = testlings[i];
+            TestlingUnit unit = testlings[i];
 			// Units with auto off run only from their own buttons.
-			if (!testle.auto)
+			if (!unit.auto)
 				continue;
-            yield return testle.Pass();
+            yield return unit.Pass();
             yield return new WaitForSeconds(0.5f);
         }
         running = false;
@@ -340,8 +340,8 @@ public class Testling : MonoBehaviour
     {
         for (int i = 0; i < testlings.Count; ++i)
         {
-            TestlingUnit testle = testlings[i];
-            testle.Clear();
+            TestlingUnit unit = testlings[i];
+            unit.Clear();
         }
         clean = true;
     }
