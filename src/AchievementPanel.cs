@@ -35,11 +35,11 @@ public class AchievementPanel : MonoBehaviour
 		MelvovexAudio.WEvent("button", 0f, 1f, 1f);
 		// A positive result is the reward amount; zero or less means nothing was claimed, so only
 		// this panel redraws.
-		int num = QuestController.instance.DoAchievement(this.achievement.id);
-		if (num > 0)
+		int reward = QuestController.instance.DoAchievement(this.achievement.id);
+		if (reward > 0)
 		{
 			// The coin animation starts from the claim button's world position.
-			GameControl.instance.coinsController.StartAnim(1, this.claimButton.transform.position, num, false);
+			GameControl.instance.coinsController.StartAnim(1, this.claimButton.transform.position, reward, false);
 			QuestController.instance.EvaluateAchievements();
 			QuestController.instance.RefreshAchievementsPanel(false);
 		}
@@ -48,23 +48,23 @@ public class AchievementPanel : MonoBehaviour
 
 	public void Refresh()
 	{
-		int num = 0;
+		int tier = 0;
 		for (int i = 0; i < this.achievement.qty.Length; i++)
 		{
 			if (this.achievement.progression.content >= this.achievement.qty[i])
 			{
-				num++;
+				tier++;
 			}
 		}
 		// The tier comes from the claimed count, not the loop above; it is clamped to 0..2 so qty
 		// is indexed at 0, 1 or 2 and needs at least three entries.
-		num = this.achievement.claimedStatus.content;
-		num = Mathf.Clamp(num, 0, 2);
+		tier = this.achievement.claimedStatus.content;
+		tier = Mathf.Clamp(tier, 0, 2);
 		this.progressionText.text = string.Concat(new object[]
 		{
-			Mathf.Clamp(this.achievement.progression.content, 0, this.achievement.qty[num]),
+			Mathf.Clamp(this.achievement.progression.content, 0, this.achievement.qty[tier]),
 			"/",
-			this.achievement.qty[num]
+			this.achievement.qty[tier]
 		});
 		string text = Localization.GetText("quests_achievements_new", this.achievement.localizationIndex.Item1, false);
 		if (this.achievement.localizationIndex.Item2 != -1)
@@ -72,18 +72,18 @@ public class AchievementPanel : MonoBehaviour
 			string localizationIndex = QuestController.GetLocalizationIndex(this.achievement.objective);
 			text = text.Replace("{y}", Localization.GetText(localizationIndex, this.achievement.localizationIndex.Item2, false));
 		}
-		this.description.text = text.Replace("{x}", this.achievement.qty[num] + string.Empty);
+		this.description.text = text.Replace("{x}", this.achievement.qty[tier] + string.Empty);
 		// Tiers 0..2 stay claimable; at 3 or more the achievement shows as finished with no button
 		// and the fourth background.
 		if (this.achievement.claimedStatus.content < 3)
 		{
 			// With a zero target this divides by zero and the fill becomes NaN.
-			this.progressionBar.fillAmount = (float)Mathf.Clamp(this.achievement.progression.content, 0, this.achievement.qty[num]) / (float)this.achievement.qty[num];
+			this.progressionBar.fillAmount = (float)Mathf.Clamp(this.achievement.progression.content, 0, this.achievement.qty[tier]) / (float)this.achievement.qty[tier];
 			this.logoBackground.sprite = this.logoBackgrounds[this.achievement.claimedStatus.content];
 			this.logoNumber.enabled = true;
 			this.logoNumber.sprite = this.logoNumbers[this.achievement.claimedStatus.content];
 			this.hardCoinLogo.enabled = true;
-			if (this.achievement.progression.content >= this.achievement.qty[num])
+			if (this.achievement.progression.content >= this.achievement.qty[tier])
 			{
 				this.claimButton.alpha = 1f;
 				this.notification.enabled = true;

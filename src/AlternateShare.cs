@@ -89,9 +89,9 @@ public class AlternateShare : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// nindex indexes characterPrefs directly and applies no costume.
+	/// chefIndex indexes characterPrefs directly and applies no costume.
 	/// </summary>
-	public void PrepareForChef(int nindex,System.Action _callback){
+	public void PrepareForChef(int chefIndex,System.Action _callback){
 
 		callbackFunction = _callback;
 
@@ -101,7 +101,7 @@ public class AlternateShare : MonoBehaviour {
 		}
 
 		if (chef == null) {
-			chef = ( Instantiate (GameControl.instance.characterPrefs [nindex])).GetComponent<ChefController> ();
+			chef = ( Instantiate (GameControl.instance.characterPrefs [chefIndex])).GetComponent<ChefController> ();
 			chef.ActivateFire (false);
 			chef.SetLocked (false);
 			chef.SetLayer("PlayerFront");

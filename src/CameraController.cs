@@ -240,11 +240,11 @@ public class CameraController : MonoBehaviour
 
 	private void ComputeCameraAspect(float screenAspect)
 	{
-		// Despite the name, an aspect above 1 is wide; it is clamped between 4/3 and 19.5/9.
-		bool portrait = screenAspect > 1;
+		// An aspect above 1 is wide; it is clamped between 4/3 and 19.5/9.
+		bool landscape = screenAspect > 1;
 		heightMultiplier = 1;
 
-		if(portrait)
+		if(landscape)
 		{
 			float min = landscapeMinAspectRatio.y / landscapeMinAspectRatio.x;
 			float max = landscapeMaxAspectRatio.y / landscapeMaxAspectRatio.x;

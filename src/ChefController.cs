@@ -335,10 +335,10 @@ public class ChefController : MonoBehaviour
         skinArms[0].sprite = _arms;
         skinArms[1].sprite = _arms;
 
-        foreach (SpriteRenderer or in kigurumiHide)
+        foreach (SpriteRenderer rend in kigurumiHide)
         {
             // Kigurumi skins hide these renderers; null entries are skipped.
-            if(or != null) or.enabled = !_isKigurumi;
+            if(rend != null) rend.enabled = !_isKigurumi;
         }
         foreach (CharacterPart characterPart in extraParts)
         {

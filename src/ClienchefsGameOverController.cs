@@ -127,9 +127,9 @@ public class ClienchefsGameOverController : UI_Backable {
 		}
 		lvlAnims.Clear ();
 
-		int totalHeartsDone = 0;
+		int heartsLeft = 0;
 		for (int i = 0; i < _extraHearts.Length; i++) {
-			totalHeartsDone += _extraHearts [i];
+			heartsLeft += _extraHearts [i];
 		}
 
 		int auxInitialXP = initialXP;
@@ -144,21 +144,21 @@ public class ClienchefsGameOverController : UI_Backable {
 
 			// Hearts this step: XP to finish the level, or XP into the final level on the last
 			// step, or every remaining heart once past the table.
-			int xpLvlAnim = actualLevel >= GeneralStats.lvlXP.Length ? totalHeartsDone : (rewards.Count <= lvlAnims.Count) ? GeneralStats.zonesActualXP.prefs [GeneralStats.actualScenario.content].content - auxInitialXP : GeneralStats.lvlXP [Mathf.Min (GeneralStats.lvlXP.Length - 1, actualLevel)].content - auxInitialXP;
+			int xpLvlAnim = actualLevel >= GeneralStats.lvlXP.Length ? heartsLeft : (rewards.Count <= lvlAnims.Count) ? GeneralStats.zonesActualXP.prefs [GeneralStats.actualScenario.content].content - auxInitialXP : GeneralStats.lvlXP [Mathf.Min (GeneralStats.lvlXP.Length - 1, actualLevel)].content - auxInitialXP;
 			int auxXpLvlAnim = xpLvlAnim;
 			info.heartsQty = new int[3];
 
-			int index2 = 0;
+			int slot = 0;
 			// Deals hearts round-robin over the three slots, one per helper in turn; e.g. 5 XP
 			// from slots holding 3,1,2 gives 2,1,2.
 			while (auxXpLvlAnim > 0) {
-				if (_extraHearts [index2] > 0) {
-					totalHeartsDone--;
-					_extraHearts [index2]--;
-					info.heartsQty [index2] += heartsScale;
+				if (_extraHearts [slot] > 0) {
+					heartsLeft--;
+					_extraHearts [slot]--;
+					info.heartsQty [slot] += heartsScale;
 					auxXpLvlAnim--;
 				}
-				index2 = (index2 + 1) % _extraHearts.Length;
+				slot = (slot + 1) % _extraHearts.Length;
 			}
 
 			info.heartsQtyTotal = info.heartsQty [0] + info.heartsQty [1] + info.heartsQty [2];

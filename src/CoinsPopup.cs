@@ -24,11 +24,11 @@ public class CoinsPopup : UI_Backable
 
     /// <summary>
     /// _collectAll: opened by the monthly event's "collect all", which pays its next prize when
-    /// this closes. _p4 is passed true only by the event's daily collect, and every caller passes
-    /// a null _p6; nothing here reads them.
+    /// this closes. _dailyCollect is passed true only by the event's daily collect, and every
+    /// caller passes a null _endAction; nothing here reads them.
     /// _startAnim and _avoidBackground work as in NewSkinPopupController.PrepareForSkin.
     /// </summary>
-    public void PrepareFor(bool _soft, int _qty, bool _collectAll = false, bool _p4 = false, bool _startAnim = false, System.Action _p6 = null, bool _avoidBackground = false)
+    public void PrepareFor(bool _soft, int _qty, bool _collectAll = false, bool _dailyCollect = false, bool _startAnim = false, System.Action _endAction = null, bool _avoidBackground = false)
     {
         soft = _soft;
         qty = _qty;

@@ -80,7 +80,7 @@ public class GameOverUI : UI_Backable
         int ordersFails = 0;
         int ingredients = 0;
 
-        bool recordedTime = false;
+        bool happyClientsRecorded = false;
         foreach(Order o in orders)
         {
             // Per-order time is total time minus the larger of time left and
@@ -103,7 +103,7 @@ public class GameOverUI : UI_Backable
 
         if (happyClients > GeneralStats.happyClientsRecord.content)
         {
-            recordedTime = true;
+            happyClientsRecorded = true;
             GeneralStats.happyClientsRecord.SetValue(happyClients);
         }
         for(int i = 0; i < 3; i++)

@@ -38,7 +38,7 @@ public class HeartsController : MonoBehaviour
     {
         if (coinsAnim != null && coinsAnim.Count > 0)
         {
-            Vector3 v3 = new Vector3();
+            Vector3 orthogonal = new Vector3();
             for (int i = 0; i < coinsAnim.Count; i++)
             {
                 Coin coin = coinsAnim[i];
@@ -60,8 +60,8 @@ public class HeartsController : MonoBehaviour
                     // A y above 10 for this object shifts the target by (-20,-20).
                     coin.instance.transform.position = Vector3.Lerp(coin.origin, targetTransform.position - (transform.position.y > 10 ? new Vector3(20, 20, 0) : Vector3.zero), CoinsPool.instance.speedChange.Evaluate(coin.time));
                     // Direction perpendicular to the flight line, used for the side arc.
-                    v3 = new Vector3(coin.origin.y - (targetTransform.position.y - (transform.position.y > 10 ? 20 : 0)), 0 - (coin.origin.x - (targetTransform.position.x - (transform.position.y > 10 ? 20 : 0))), 1);
-                    coin.instance.transform.position += v3.normalized * CoinsPool.instance.orthogonalDeviation.Evaluate(CoinsPool.instance.speedChange.Evaluate(coin.time)) * coin.randomizer;
+                    orthogonal = new Vector3(coin.origin.y - (targetTransform.position.y - (transform.position.y > 10 ? 20 : 0)), 0 - (coin.origin.x - (targetTransform.position.x - (transform.position.y > 10 ? 20 : 0))), 1);
+                    coin.instance.transform.position += orthogonal.normalized * CoinsPool.instance.orthogonalDeviation.Evaluate(CoinsPool.instance.speedChange.Evaluate(coin.time)) * coin.randomizer;
 
                     // Scaled by the orthographic size relative to 5, so heart size on screen stays
                     // the same across zoom.

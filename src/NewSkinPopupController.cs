@@ -105,12 +105,12 @@ public class NewSkinPopupController: UI_Backable
 
         endAction = _endAction;
     }
-    public void PrepareForChef(int nindex, System.Action _endAction = null)
+    public void PrepareForChef(int index, System.Action _endAction = null)
     {
         skin = false;
         ConfetiController.instance.Play();
 
-        actualIndex = nindex;
+        actualIndex = index;
 
         if (!popup.activeSelf)
         {
@@ -131,7 +131,7 @@ public class NewSkinPopupController: UI_Backable
 
         if (chef == null)
         {
-            chef = GameObject.Instantiate(GameControl.instance.characterPrefs[nindex]).GetComponent<ChefController>();
+            chef = GameObject.Instantiate(GameControl.instance.characterPrefs[index]).GetComponent<ChefController>();
             chef.ActivateFire(false);
             chef.SetLocked(false);
             chef.SetLayer("PopupSpriteRenderers");

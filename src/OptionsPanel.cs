@@ -266,11 +266,11 @@ public class OptionsPanel : UI_Backable
         ExternalWebPlayerInteraction("web");
     }
 
-    public static void ExternalWebPlayerInteraction(string likeURL)
+    public static void ExternalWebPlayerInteraction(string socialApp)
     {
         // Links are skipped entirely when there is no network; the tap gives no feedback.
         if(UnityEngine.Application.internetReachability != UnityEngine.NetworkReachability.NotReachable)
-            global::SocialManager.UrlClick(likeURL);
+            global::SocialManager.UrlClick(socialApp);
     }
 
     public void FillVersionText()

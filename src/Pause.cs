@@ -34,8 +34,8 @@ public class Pause : MonoBehaviour
         shakeMenu.SetActive(true);
         pauseMenu.SetActive(false);
         // Hints re-read the option each time the page opens.
-        foreach (GameObject gameObject in colorHelpObjects)
-            gameObject.SetActive(Options.colorHelp.content);
+        foreach (GameObject helpObject in colorHelpObjects)
+            helpObject.SetActive(Options.colorHelp.content);
     }
 
     public void Back()

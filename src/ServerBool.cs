@@ -15,9 +15,9 @@ public class ServerBool : ServerVar
         {
             // Order of ServerConfigs.providers sets priority; only enabled, matching providers
             // whose ready flag is set count.
-            foreach (ServerProvider provider in ServerConfigs.providers)
-                if (provider.Enabled() && (this.provider == ServerConfigs.ProviderType.Any || this.provider == provider.provider) && providerReady[(int)provider.provider].content)
-                    return providerContent[(int)provider.provider].content;
+            foreach (ServerProvider _provider in ServerConfigs.providers)
+                if (_provider.Enabled() && (this.provider == ServerConfigs.ProviderType.Any || this.provider == _provider.provider) && providerReady[(int)_provider.provider].content)
+                    return providerContent[(int)_provider.provider].content;
             return defaultContent;
         }
     }
@@ -33,23 +33,23 @@ public class ServerBool : ServerVar
         provider = _type;
         ServerConfigs.RegisterVar(this);
         
-        foreach (var provider in ServerConfigs.providers)
+        foreach (var _provider in ServerConfigs.providers)
         {
             // Cache keys are "cache_" and "cacheR_" plus provider name and key, so two vars
             // sharing a key share the same cache.
-            providerContent[(int)provider.provider] = new PrefBool("cache_" + provider.Name() + "_" + key, Pref.MergeType.Local, defaultContent, false);
-            providerReady[(int)provider.provider] = new PrefBool("cacheR_" + provider.Name() + "_" + key, Pref.MergeType.Local, false, false);
+            providerContent[(int)_provider.provider] = new PrefBool("cache_" + _provider.Name() + "_" + key, Pref.MergeType.Local, defaultContent, false);
+            providerReady[(int)_provider.provider] = new PrefBool("cacheR_" + _provider.Name() + "_" + key, Pref.MergeType.Local, false, false);
             // Providers marked getFirst are read at once; a missing key resets that provider to
             // default and not ready.
-            if ((this.provider == ServerConfigs.ProviderType.Any || this.provider == provider.provider) && provider.getFirst)
+            if ((this.provider == ServerConfigs.ProviderType.Any || this.provider == _provider.provider) && _provider.getFirst)
             {
-                if (provider.HasValue(key))
+                if (_provider.HasValue(key))
                 {
-                    providerContent[(int)provider.provider].SetValue(provider.GetBool(key, defaultContent),false);
-                    providerReady[(int)provider.provider].SetValue(true,false);
+                    providerContent[(int)_provider.provider].SetValue(_provider.GetBool(key, defaultContent),false);
+                    providerReady[(int)_provider.provider].SetValue(true,false);
                 }
                 else
-                    Reset(provider.provider);
+                    Reset(_provider.provider);
             }
         }
     }

@@ -121,8 +121,8 @@ public class SkinPanel : MonoBehaviour
             
             // A negative price means the skin has no coin price. It gets the free button sprite
             // and the price button is shown.
-            bool tieneSkin = SkinsController.instance.skinsPricesDictionary[skinID] >= 0;
-            buttonBackground.sprite = !tieneSkin ? buttonBackgroundFree : buttonBackgroundMoney;
+            bool tienePrecio = SkinsController.instance.skinsPricesDictionary[skinID] >= 0;
+            buttonBackground.sprite = !tienePrecio ? buttonBackgroundFree : buttonBackgroundMoney;
             
             seasonal = -1;
             foreach (int i in SpecialEventController.monthToSkinId)
@@ -131,19 +131,19 @@ public class SkinPanel : MonoBehaviour
                     seasonal = i;
             }
             
-            price.text = tieneSkin ? string.Empty + SkinsController.instance.skinsPricesDictionary[skinID] : string.Empty;
+            price.text = tienePrecio ? string.Empty + SkinsController.instance.skinsPricesDictionary[skinID] : string.Empty;
             // The price is red when the balance in its currency is below the price. For example,
             // 30 coins against a price of 40 is red.
             price.color = (SkinsController.instance.priceIsSoftDictionary[skinID] ? GeneralStats.coins.content : GeneralStats.hardCoins.content) < SkinsController.instance.skinsPricesDictionary[skinID] ? Color.red : Color.white;
             
-            if(button.activeSelf == tieneSkin)
-                button.SetActive(!tieneSkin);
+            if(button.activeSelf == tienePrecio)
+                button.SetActive(!tienePrecio);
             canvasGroup.interactable = true;
             lockImage.enabled = true;
             // With a price, the text sits right of the currency icon and the layout gets 6 pixels
             // of left padding. Without one, it is centred.
-            price.alignment = !tieneSkin ? TextAnchor.MiddleCenter : TextAnchor.MiddleRight;
-            buttonLayout.padding.left = tieneSkin ? 6 : 0;
+            price.alignment = !tienePrecio ? TextAnchor.MiddleCenter : TextAnchor.MiddleRight;
+            buttonLayout.padding.left = tienePrecio ? 6 : 0;
             currencyImage.sprite = SkinsController.instance.priceIsSoftDictionary[skinID] ? currencyNormal : currencyHard;
             
             if(!buttonCanvas.activeSelf)
@@ -170,10 +170,10 @@ public class SkinPanel : MonoBehaviour
         if (skinID < 0)
             return;
         
-        bool tieneSkin = SkinsController.instance.skinsPricesDictionary[skinID] >= 0;
-        buttonBackground.sprite = !tieneSkin ? buttonBackgroundFree : buttonBackgroundMoney;
+        bool tienePrecio = SkinsController.instance.skinsPricesDictionary[skinID] >= 0;
+        buttonBackground.sprite = !tienePrecio ? buttonBackgroundFree : buttonBackgroundMoney;
             
-        price.text = tieneSkin ? string.Empty + SkinsController.instance.skinsPricesDictionary[skinID] : string.Empty;
+        price.text = tienePrecio ? string.Empty + SkinsController.instance.skinsPricesDictionary[skinID] : string.Empty;
         price.color = (SkinsController.instance.priceIsSoftDictionary[skinID] ? GeneralStats.coins.content : GeneralStats.hardCoins.content) < SkinsController.instance.skinsPricesDictionary[skinID] ? Color.red : Color.white;
     }
     

@@ -476,17 +476,17 @@ public class SkinsPopupController : UI_Backable
     {
         MelvovexAudio.WEvent("button", 0, 1f);
 
-        int next = this.actualSkinPosition;
+        int prev = this.actualSkinPosition;
 
         //Show hats to prev not bought skin
         for (int i = 0; i < SkinsController.instance.skinsIndex.Length; ++i)
         {
             // Same search going backwards, wrapping from 0 to the last position.
-            next = next - 1 >= 0 ? next - 1 : SkinsController.instance.skinsIndex.Length - 1;
-            int skinIndex = SkinsController.instance.skinPositionDictionary[next];
+            prev = prev - 1 >= 0 ? prev - 1 : SkinsController.instance.skinsIndex.Length - 1;
+            int skinIndex = SkinsController.instance.skinPositionDictionary[prev];
             if (!GeneralStats.skinsUnlocked.prefs[skinIndex].content)
             {
-                actualSkinPosition = next;
+                actualSkinPosition = prev;
                 break;
             }
         }

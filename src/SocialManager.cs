@@ -333,37 +333,37 @@ public static class SocialManager
 		string uri=instagramApp;
 		string packageName="com.instagram.android";
 
-		AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-		AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-		AndroidJavaObject packageManager = androidJavaObject.Call<AndroidJavaObject>("getPackageManager");
-		AndroidJavaObject javaObject = null;
+		AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+		AndroidJavaObject currentActivity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
+		AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
+		AndroidJavaObject launchIntent = null;
 		AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
 		AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
 
 		try
 		{
-			AndroidJavaObject androidJavaObject2 = uriClass.CallStatic<AndroidJavaObject>("parse", new object[] { uri });
+			AndroidJavaObject parsedUri = uriClass.CallStatic<AndroidJavaObject>("parse", new object[] { uri });
 			// getLaunchIntentForPackage returns null when the app is not installed. The call on it
 			// then throws, which is caught as "not found".
-			javaObject = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[] { packageName });
-			javaObject.Call<AndroidJavaObject>("setAction", new object[] { intentClass.GetStatic<string>("ACTION_VIEW") });
-			javaObject.Call<AndroidJavaObject>("setData", new object[] { androidJavaObject2 });
+			launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[] { packageName });
+			launchIntent.Call<AndroidJavaObject>("setAction", new object[] { intentClass.GetStatic<string>("ACTION_VIEW") });
+			launchIntent.Call<AndroidJavaObject>("setData", new object[] { parsedUri });
 		}
 		catch (System.Exception)
 		{
 			error=true;
 		}
 		if (!error)
-			androidJavaObject.Call("startActivity", new object[] { javaObject } );
+			currentActivity.Call("startActivity", new object[] { launchIntent } );
 		else
 			Debug.Log("app not found");
 
         // Frees the Java references made here. The intent and Uri class objects and the parsed Uri
         // are not disposed.
-        androidJavaClass?.Dispose();
-        androidJavaObject?.Dispose();
+        unityPlayerClass?.Dispose();
+        currentActivity?.Dispose();
         packageManager?.Dispose();
-        javaObject?.Dispose();
+        launchIntent?.Dispose();
 
         return !error;
     }
@@ -374,33 +374,33 @@ public static class SocialManager
         string uri = instagramAppTemplate + instagram;
         string packageName = "com.instagram.android";
 
-        AndroidJavaClass androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject androidJavaObject = androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity");
-        AndroidJavaObject packageManager = androidJavaObject.Call<AndroidJavaObject>("getPackageManager");
-        AndroidJavaObject javaObject = null;
+        AndroidJavaClass unityPlayerClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+        AndroidJavaObject currentActivity = unityPlayerClass.GetStatic<AndroidJavaObject>("currentActivity");
+        AndroidJavaObject packageManager = currentActivity.Call<AndroidJavaObject>("getPackageManager");
+        AndroidJavaObject launchIntent = null;
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
         AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
 
         try
         {
-            AndroidJavaObject androidJavaObject2 = uriClass.CallStatic<AndroidJavaObject>("parse", new object[] { uri });
-            javaObject = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[] { packageName });
-            javaObject.Call<AndroidJavaObject>("setAction", new object[] { intentClass.GetStatic<string>("ACTION_VIEW") });
-            javaObject.Call<AndroidJavaObject>("setData", new object[] { androidJavaObject2 });
+            AndroidJavaObject parsedUri = uriClass.CallStatic<AndroidJavaObject>("parse", new object[] { uri });
+            launchIntent = packageManager.Call<AndroidJavaObject>("getLaunchIntentForPackage", new object[] { packageName });
+            launchIntent.Call<AndroidJavaObject>("setAction", new object[] { intentClass.GetStatic<string>("ACTION_VIEW") });
+            launchIntent.Call<AndroidJavaObject>("setData", new object[] { parsedUri });
         }
         catch (System.Exception)
         {
             error = true;
         }
         if (!error)
-            androidJavaObject.Call("startActivity", new object[] { javaObject });
+            currentActivity.Call("startActivity", new object[] { launchIntent });
         else
             Debug.Log("app not found");
 
-        androidJavaClass?.Dispose();
-        androidJavaObject?.Dispose();
+        unityPlayerClass?.Dispose();
+        currentActivity?.Dispose();
         packageManager?.Dispose();
-        javaObject?.Dispose();
+        launchIntent?.Dispose();
 
         return !error;
     }

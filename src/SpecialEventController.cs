@@ -252,11 +252,11 @@ public class SpecialEventController : UI_Backable
 
     public void CollectAll()
     {
-        collectAllCallback = 0;
+        collectAllIndex = 0;
         CollectAllCallback();
     }
 
-    private int collectAllCallback = 0;
+    private int collectAllIndex = 0;
 
     /// <summary>
     /// Pays prize 0 and unlocks the hat at once; PopupCallback then pays prizes 1 to 3 one popup at
@@ -267,19 +267,19 @@ public class SpecialEventController : UI_Backable
         // Progression jumps straight to the hat step, whatever step was reached before.
         GeneralStats.specialEventProgression.SetValue(4);
         QuestController.instance.coinsPopup.PrepareFor(
-            softCoin[collectAllCallback].content,
-            prizesQty[collectAllCallback].content,
+            softCoin[collectAllIndex].content,
+            prizesQty[collectAllIndex].content,
             true, false, false, null, false);
         
         int index = monthToSkinId[month];
         GeneralStats.skinsUnlocked.prefs[index].SetValue(true);
-        if (softCoin[collectAllCallback].content)
+        if (softCoin[collectAllIndex].content)
         {
-            GeneralStats.AddCoins(prizesQty[collectAllCallback].content);
+            GeneralStats.AddCoins(prizesQty[collectAllIndex].content);
         }
         else
         {
-            GeneralStats.AddHardCoins(prizesQty[collectAllCallback].content);
+            GeneralStats.AddHardCoins(prizesQty[collectAllIndex].content);
         }
         GameControl.instance.RefreshTexts();
         QuestController.instance.EvaluateAchievements();
@@ -289,20 +289,20 @@ public class SpecialEventController : UI_Backable
 
     public void PopupCallback()
     {
-        collectAllCallback++;
-        if (collectAllCallback < prizesQty.Length)
+        collectAllIndex++;
+        if (collectAllIndex < prizesQty.Length)
         {
             QuestController.instance.coinsPopup.PrepareFor(
-            softCoin[collectAllCallback].content,
-            prizesQty[collectAllCallback].content,
+            softCoin[collectAllIndex].content,
+            prizesQty[collectAllIndex].content,
             true, false, false, null, false);
-            if (softCoin[collectAllCallback].content)
+            if (softCoin[collectAllIndex].content)
             {
-                GeneralStats.AddCoins(prizesQty[collectAllCallback].content);
+                GeneralStats.AddCoins(prizesQty[collectAllIndex].content);
             }
             else
             {
-                GeneralStats.AddHardCoins(prizesQty[collectAllCallback].content);
+                GeneralStats.AddHardCoins(prizesQty[collectAllIndex].content);
             }
             GameControl.instance.RefreshTexts();
             QuestController.instance.EvaluateAchievements();
@@ -336,10 +336,10 @@ public class SpecialEventController : UI_Backable
         {
             // Target is midnight on the first of next month; December rolls to January of the next
             // year.
-            DateTime now = new DateTime(DateTime.Now.Month == 12 ? DateTime.Now.Year + 1 : DateTime.Now.Year, (DateTime.Now.Month) % 12 + 1, 1, 0, 0, 0);
-            TimeSpan tsdays = now - DateTime.Now;
+            DateTime nextMonth = new DateTime(DateTime.Now.Month == 12 ? DateTime.Now.Year + 1 : DateTime.Now.Year, (DateTime.Now.Month) % 12 + 1, 1, 0, 0, 0);
+            TimeSpan untilNextMonth = nextMonth - DateTime.Now;
 
-            timeLeft.text = QuestController.TimeLeftToStringLong((long)tsdays.TotalSeconds);
+            timeLeft.text = QuestController.TimeLeftToStringLong((long)untilNextMonth.TotalSeconds);
 
             timer = 1f;
         }

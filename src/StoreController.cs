@@ -237,9 +237,9 @@ public class StoreController : UI_Backable {
         else
         {
             noAdtext.SetActive(true);
-            // Invoke finds the method by its name string, so renaming enableNoadtext stops the
+            // Invoke finds the method by its name string, so renaming disableNoadtext stops the
             // message from hiding.
-            Invoke("enableNoadtext", 1);
+            Invoke("disableNoadtext", 1);
         }
 
         // Plain assignment replaces any earlier handler, so only the pack tapped last is granted
@@ -256,7 +256,7 @@ public class StoreController : UI_Backable {
         };
     }
 
-    private void enableNoadtext()
+    private void disableNoadtext()
     {
         noAdtext.SetActive(false);
     }
@@ -282,7 +282,7 @@ public class StoreController : UI_Backable {
         else
         {
             noAdtext.SetActive(true);
-            Invoke("enableNoadtext", 1);
+            Invoke("disableNoadtext", 1);
         }
 
         // On success grants pack B, the same reward as tapping it directly.

@@ -199,7 +199,7 @@ public class Testling : MonoBehaviour
     public static ForceAds noAdsDebug;
 
     //Local
-    public static bool active2 = false;
+    public static bool panelOpen = false;
     public enum ForceAds { DontForce, ForceOn, ForceOff };
     List<TestlingUnit> testlings;
     public EventSystem system;
@@ -222,13 +222,13 @@ public class Testling : MonoBehaviour
     }
 
     /// <summary>
-    /// The EventSystem is off only while the panel is open (active &lt;= 0 and active2 true), so
+    /// The EventSystem is off only while the panel is open (active &lt;= 0 and panelOpen true), so
     /// uGUI widgets underneath get no clicks. It is assigned only when the value changes.
     /// </summary>
     public void OnGUI()
     {
         //EventSystem control
-        bool enabled = active > 0 || active2 == false;
+        bool enabled = active > 0 || panelOpen == false;
         if (system.enabled != enabled)
             system.enabled = enabled;
 
@@ -242,8 +242,8 @@ public class Testling : MonoBehaviour
         // Unlabelled 2x2 button in the top-left corner that opens and closes the panel. With
         // Screen.height 1000 it is 100 by 100.
         if (GUI.Button(new Rect(0, 0, buttonSize * 2, buttonSize * 2), string.Empty))
-            active2 = !active2;
-        if (active2 == false)
+            panelOpen = !panelOpen;
+        if (panelOpen == false)
             return;
 
         string noAdsDebugText = "Normal";
