@@ -69,8 +69,7 @@ public class AchievementPanel : MonoBehaviour
 		string text = Localization.GetText("quests_achievements_new", this.achievement.localizationIndex.Item1, false);
 		if (this.achievement.localizationIndex.Item2 != -1)
 		{
-			string localizationIndex = QuestController.GetLocalizationIndex(this.achievement.objective);
-			text = text.Replace("{y}", Localization.GetText(localizationIndex, this.achievement.localizationIndex.Item2, false));
+			text = text.Replace("{y}", Localization.GetText(QuestController.GetLocalizationIndex(this.achievement.objective), this.achievement.localizationIndex.Item2, false));
 		}
 		this.description.text = text.Replace("{x}", this.achievement.qty[tier] + string.Empty);
 		// Tiers 0..2 stay claimable; at 3 or more the achievement shows as finished with no button

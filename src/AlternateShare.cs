@@ -52,7 +52,7 @@ public class AlternateShare : MonoBehaviour {
 
 			// Which character appears comes from the current scenario's chosen chef, not from
 			// skinIndex.
-			chef = ((GameObject)Instantiate (GameControl.instance.characterPrefs [GeneralStats.GetChef (GeneralStats.actualScenario.content)])).GetComponent<ChefController> ();
+			chef = (Instantiate (GameControl.instance.characterPrefs [GeneralStats.GetChef (GeneralStats.actualScenario.content)])).GetComponent<ChefController> ();
 			chef.ActivateFire (false);
 			chef.SetLocked (false);
 			chef.SetLayer("PlayerFront");

@@ -128,8 +128,7 @@ public class CameraController : MonoBehaviour
         
         // Converts the safe area into normalized anchors, measured from the bottom of the canvas as
         // the safe area is.
-        float heigth = safeArea.position.y;
-        Vector2 anchorMin = new Vector2(0, heigth);
+        Vector2 anchorMin = new Vector2(0, safeArea.position.y);
 
         Vector2 anchorMax = new Vector2(_canvas.canvas.pixelRect.width, safeArea.position.y + safeArea.size.y);
         anchorMin.x /= _canvas.canvas.pixelRect.width;

@@ -98,7 +98,7 @@ public class ClienchefsGameOverController : UI_Backable {
 				clients[index].SetBlink (true);
 
 				// Each served client is one heart to hand out across the level animations below.
-				_extraHearts [index] = (int)clientsServed [i];
+				_extraHearts [index] = clientsServed [i];
 
 				if (!GeneralStats.chefs [chefIndex].mainChef && GeneralStats.chefs [chefIndex].Progress () - clientsServed [i] < GeneralStats.chefs [chefIndex].MaxProgress () && GeneralStats.chefs [chefIndex].Unlocked ()) {
 					GeneralStats.chefs [chefIndex].Unlock ();
@@ -370,7 +370,7 @@ public class ClienchefsGameOverController : UI_Backable {
 		int xp = GeneralStats.zonesActualXP.prefs[GeneralStats.actualScenario.content].content;
 		List<Cooking.Reward> rewards;
 
-		Cooking.instance.ManageXP((int)totalXPgiven, out rewards);
+		Cooking.instance.ManageXP(totalXPgiven, out rewards);
 
 		for (int i = 0; i < clientsServed.Length; i++) {
 			// Replaying adds the served counts to the helper chefs again, matching the doubled XP.
@@ -378,7 +378,7 @@ public class ClienchefsGameOverController : UI_Backable {
 		}
 		ChefsUI.RefreshAll (GeneralStats.actualScenario.content);
 
-		PrepareFor (xp, rewards, clientsServed, (int)totalXPgiven, true);
+		PrepareFor (xp, rewards, clientsServed, totalXPgiven, true);
 		EnterPanel ();
 	}
 }

@@ -7,7 +7,6 @@ public class CoroutineCaller : MonoBehaviour
         GameObject gameObject = new GameObject("AS_CoroutineCaller");
         // Survives scene loads, so routines started here outlive scene changes.
         DontDestroyOnLoad(gameObject);
-        CoroutineCaller coroutineCaller = gameObject.AddComponent<CoroutineCaller>();
-        return coroutineCaller;
+        return gameObject.AddComponent<CoroutineCaller>();
     }
 }

@@ -939,7 +939,7 @@ public class GameControl : UI_Backable {
             "onupdate", (System.Action<float>) (x => {
                 this.SetPanelContainerAnchoredPosition(x);
             }),
-            "oncomplete", onEnd == null ? (object) "Null" : onEnd
+            "oncomplete", onEnd == null ? "Null" : onEnd
         ));
     }
 

@@ -294,8 +294,6 @@ public static class Localization {
         if (_start < 0) {
             return _morce;
         } else {
-            string _ret = string.Empty;
-
             if (_plural) {
                 return _morce.Substring(_start + 1, _morce.Length - (2 + _start));
             } else {

@@ -216,16 +216,13 @@ public class MainMenuController : MonoBehaviour, IDragHandler, IBeginDragHandler
             Debug.Log("is swipe");
 
             float absoluteX = Mathf.Abs(velocity.x);
-            float absoluteY = Mathf.Abs(velocity.y);
-
-            int finalPage = -1;
 
             // A negative x means the finger moved left, which advances to the next page.
             bool increase = velocity.x < 0;
 
             int increaseValue = CanSkipScreen(absoluteX, increase) ? 2 : 1;
 
-            selectedPage = finalPage = velocity.x < 0 ? selectedPage + increaseValue : selectedPage - increaseValue;
+            selectedPage = velocity.x < 0 ? selectedPage + increaseValue : selectedPage - increaseValue;
         }
         else
         {

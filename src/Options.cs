@@ -47,14 +47,11 @@ public class Options : MonoBehaviour
         //LOS HAREMOS POR CADA UNO E IDIOMA
         for (int i = 5; i < 10; ++i)
         {
-            int lang = i;
-            string langName = Localization.FileName(lang);
+            string langName = Localization.FileName(i);
 
             //Primero el file
             TextAsset langInfo = Resources.Load("Localization/" + langName) as TextAsset;
-            string langContent = langInfo.text;
-
-            var lines = langContent.Split('\n');
+            var lines = langInfo.text.Split('\n');
             Dictionary<string, int> indexLines = new Dictionary<string, int>();
 
             for (int j = 0; j < lines.Length; ++j)
@@ -102,7 +99,7 @@ public class Options : MonoBehaviour
 
                 //ASIGNAMOS SU P.O (EL ID)
                 int startIndex = indexLines[localizedOptionsTexts[j].index];
-                langName = text.text = lines[startIndex + localizedOptionsTexts[j].id - 1];
+                text.text = lines[startIndex + localizedOptionsTexts[j].id - 1];
             }
         }
     }

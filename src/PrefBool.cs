@@ -19,7 +19,7 @@ public class PrefBool : Pref {
         }
     }
 
-	public override void UploadReq(System.Collections.Generic.Dictionary<string,object> _updater, string _path, bool _force=false) { if(GetDirty() || _force) { _updater[_path + key] = (object)content; } }
+	public override void UploadReq(System.Collections.Generic.Dictionary<string,object> _updater, string _path, bool _force=false) { if(GetDirty() || _force) { _updater[_path + key] = content; } }
 	public void SetValue(bool _value, bool _deferred=false) 
 	{
 		// Force the lazy load so the comparison below runs against the stored value, not the

@@ -88,8 +88,7 @@ public class PrefIntArray : Pref
             string keyI = key + "_" + i;
             if (valueArray.ContainsKey(keyI))
             {
-                object value = valueArray[keyI];
-                result += prefs[i].Merge(value, _syncState, _override);
+                result += prefs[i].Merge(valueArray[keyI], _syncState, _override);
             }
             else
             {

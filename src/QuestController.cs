@@ -656,8 +656,7 @@ public class QuestController : MonoBehaviour {
 				// An Item2 of -1 means the text has no {y} taken from the objective's table. {x}
 				// and the Color flavour are filled in later by RefreshMissionsPanel.
 				if(auxQuest.localizationIndex.Item2 != -1){					
-					string auxObj = GetLocalizationIndex (auxQuest.objective);
-					auxStr = auxStr.Replace ("{y}", Localization.GetText (auxObj, auxQuest.localizationIndex.Item2));
+					auxStr = auxStr.Replace ("{y}", Localization.GetText (GetLocalizationIndex (auxQuest.objective), auxQuest.localizationIndex.Item2));
 				}
 				item.objective = auxQuest.objective;
 				item.description = auxStr;
@@ -1681,7 +1680,7 @@ public class QuestController : MonoBehaviour {
 			if (missionPanels [i].gameObject.activeSelf && questsAnimPrepared [i]) {				
 				// Bars start at the value before the round. DoAnim then fills them up to the
 				// stored progress.
-				missionPanels[i].progressionBar.fillAmount = (float)(activeQuests [i].progress.content - questsAnimProgress [i]) / (float)activeQuests [i].qty;
+				missionPanels[i].progressionBar.fillAmount = (activeQuests [i].progress.content - questsAnimProgress [i]) / (float)activeQuests [i].qty;
 				missionPanels[i].progressionText.text = "" + (activeQuests [i].progress.content - questsAnimProgress [i]) + " / " + activeQuests [i].qty;
 			}
 		}
@@ -1841,7 +1840,7 @@ public class QuestController : MonoBehaviour {
 		for (int i = 0; i < questsAnimOnProgress.Length; i++) {
 			if (!questsAnimOnProgress [i])
 				continue;
-			missionPanels[i].progressionBar.fillAmount = (float)(activeQuests [i].progress.content - questsAnimProgress [i]) / (float)activeQuests [i].qty;
+			missionPanels[i].progressionBar.fillAmount = (activeQuests [i].progress.content - questsAnimProgress [i]) / (float)activeQuests [i].qty;
 			missionPanels[i].progressionText.text = "" + Mathf.RoundToInt(activeQuests [i].progress.content - questsAnimProgress [i]) + " / " + activeQuests [i].qty;
 			// The remaining amount shrinks from the full gain to 0 over questAnimTime. With a gain
 			// of 4, a 1 s animation and 0.25 s left, the bar shows progress minus 1.
@@ -1851,7 +1850,7 @@ public class QuestController : MonoBehaviour {
 				questsAnimTimer [i] -= Time.deltaTime;
 				if (questsAnimProgress [i] <= 0) {					
 					missionPanels [i].progressionBar.fillAmount = (float)(activeQuests [i].progress.content) / (float)activeQuests [i].qty;
-					missionPanels [i].progressionText.text = "" + Mathf.RoundToInt((float)(activeQuests [i].progress.content)) + " / " + activeQuests [i].qty;
+					missionPanels [i].progressionText.text = "" + Mathf.RoundToInt(activeQuests [i].progress.content) + " / " + activeQuests [i].qty;
 					questsAnimOnProgress [i] = false;
 					questsAnimPrepared [i] = false;
 					// The claim button appears only after the fill ends. The sound plays only when
