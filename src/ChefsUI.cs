@@ -29,7 +29,7 @@ public class ChefsUI : MonoBehaviour {
 	{
 		// Only four slots exist, so index must be 0 to 3 or Awake throws. The array is static and
 		// keeps cards from an earlier scene until they are replaced.
-		if(instances == null)instances = new ChefsUI[4];
+		if(instances == null)instances = new ChefsUI[GeneralStats.chefsPerRestaurant];
 		instances[index] = this;
 	}
 
@@ -47,7 +47,7 @@ public class ChefsUI : MonoBehaviour {
 			
 			// Chefs are stored flat, four per scenario. For example, scenario 2 with slot 1 gives
 			// chef 9.
-			int chefIndex = GeneralStats.actualScenario.content * 4 + index;
+			int chefIndex = GeneralStats.actualScenario.content * GeneralStats.chefsPerRestaurant + index;
 
 			if(GeneralStats.chefs[chefIndex].Unlocked()){
 
@@ -71,7 +71,7 @@ public class ChefsUI : MonoBehaviour {
 
 	public void Refresh(int _scenario){
 
-		int chIndex = _scenario * 4 + index;
+		int chIndex = _scenario * GeneralStats.chefsPerRestaurant + index;
 
 		// Rebuilds the preview model and labels only when the scenario changes. The lock, selected
 		// and new-mark states below are updated on every call.

@@ -86,7 +86,7 @@ public class ClienchefsGameOverController : UI_Backable {
 			// The equipped chef is skipped, so at most three helper slots are filled from the
 			// served list, packed from slot 0.
 			if (GeneralStats.chefsEquipped.prefs [MainMenuController.instance.ActualSelectedChef ().index].content != i) {
-				int chefIndex = GeneralStats.actualScenario.content * 4 + i;
+				int chefIndex = GeneralStats.actualScenario.content * GeneralStats.chefsPerRestaurant + i;
 				clients [index] = Instantiate (GameControl.instance.characterPrefs [chefIndex]).GetComponent<ChefController> ();
 				clients [index].ActivateFire (false);
 				clients [index].SetLocked (false);
@@ -374,7 +374,7 @@ public class ClienchefsGameOverController : UI_Backable {
 
 		for (int i = 0; i < clientsServed.Length; i++) {
 			// Replaying adds the served counts to the helper chefs again, matching the doubled XP.
-			GeneralStats.chefs[GeneralStats.actualScenario.content * 4 + i].AddProgress(clientsServed[i]);
+			GeneralStats.chefs[GeneralStats.actualScenario.content * GeneralStats.chefsPerRestaurant + i].AddProgress(clientsServed[i]);
 		}
 		ChefsUI.RefreshAll (GeneralStats.actualScenario.content);
 

@@ -80,12 +80,12 @@ public class DebugMenu_Kitchen : DebugSection
 			}
 		}
 
-        for (int i = 0; i < 4; ++i)
+        for (int i = 0; i < GeneralStats.chefsPerRestaurant; ++i)
         {
 			if (Button(ref x, ref y, w2, h, "Chef " + i))
 			{
 				// Chefs are stored four per scenario, so scenario 2 with button 1 edits chef 9.
-				int index = GeneralStats.actualScenario.content * 4 + i;
+				int index = GeneralStats.actualScenario.content * GeneralStats.chefsPerRestaurant + i;
 				DebugMenu.StartNumberWindow(0, int.MaxValue, GeneralStats.chefs[index].Progress(), delegate (int newProgress) { GeneralStats.chefs[index].SetProgress(newProgress); });
 			}
         }

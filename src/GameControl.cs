@@ -452,9 +452,9 @@ public class GameControl : UI_Backable {
             }
         }
         menuNotifications[1].enabled = false;
-        for(int c = 0; activePanel != -1 && c < 4; c++) {
+        for(int c = 0; activePanel != -1 && c < GeneralStats.chefsPerRestaurant; c++) {
             // Each scenario has 4 chefs stored in a row, so scenario 2 covers chefs 8 to 11.
-            if(GeneralStats.chefs[GeneralStats.actualScenario.content * 4 + c].NewChef()) {
+            if(GeneralStats.chefs[GeneralStats.actualScenario.content * GeneralStats.chefsPerRestaurant + c].NewChef()) {
                 menuNotifications[1].enabled = true;
             }
         }

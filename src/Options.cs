@@ -45,7 +45,7 @@ public class Options : MonoBehaviour
         }
 
         //LOS HAREMOS POR CADA UNO E IDIOMA
-        for (int i = 5; i < 10; ++i)
+        for (int i = 5; i < Localization.langCount; ++i)
         {
             string langName = Localization.FileName(i);
 
@@ -171,7 +171,7 @@ public class Options : MonoBehaviour
     public void NextLanguage()
     {
         // Wraps forward through ten languages, e.g. 9 goes to 0.
-        language.SetValue((language.content + 1) % 10);
+        language.SetValue((language.content + 1) % Localization.langCount);
         // Localization is reloaded before LocalizedText refreshes so the texts pick up the new
         // language's strings.
         Localization.Initialize();
