@@ -252,8 +252,7 @@ public class GameOverUI : UI_Backable
     }
 
     /// <summary>
-    /// Sets up the animated change to qty. startAnimIndex is set here but not read in the shown
-    /// code.
+    /// Sets up the animated change to qty. startAnimIndex is set here but never read.
     /// </summary>
     private void PrepareAnimFor(int qty)
     {
