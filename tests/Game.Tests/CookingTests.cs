@@ -76,8 +76,9 @@ public class CookingTests
         return _output.Substring(at + _path.Length + 2, end - at - _path.Length - 2).Trim();
     }
 
-    // One order served, then the round runs out: the receipt, the saved coins and records, the
-    // quests, the XP screen (its double-XP video has no ad here and changes nothing).
+    // One order served, then the round runs out: the receipt (Escape leaves it once its ticket
+    // animation shows the continue button), the saved coins and records, the quests, the XP
+    // screen (its double-XP video has no ad here and changes nothing).
     [Fact]
     public void PlayingARoundToItsEnd()
     {
@@ -86,7 +87,7 @@ public class CookingTests
         host.Send("GameControl.PlayButton");
         int steps = host.Serve();
         host.Send("wait 60");
-        host.Send("GameOverUI.Back");
+        host.Send("key Escape");
         host.Send("wait 8");
         host.Send("ClienchefsGameOverController.Video");
         string output = host.Finish();
@@ -102,8 +103,8 @@ public class CookingTests
         // The hard daily quest (orders, tips or rounds played) moves with any served order.
         Assert.True(Host.Saved(data, "activeQuests2progress") > 0);
 
-        Assert.Contains("ClienchefsGameOverController: on", Host.Only(output, "GameOverUI.Back"));
-        Assert.Equal("Level 1", Shown(Host.Only(output, "GameOverUI.Back"), "ClienchefsGameOverController/levelBarText"));
+        Assert.Contains("ClienchefsGameOverController: on", Host.Only(output, "key Escape"));
+        Assert.Equal("Level 1", Shown(Host.Only(output, "key Escape"), "ClienchefsGameOverController/levelBarText"));
         Assert.Equal(Host.Saved(data, "ordersCompleted"), Host.Saved(data, "zonesActualXP_0"));
     }
 

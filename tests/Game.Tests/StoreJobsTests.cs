@@ -41,6 +41,7 @@ public class StoreJobsTests
         Assert.Equal(Host.Today() / 86400, Host.Saved(data, "lastSessionDay"));
         Assert.Contains("StoreController/freePackBCoins: " + qty + " coins", Host.Only(output, "GameControl.Store"));
         Assert.Contains("StoreController/noAdtext: on", Host.Only(output, "StoreController.PackA"));
+        Assert.Contains("StoreController/noAdtext: off", Host.Each(output, "wait 1")[0]);
         Assert.Contains("StoreController/noAdtext: on", Host.Only(output, "StoreController.packcoins"));
         Assert.Contains("StoreController/coinsController/coinsText: " + (10 + qty), Host.Only(output, "wait 2"));
         Assert.Contains("SkinsPopupController/popup/priceText: 20", Host.Only(output, "StoreController.SkinButton"));
